@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using WALLACEI.Properties;
+using Grasshopper.GUI.Canvas;
+using Grasshopper.Kernel;
+using Grasshopper;
+using Grasshopper.Kernel.Special;
+using GalapagosComponents;
+
+public class GalapagosRandomizeComponent : GH_Component
+{
+    public GH_Canvas ActiveCanvas;
+
+    public GalapagosRandomizeComponent() : base(StringTable.cpo(11918), StringTable.cpo(12008), StringTable.cpo(12007), StringTable.cpo(12286), StringTable.cpo(12277))
+    {
+        ActiveCanvas = Grasshopper.Instances.ActiveCanvas;
+    }
+
+    protected override void RegisterInputParams(GH_InputParamManager inputs)
+    {
+        inputs.AddBooleanParameter(StringTable.cpo(12250), StringTable.cpo(11307), StringTable.cpo(11308), GH_ParamAccess.item);
+    }
+
+    protected override void RegisterOutputParams(GH_OutputParamManager outputs)
+    {
+    }
+
+    bool randomize;
+
+    protected override void SolveInstance(IGH_DataAccess access)
+    {
+        if (access.Iteration == 0)
+        {
+            DestroyIconCache();
+        }
+        if (!access.GetData(0, ref randomize))
+        {
+            return;
+        }
+        if (randomize)
+        {
+            IEnumerator<IGH_DocumentObject> enumerator = ActiveCanvas.Document.Objects.GetEnumerator();
+            List<IGH_DocumentObject> geneLists = new List<IGH_DocumentObject>();
+            while (enumerator.MoveNext())
+            {
+                var current = enumerator.Current;
+                if (current != null)
+                {
+                    if (current is GalapagosGeneListObject)
+                    {
+                        if (((GalapagosGeneListObject)current).NickName.Split('_')[0] == StringTable.cpo(11429))
+                        {
+                            geneLists.Add(current);
+                        }
+                    }
+                }
+            }
+            var geneRandom = new Random();
+            foreach (GalapagosGeneListObject geneList in geneLists)
+            {
+                var seed = geneRandom.NextDouble();
+                geneList.Randomize(seed);
+            }
+            List<IGH_DocumentObject> sliders = new List<IGH_DocumentObject>();
+            enumerator = ActiveCanvas.Document.Objects.GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                var item = enumerator.Current;
+                if (item != null)
+                {
+                    if (item is GH_NumberSlider)
+                    {
+                        if (((GH_NumberSlider)item).NickName.Contains(StringTable.cpo(11449)))
+                        {
+                            if (((GH_NumberSlider)item).NickName.Split('_')[0] == StringTable.cpo(11429))
+                                sliders.Add(item);
+                        }
+                    }
+                }
+            }
+            var sliderRandom = new Random();
+            foreach (GH_NumberSlider slider in sliders)
+            {
+                var maximum = slider.Slider.Maximum;
+                var minimum = slider.Slider.Minimum;
+                var fraction = (decimal)sliderRandom.NextDouble();
+                var value = Math.Abs(maximum - minimum) * fraction + minimum;
+                slider.Slider.Value = value;
+            }
+        }
+    }
+
+    protected override Bitmap Icon
+    {
+        get
+        {
+            if (randomize)
+            {
+                return Resources.Image7;
+            }
+            return Resources.Image6;
+        }
+    }
+
+    public override Guid ComponentGuid
+    {
+        get
+        {
+            return new Guid(StringTable.cpo(11452));
+        }
+    }
+}

@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Runs the swarm optimizer and saves its results
+/// </summary>
+public class OptimizerBenchmarkA
+{
+    /// <summary>
+    /// Run
+    /// </summary>
+    /// <param name="args">Arguements</param>
+    public static void Run(string[] args)
+    {
+        Experiment experiment = null;
+        GenomeDescriptor problem;
+        Objective barrier, mutation, stopCondition;
+        Dictionary<string, object> parameters;
+        long initTime, elapsedTime;
+
+        if (args.Length == 1)
+        {
+            object[] problemParams = { StringTable.cpo(4811) };
+            problem = ProblemLoader.aik(args[0], problemParams);
+        }
+        else if (args.Length == 2)
+        {
+            object[] problemParams = { StringTable.cpo(4811) };
+            problem = ProblemLoader.aik(args[0], problemParams);
+            experiment = new Experiment(problem, args[1]);
+        }
+        else
+        {
+            problem = new BenchmarkFunction(StringTable.cpo(4811), 3);
+        }
+
+        SwarmOptimizer optimizer = new SwarmOptimizer(problem);
+        optimizer.bkk(StringTable.cpo(4814), 20);
+        optimizer.bkk(StringTable.cpo(4831), 10);
+        optimizer.bkk(StringTable.cpo(4907), 10);
+        optimizer.bkk(StringTable.cpo(4903), 100);
+        optimizer.bkk(StringTable.cpo(4915), 25000);
+
+        parameters = new Dictionary<string, object>();
+        parameters.Add(StringTable.cpo(4876), 0.9);
+        parameters.Add(StringTable.cpo(4888), 20.0);
+        barrier = BarrierTerm.aor(StringTable.cpo(4974), parameters);
+
+        parameters = new Dictionary<string, object>();
+        parameters.Add(StringTable.cpo(4876), 1.0 / problem.GeneCount);
+        parameters.Add(StringTable.cpo(4888), 20.0);
+        mutation = MutationFactory.anb(StringTable.cpo(4985), parameters);
+
+        parameters = new Dictionary<string, object>();
+        parameters.Add(StringTable.cpo(4942), 1);
+        parameters.Add(StringTable.cpo(4956), problem);
+        parameters.Add(StringTable.cpo(4948), mutation);
+        stopCondition = new StopCondition(parameters);
+
+        optimizer.bki(StringTable.cpo(5027), barrier);
+        optimizer.bki(StringTable.cpo(5049), stopCondition);
+
+        initTime = Environment.TickCount;
+        RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
+        elapsedTime = Environment.TickCount - initTime;
+
+        results.SaveDelimited(StringTable.cpo(5045));
+        results.SaveToFile(StringTable.cpo(5001));
+
+        Console.WriteLine(StringTable.cpo(5005) + elapsedTime + StringTable.cpo(5014));
+        Console.ReadLine();
+    }
+}
+
+/// <summary>
+/// Runs the genetic optimizer and saves its results
+/// </summary>
+public class OptimizerBenchmarkB
+{
+    /// <summary>
+    /// Run
+    /// </summary>
+    /// <param name="args">Arguements</param>
+    public static void Run(string[] args)
+    {
+        Experiment experiment = null;
+        GenomeDescriptor problem;
+        Objective constraint, barrier;
+        Dictionary<string, object> parameters;
+        long initTime, elapsedTime;
+
+        if (args.Length == 1)
+        {
+            object[] problemParams = { StringTable.cpo(5099) };
+            problem = ProblemLoader.aik(args[0], problemParams);
+        }
+        else if (args.Length == 2)
+        {
+            object[] problemParams = { StringTable.cpo(5099) };
+            problem = ProblemLoader.aik(args[0], problemParams);
+            experiment = new Experiment(problem, args[1]);
+        }
+        else
+        {
+            problem = new BenchmarkFunction(StringTable.cpo(5099), 3);
+        }
+
+        GeneticOptimizer optimizer = new GeneticOptimizer(problem);
+        optimizer.bkk(StringTable.cpo(5102), 100);
+        optimizer.bkk(StringTable.cpo(5119), 250);
+
+        parameters = new Dictionary<string, object>();
+        parameters.Add(StringTable.cpo(5065), 0.5);
+        parameters.Add(StringTable.cpo(5070), 0.5);
+        barrier = BarrierTerm.aor(StringTable.cpo(5068), parameters);
+
+        parameters = null;
+        constraint = ConstraintFactory.amw(StringTable.cpo(4141), parameters);
+
+        optimizer.bki(StringTable.cpo(4110), barrier);
+        optimizer.bki(StringTable.cpo(4100), constraint);
+
+        initTime = Environment.TickCount;
+        RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
+        elapsedTime = Environment.TickCount - initTime;
+
+        results.SaveToFile(StringTable.cpo(4114));
+        results.SaveDelimited(StringTable.cpo(4118));
+
+        Console.WriteLine(StringTable.cpo(4202) + elapsedTime + StringTable.cpo(4211));
+        Console.ReadLine();
+    }
+}
+
+/// <summary>
+/// Runs the differential evolution optimizer and saves its results
+/// </summary>
+public class OptimizerBenchmarkC
+{
+    /// <summary>
+    /// Run
+    /// </summary>
+    /// <param name="args">Arguements</param>
+    public static void Run(string[] args)
+    {
+        Experiment experiment = null;
+        GenomeDescriptor problem;
+        Objective barrier, mutation, constraint;
+        Dictionary<string, object> parameters;
+        long initTime, elapsedTime;
+
+        if (args.Length == 1)
+        {
+            object[] problemParams = { StringTable.cpo(4208) };
+            problem = ProblemLoader.aik(args[0], problemParams);
+        }
+        else if (args.Length == 2)
+        {
+            object[] problemParams = { StringTable.cpo(4208) };
+            problem = ProblemLoader.aik(args[0], problemParams);
+            experiment = new Experiment(problem, args[1]);
+        }
+        else
+        {
+            problem = new BenchmarkFunction(StringTable.cpo(4208), 3);
+        }
+
+        DifferentialEvolution optimizer = new DifferentialEvolution(problem);
+        optimizer.bkk(StringTable.cpo(4171), 100);
+        optimizer.bkk(StringTable.cpo(4164), 100);
+        optimizer.bkk(StringTable.cpo(4176), 25000);
+        optimizer.bkk(StringTable.cpo(4257), 20);
+
+        parameters = new Dictionary<string, object>();
+        parameters.Add(StringTable.cpo(4280), 0.9);
+        parameters.Add(StringTable.cpo(4276), 20.0);
+        barrier = BarrierTerm.aor(StringTable.cpo(4250), parameters);
+
+        parameters = new Dictionary<string, object>();
+        parameters.Add(StringTable.cpo(4280), 1.0 / problem.GeneCount);
+        parameters.Add(StringTable.cpo(4276), 20.0);
+        mutation = MutationFactory.anb(StringTable.cpo(4245), parameters);
+
+        parameters = null;
+        constraint = ConstraintFactory.amw(StringTable.cpo(4346), parameters);
+
+        optimizer.bki(StringTable.cpo(4297), barrier);
+        optimizer.bki(StringTable.cpo(4295), mutation);
+        optimizer.bki(StringTable.cpo(4318), constraint);
+
+        initTime = Environment.TickCount;
+        RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
+        elapsedTime = Environment.TickCount - initTime;
+
+        results.SaveToFile(StringTable.cpo(4308));
+        results.SaveDelimited(StringTable.cpo(4392));
+
+        Console.WriteLine(StringTable.cpo(4396) + elapsedTime + StringTable.cpo(4405));
+        Console.ReadLine();
+    }
+}

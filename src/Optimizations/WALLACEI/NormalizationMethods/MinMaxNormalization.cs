@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+
+
+    /// <summary>
+    /// Column/feature wise normalization
+    /// </summary>
+    public class MinMaxNormalizer
+    {
+        public DataPointCollection Normalize(List<double[]> features)
+        {
+            DataPoint designVector = new DataPoint();
+            int c = 0;
+            double minimum = double.MaxValue;
+            double maximum = double.MinValue;
+            double normalized = 0.0;
+            DataPointCollection normalizedDesignVectors = new DataPointCollection();
+            DataPointCollection normalDesignVVector = new DataPointCollection();
+            DataPoint tempMove;
+            foreach (double[] item in features)
+            {
+                designVector = new DataPoint() { Index = c };
+                designVector.AddValues(item);
+                normalizedDesignVectors.AddPoint(designVector);
+                c++;
+            }
+            double[] tempArr = new double[designVector.ValueCount()]; 
+
+            foreach (DataPoint currentVector in normalizedDesignVectors)
+            {
+                for (int i = 0; i < currentVector.ValueCount(); i++)
+                {
+                    foreach (DataPoint moveGr in normalizedDesignVectors)
+                    {
+                        if(moveGr.GetValue(i) < minimum)
+                            minimum = moveGr.GetValue(i);
+                        if (moveGr.GetValue(i) > maximum)
+                            maximum = moveGr.GetValue(i);
+                    }
+                    normalized = (currentVector.GetValue(i) - minimum) / (maximum - minimum);
+                    minimum = double.MaxValue;
+                    maximum = double.MinValue;
+
+                    tempArr[i] = Math.Round(normalized,2);
+                }
+                tempMove = new DataPoint();
+                tempMove.AddValues(tempArr);
+                tempMove.Index = c;
+                normalDesignVVector.AddPoint(tempMove);
+                c++;
+            }
+            return normalDesignVVector;
+        }
+    }

@@ -1,0 +1,46 @@
+using Rhino;
+using System;
+using System.Linq;
+using System.Windows;
+
+namespace WALLACEI
+{    
+    public partial class WallaceiWindow : Window
+    {
+        private async void tab3_remapRun_Click(object sender, RoutedEventArgs e)
+        {
+            var randomList = Enumerable.Concat(resultGroups, generationGroups).ToList();            
+            tab3_stopExportButtom.IsEnabled = true;
+
+            if (calibration.Params.Input[3].Sources.Count > 0 && (randomList.Count > 0 || nullPoolSolutions.Count > 0))
+            {
+                if (randomList.Count > 0 && nullPoolSolutions.Count == 0)
+                {
+                    MessageBox.Show("Your list includes " + randomList.Count + " model(s)");
+                    isExporting = false;
+                    RhinoApp.RunScript("_ResetAnalysisEnvironment", false);
+                    //Run one time the component
+                    await calibration.tab3_ParaAsync(randomList, this);
+
+                }
+                else if (nullPoolSolutions.Count > 0 && randomList.Count == 0)
+                {
+                    MessageBox.Show("Your list includes " + nullPoolSolutions.Count + " model(s)");
+                    isExporting = false;
+                    RhinoApp.RunScript("_ResetAnalysisEnvironment", false);
+
+                    //Remap the results in the remap component
+                    await calibration.tab3_ParaRemapAsync(nullPoolSolutions, this);
+                }
+                else
+                {
+                    MessageBox.Show("Please select only one way of remapping");
+                }
+            }
+            else
+            {
+                MessageBox.Show("JUST DO A RUN ALREADY STOOPID!");
+            }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+
+public class FileSolveBenchmark
+{
+    public static void RunFileSolve(string[] args)
+    {
+        int popSize = 4;
+        GenomeDescriptor ds;
+
+        if (args.Length == 1)
+        {
+            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
+        }
+        else if (args.Length == 2)
+        {
+            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
+            new Experiment(ds, args[1]);
+        }
+        else if (args.Length == 3)
+        {
+            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
+            popSize = Int32.Parse(args[1]);
+        }
+        else
+        {
+            ds = new BenchmarkFunction(StringTable.Get(5667), 3);
+        }
+
+        ProjectSolverRunner environment = new ProjectSolverRunner(ds);
+        environment.SetParameter(StringTable.Get(5670), 300);
+        environment.SetParameter(StringTable.Get(5687), 150000);
+        environment.SetParameter(StringTable.Get(5632), popSize);
+        environment.SetParameter(StringTable.Get(5648), StringTable.Get(5730));
+        environment.SetParameter(StringTable.Get(5707), 20);
+        environment.SetParameter(StringTable.Get(5705), 0.9);
+        environment.SetParameter(StringTable.Get(5699), 2);
+
+
+        Dictionary<string, object> args1 = new Dictionary<string, object>();
+        args1.Add(StringTable.Get(5696), 1d);
+        args1.Add(StringTable.Get(5701), 0.5);
+        Objective crr1 = BarrierTerm.Create(StringTable.Get(5723), args1);
+        Dictionary<string, object> args2 = new Dictionary<string, object>();
+        args2.Add(StringTable.Get(5796), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(5808), 20d);
+        Objective irr1 = MutationFactory.Create(StringTable.Get(5766), args2);
+
+        environment.SetObjective(StringTable.Get(5867), crr1);
+        environment.SetObjective(StringTable.Get(5857), irr1);
+
+        RecordList simulation = environment.Solve();
+
+        simulation.SaveToFile(StringTable.Get(5880));
+        simulation.SaveDelimited(StringTable.Get(5884));
+
+        Console.ReadLine();
+    }
+}

@@ -1,0 +1,454 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Rhino;
+using Rhino.Display;
+using Rhino.Geometry;
+using System.Linq;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
+using Grasshopper.Kernel.Data;
+using WALLACEI.Properties;
+
+public class GridLabelComponent : GH_Component
+{
+    private int outputMode;
+    private readonly List<Text3d> headerTags = new List<Text3d>();
+    private readonly List<Text3d> caseTags = new List<Text3d>();
+    private readonly List<Text3d> seriesTags = new List<Text3d>();
+
+    public GridLabelComponent() : base(StringTable.cpo(21112), StringTable.cpo(21069), StringTable.cpo(21081), StringTable.cpo(21233), StringTable.cpo(21192))
+    {
+    }
+
+    protected override void RegisterInputParams(GH_InputParamManager pManager)
+    {
+        pManager.AddNumberParameter(StringTable.cpo(21189), StringTable.cpo(21189), StringTable.cpo(21206), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.cpo(21327), StringTable.cpo(21327), StringTable.cpo(21314), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.cpo(21480), StringTable.cpo(21500), StringTable.cpo(21448), GH_ParamAccess.list);
+        
+        pManager.AddNumberParameter(StringTable.cpo(20552), StringTable.cpo(20652), StringTable.cpo(20645), GH_ParamAccess.item);
+        pManager.AddNumberParameter(StringTable.cpo(20731), StringTable.cpo(20703), StringTable.cpo(20688), GH_ParamAccess.item);
+        pManager.AddNumberParameter(StringTable.cpo(20758), StringTable.cpo(20836), StringTable.cpo(20850), GH_ParamAccess.item);
+        pManager.AddIntegerParameter(StringTable.cpo(20926), StringTable.cpo(20879), StringTable.cpo(20871), GH_ParamAccess.item, 0);
+        Hidden = true;
+
+        Params.Input[1].Optional = true;
+        Params.Input[3].Optional = true;
+        Params.Input[4].Optional = true;
+        Params.Input[5].Optional = true;
+        Params.Input[6].Optional = true;
+    }
+
+    protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+    {
+        pManager.AddGenericParameter(StringTable.cpo(22043), StringTable.cpo(22112), StringTable.cpo(22129), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.cpo(22198), StringTable.cpo(22149), StringTable.cpo(22168), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.cpo(22215), StringTable.cpo(22312), StringTable.cpo(22309), GH_ParamAccess.list);
+        pManager.AddMeshParameter(StringTable.cpo(22297), StringTable.cpo(22382), StringTable.cpo(22375), GH_ParamAccess.list);
+        pManager.AddNumberParameter(StringTable.cpo(22343), StringTable.cpo(22443), StringTable.cpo(22435), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.cpo(22402), StringTable.cpo(22419), StringTable.cpo(22422), GH_ParamAccess.list);
+    }
+
+    protected override void SolveInstance(IGH_DataAccess DA)
+    {
+        if (DA.Iteration == 0){ headerTags.Clear(); caseTags.Clear(); seriesTags.Clear();}
+
+        var CrossRefAllValsTV = new GH_Structure<IGH_Goo>();
+        var CrossRefAllOtherGeomsTV = new GH_Structure<IGH_Goo>();
+        var CrossRefNumberChannelsFinalTV = new GH_Structure<GH_Number>();
+
+        if (!DA.GetDataTree(0, out CrossRefNumberChannelsFinalTV)) { return; }
+        if (!DA.GetDataTree(1, out CrossRefAllOtherGeomsTV)) { return; }
+        if (!DA.GetDataTree(2, out CrossRefAllValsTV)) { return; }
+        
+        var LXB = Math.Ceiling(Math.Sqrt(CrossRefAllValsTV.PathCount));
+        var OutAllDefPoints = new List<Point3d>((int)(LXB * LXB));
+
+        var firstItem = (GeometryTreeGoo)CrossRefAllValsTV.get_FirstItem(true);
+        var geometries = firstItem.GeometryItems.AllData(true).ToList();
+        var meshes = firstItem.MeshItems.AllData(true).ToList();
+        
+        List<IGH_GeometricGoo> gGeometries = new List<IGH_GeometricGoo>();
+        foreach (IGH_Goo geometry in geometries){ gGeometries.Add(geometry as IGH_GeometricGoo); }
+
+        List<IGH_GeometricGoo> gMeshes = new List<IGH_GeometricGoo>();
+        foreach (IGH_Goo mesh in meshes){ gMeshes.Add(mesh as IGH_GeometricGoo); }
+
+        List<Point3d> minPoints = new List<Point3d>();
+        List<Point3d> maxPoints = new List<Point3d>();
+
+        foreach (IGH_GeometricGoo gGeometry in gGeometries) { minPoints.Add(gGeometry.Boundingbox.Min); maxPoints.Add(gGeometry.Boundingbox.Max); }
+        foreach (IGH_GeometricGoo gMesh in gMeshes) { minPoints.Add(gMesh.Boundingbox.Min); maxPoints.Add(gMesh.Boundingbox.Max); }
+
+        List<Point3d> minXSorted = minPoints.OrderBy(pt => pt.X).ToList();
+        List<Point3d> minYSorted = minPoints.OrderBy(pt => pt.Y).ToList();
+        var FirstPt = new Point3d(minXSorted[0].X, minYSorted[0].Y, 0);
+
+        List<Point3d> maxXSorted = maxPoints.OrderBy(pt => pt.X).ToList();
+        List<Point3d> maxYSorted = maxPoints.OrderBy(pt => pt.Y).ToList();
+        var LastPt = new Point3d(maxXSorted[maxPoints.Count - 1].X, maxYSorted[maxPoints.Count - 1].Y, 0);
+
+        double DiagonalDistance = FirstPt.DistanceTo(LastPt);
+        double InputOverrideXDistance = 1;
+        double InputOverrideYDistance = 1;
+        var InputOverrideTextHeight = 1.0;
+
+        double OverrideXDistance = 1;
+        if (DA.GetData(3, ref InputOverrideXDistance))
+            { OverrideXDistance = InputOverrideXDistance; }
+        else 
+            { OverrideXDistance = DiagonalDistance; }
+
+        double OverrideYDistance = 1;
+        if (DA.GetData(4, ref InputOverrideYDistance))
+            { OverrideYDistance = InputOverrideYDistance; }
+        else 
+            { OverrideYDistance = DiagonalDistance; }
+
+        double OverrideTextHeight = 1;
+        if (DA.GetData(5, ref InputOverrideTextHeight))
+            { OverrideTextHeight = InputOverrideTextHeight; }
+        else
+            { OverrideTextHeight = DiagonalDistance / 40; }
+            
+        for (var i = 0; i < LXB; i++)
+        {
+            for (var j = 0; j < LXB; j++)
+            {
+                var InitialPoiInt = new Point3d(j * OverrideXDistance, i * OverrideYDistance, 0);
+                OutAllDefPoints.Add(InitialPoiInt);
+            }
+        }
+
+        var OutTreeAllPoints = new GH_Structure<GH_Point>();
+        var OutTreeSerie = new GH_Structure<GH_Number>();
+
+        var OutTreeRandomPoints = new GH_Structure<IGH_Goo>();
+
+        var OutTreeAllGeoms = new GH_Structure<IGH_Goo>();
+        var OutTreeAllMeshes = new GH_Structure<IGH_GeometricGoo>();
+
+        var OutTreeCaseStr = new GH_Structure<GH_Number>();
+
+        for (var i = 0; i < CrossRefAllValsTV.PathCount; i++)
+        {
+            var paths = CrossRefAllValsTV.get_Path(i);
+            var indices = paths.Indices;
+            var TextX = new GH_Point(OutAllDefPoints[i]);
+            OutTreeAllPoints.Append(TextX, paths);
+
+            var TextString = StringTable.cpo(21515) + CrossRefAllValsTV.get_Path(i).get_Dimension(0) + StringTable.cpo(21517) + CrossRefAllValsTV.get_Path(i).get_Dimension(1);
+            var plane = Plane.WorldXY;
+
+            var originT = new Point3d(OutAllDefPoints[i].X, OutAllDefPoints[i].Y - OverrideTextHeight * 2, 0);
+
+            plane.Origin = originT;
+
+            var textTag = new Text3d(TextString, plane, OverrideTextHeight);
+            headerTags.Add(textTag);
+
+            if (i == CrossRefAllValsTV.PathCount - 1)
+            {
+                var finalRangeString = StringTable.cpo(21531) + CrossRefAllValsTV.PathCount + StringTable.cpo(21627) + CrossRefNumberChannelsFinalTV.PathCount;
+                var finalRangePlane = Plane.WorldXY;
+                var finalRangeOrigin = new Point3d(OutAllDefPoints[0].X, OutAllDefPoints[0].Y - OverrideTextHeight * 15, 0);
+                finalRangePlane.Origin = finalRangeOrigin;
+                var finalRange = new Text3d(finalRangeString, finalRangePlane, OverrideTextHeight * 1.5);
+
+                finalRange.Bold = true;
+                headerTags.Add(finalRange);
+            }
+
+            var path = new GH_Path(new[] { paths.get_Dimension(0), paths.get_Dimension(1) });
+            var CrossRefOtherGeomsTV = (GeometryTreeGoo)CrossRefAllValsTV.get_DataItem(paths, 0);
+
+            var RefGeometries = new GH_Structure<IGH_GeometricGoo>();
+            var RefMesh = new GH_Structure<GH_Mesh>();
+
+            var RefSerie = new GH_Structure<GH_Number>();
+
+            var TempGeomRandomPoints = new List<IGH_GeometricGoo>();
+            var TempMeshRandomPoints = new List<IGH_GeometricGoo>();
+            var TempSerieRandomPoints = new List<GH_Number>();
+
+            var hasSerie = false;
+
+            var geoms_mins = new List<Point3d>();
+            Transform translation = default(Transform);
+
+            var hasGeoms = false;
+            var hasMeshes = false;
+
+            var geomPaths = new List<GH_Path>();
+            var meshPaths = new List<GH_Path>();
+
+            if (CrossRefOtherGeomsTV.GeometryItems.Count() > 0)
+            {
+                hasGeoms = true;
+                RefGeometries = CrossRefOtherGeomsTV.GeometryItems;
+
+                for (var k = 0; k < RefGeometries.PathCount; k++)
+                {
+                    var path_k = RefGeometries.get_Path(k);
+                    var indices_k = path_k.Indices;
+
+                    var indices_combined = new int[indices.Length + indices_k.Length];
+
+                    Array.Copy(indices, indices_combined, indices.Length);
+                    Array.Copy(indices_k, 0, indices_combined, indices.Length, indices_k.Length);
+
+                    GH_Path newPath = new GH_Path(indices_combined);
+
+                    for (var l = 0; l < RefGeometries.get_Branch(k).Count; l++)
+                    {
+                        var geoitem = RefGeometries.get_DataItem(path_k, l);
+                        
+                        TempGeomRandomPoints.Add(geoitem);
+                        geomPaths.Add(newPath);
+                    }
+                }
+            }
+            if (CrossRefOtherGeomsTV.MeshItems.Count() > 0)
+            {
+                hasMeshes = true;
+                RefMesh = CrossRefOtherGeomsTV.MeshItems;
+
+                for (var k = 0; k < RefMesh.PathCount; k++)
+                {
+                    var path_k = RefMesh.get_Path(k);
+                    var indices_k = path_k.Indices;
+
+                    var indices_combined = new int[indices.Length + indices_k.Length];
+
+                    Array.Copy(indices, indices_combined, indices.Length);
+                    Array.Copy(indices_k, 0, indices_combined, indices.Length, indices_k.Length);
+
+                    GH_Path newPath = new GH_Path(indices_combined);
+
+                    for (var l = 0; l < RefMesh.get_Branch(k).Count; l++)
+                    {
+                        var meshitem = RefMesh.get_DataItem(path_k, l);
+
+                        TempMeshRandomPoints.Add(meshitem);
+                        meshPaths.Add(newPath);
+                    }
+                }
+            }
+
+            if (hasGeoms & hasMeshes)
+            {
+                for (var k = 0; k < TempGeomRandomPoints.Count; k++)
+                {
+                    geoms_mins.Add(TempGeomRandomPoints[k].Boundingbox.Min);
+                }
+                
+                var geoms_x_min = geoms_mins.OrderBy(p => p.X).ToList()[0].X;
+                var geoms_y_min = geoms_mins.OrderBy(p => p.Y).ToList()[0].Y;
+
+                for (var k = 0; k < TempMeshRandomPoints.Count; k++)
+                {
+                    geoms_mins.Add(TempMeshRandomPoints[k].Boundingbox.Min);
+                }
+
+                var meshes_x_min = geoms_mins.OrderBy(p => p.X).ToList()[0].X;
+                var meshes_y_min = geoms_mins.OrderBy(p => p.Y).ToList()[0].Y;
+
+                var new_x_min = Math.Min(meshes_x_min, geoms_x_min);
+                var new_y_min = Math.Min(meshes_y_min, geoms_y_min);
+
+                translation = Transform.Translation(new Vector3d(OutAllDefPoints[i].X - new_x_min, OutAllDefPoints[i].Y - new_y_min, 0));
+
+                for (var k = 0; k < TempGeomRandomPoints.Count; k++)
+                {
+                    var newBrep = TempGeomRandomPoints[k].DuplicateGeometry();
+                    newBrep.Transform(translation);
+                    OutTreeAllGeoms.Append(newBrep, geomPaths[k]);
+                }
+                for (var k = 0; k < TempMeshRandomPoints.Count; k++)
+                {
+                    var newBrep = TempMeshRandomPoints[k].DuplicateGeometry();
+                    newBrep.Transform(translation);
+                    OutTreeAllMeshes.Append(newBrep, meshPaths[k]);
+                }
+            }
+            else if (hasGeoms & !hasMeshes)
+            {
+                for (var k = 0; k < TempGeomRandomPoints.Count; k++)
+                {
+                    geoms_mins.Add(TempGeomRandomPoints[k].Boundingbox.Min);
+                }
+                
+                var geoms_x_min = geoms_mins.OrderBy(p => p.X).ToList()[0].X;
+                var geoms_y_min = geoms_mins.OrderBy(p => p.Y).ToList()[0].Y;
+
+                translation = Transform.Translation(new Vector3d(OutAllDefPoints[i].X - geoms_x_min, OutAllDefPoints[i].Y - geoms_y_min, 0));
+                for (var k = 0; k < TempGeomRandomPoints.Count; k++)
+                {
+                    var newBrep = TempGeomRandomPoints[k].DuplicateGeometry();
+                    newBrep.Transform(translation);
+                    OutTreeAllGeoms.Append(newBrep, geomPaths[k]);
+                }
+            }
+            else if (hasMeshes & !hasGeoms)
+            {
+                for (var k = 0; k < TempMeshRandomPoints.Count; k++)
+                {
+                    geoms_mins.Add(TempMeshRandomPoints[k].Boundingbox.Min);
+                }
+                
+                var meshes_x_min = geoms_mins.OrderBy(p => p.X).ToList()[0].X;
+                var meshes_y_min = geoms_mins.OrderBy(p => p.Y).ToList()[0].Y;
+
+                translation = Transform.Translation(new Vector3d(OutAllDefPoints[i].X - meshes_x_min, OutAllDefPoints[i].Y - meshes_y_min, 0));
+
+                for (var k = 0; k < TempMeshRandomPoints.Count; k++)
+                {
+                    var newBrep = TempMeshRandomPoints[k].DuplicateGeometry();
+                    newBrep.Transform(translation);
+                    OutTreeAllMeshes.Append(newBrep, meshPaths[k]);
+                }
+            }
+
+            if (CrossRefOtherGeomsTV.NumberItems.Count() > 0)
+            {
+                hasSerie = true;
+                RefSerie = CrossRefOtherGeomsTV.NumberItems;
+
+                for (var k = 0; k < RefSerie.PathCount; k++)
+                {
+                    var path_k = RefSerie.get_Path(k);
+                    var indices_k = path_k.Indices;
+
+                    var indices_combined = new int[indices.Length + indices_k.Length];
+
+                    Array.Copy(indices, indices_combined, indices.Length);
+                    Array.Copy(indices_k, 0, indices_combined, indices.Length, indices_k.Length);
+
+                    GH_Path newPath = new GH_Path(indices_combined);
+
+                    for (var l = 0; l < RefSerie.get_Branch(k).Count; l++)
+                    {
+                        var serieitem = RefSerie.get_DataItem(path_k, l);
+                        
+                        TempSerieRandomPoints.Add(serieitem);
+                        OutTreeSerie.Append(serieitem, newPath);
+                    }
+                }
+            }
+
+            Point3d pt = default(Point3d);
+
+            for (var k = 0; k < CrossRefNumberChannelsFinalTV.get_Branch(path).Count; k++)
+            {
+                var CaseString = StringTable.cpo(21618) + (k + 1) + StringTable.cpo(21621) + CrossRefNumberChannelsFinalTV.get_Branch(path)[k];
+                var plane3 = Plane.WorldXY;
+                pt = new Point3d(originT.X, originT.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
+                plane3.Origin = pt;
+                var currentCase = new Text3d(CaseString, plane3, OverrideTextHeight / 1.5);
+
+                caseTags.Add(currentCase);
+                OutTreeCaseStr.Append(CrossRefNumberChannelsFinalTV.get_Branch(path)[k], path);
+            }
+
+            Point3d pt2 = default(Point3d);
+            var hasSimulatedData = false;
+
+            CrossRefAllOtherGeomsTV.Simplify(GH_SimplificationMode.CollapseAllOverlaps);
+            
+            if (CrossRefAllOtherGeomsTV.get_Branch(paths) != null)
+            {
+                for (var k = 0; k < CrossRefAllOtherGeomsTV.get_Branch(paths).Count; k++)
+                {
+                    var CaseString = StringTable.cpo(21577) + (k + 1) + StringTable.cpo(21621) + CrossRefAllOtherGeomsTV.get_Branch(path)[k];
+                    var plane3 = Plane.WorldXY;
+                    pt2 = new Point3d(pt.X, pt.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
+                    plane3.Origin = pt2;
+                    var currentCase = new Text3d(CaseString, plane3, OverrideTextHeight / 1.75);
+
+                    caseTags.Add(currentCase);
+                    OutTreeRandomPoints.Append(CrossRefAllOtherGeomsTV.get_Branch(path)[k], path);
+                }
+                hasSimulatedData = true;
+            }
+
+            Point3d pt3 = default(Point3d);
+            if (hasSerie)
+            {
+                for (var k = 0; k < TempSerieRandomPoints.Count; k++)
+                {
+                    var CaseString = StringTable.cpo(21573) + (k + 1) + StringTable.cpo(21621) + TempSerieRandomPoints[k];
+                    var plane3 = Plane.WorldXY;
+                    if (hasSimulatedData)
+                    {
+                        pt3 = new Point3d(pt2.X, pt2.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
+                    }
+                    else
+                    {
+                        pt3 = new Point3d(pt.X, pt.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
+                    }
+
+                    plane3.Origin = pt3;
+                    var currentCase = new Text3d(CaseString, plane3, OverrideTextHeight / 1.75);
+
+                    seriesTags.Add(currentCase);
+                }
+            }
+        }
+
+        DA.GetData(6, ref outputMode);
+
+        if (outputMode == 0)
+        {
+            DA.SetDataTree(0, OutTreeCaseStr);
+            DA.SetDataTree(1, OutTreeRandomPoints);
+            DA.SetDataTree(2, OutTreeAllGeoms);
+            DA.SetDataTree(3, OutTreeAllMeshes);
+            DA.SetDataTree(4, OutTreeSerie);
+            DA.SetDataTree(5, OutTreeAllPoints);
+        }
+        else if (outputMode == 1)
+        {
+            DA.SetDataTree(0, OutTreeCaseStr);
+            DA.SetDataTree(1, OutTreeRandomPoints);
+            DA.SetDataTree(2, OutTreeAllGeoms);
+            DA.SetDataTree(4, OutTreeSerie);
+            DA.SetDataTree(5, OutTreeAllPoints);
+        }
+        else if (outputMode == 2)
+        {
+            DA.SetDataTree(0, OutTreeCaseStr);
+            DA.SetDataTree(1, OutTreeRandomPoints);
+            DA.SetDataTree(3, OutTreeAllMeshes);
+            DA.SetDataTree(4, OutTreeSerie);
+            DA.SetDataTree(5, OutTreeAllPoints);
+        }
+        else if (outputMode == 3)
+        {
+            DA.SetDataTree(0, OutTreeCaseStr);
+            DA.SetDataTree(1, OutTreeRandomPoints);
+            DA.SetDataTree(4, OutTreeSerie);
+            DA.SetDataTree(5, OutTreeAllPoints);
+        }
+    }
+
+    public override void DrawViewportWires(IGH_PreviewArgs args)
+    {
+        base.DrawViewportWires(args);
+        for (var i = 0; i < headerTags.Count; i++) { args.Display.Draw3dText(headerTags[i], Color.Purple); }
+        for (var i = 0; i < caseTags.Count; i++) { args.Display.Draw3dText(caseTags[i], Color.Purple); }
+        if ((outputMode == 0) | (outputMode == 3)) { for (var i = 0; i < seriesTags.Count; i++) { args.Display.Draw3dText(seriesTags[i], Color.Purple); } }
+    }
+
+    public override void BakeGeometry(RhinoDoc doc, List<Guid> obj_ids)
+    {
+        base.BakeGeometry(doc, obj_ids);
+        for (var i = 0; i < headerTags.Count; i++) { doc.Objects.AddText(headerTags[i]); }
+        for (var i = 0; i < caseTags.Count; i++) { doc.Objects.AddText(caseTags[i]); }
+        if ((outputMode == 0) | (outputMode == 3)) { for (var i = 0; i < seriesTags.Count; i++) { doc.Objects.AddText(seriesTags[i]); } }
+    }
+
+    protected override Bitmap Icon => Resources.Image1;
+
+    public override Guid ComponentGuid => new Guid(StringTable.cpo(21591));
+}

@@ -1,0 +1,578 @@
+using Grasshopper.Kernel.Special;
+using GalapagosComponents;
+
+using System.Windows;
+using HelixToolkitM.Wpf;
+using System.Windows.Media.Media3D;
+using System.Windows.Media;
+using System.Windows.Controls;
+
+using System.ComponentModel;
+using Forms = System.Windows.Forms;
+
+using LiveCharts;
+using LiveCharts.Wpf;
+using LiveCharts.Defaults;
+using System.Windows.Shapes;
+using System.Collections.ObjectModel;
+using WpfCharts;
+using System.Windows.Markup;
+
+using System.Linq;
+using System;
+using System.Collections.Generic;
+
+namespace WALLACEI
+{
+    public partial class WallaceiWindow : Window, IComponentConnector
+    { 
+        private CalibrationData calibration;
+
+        private int initialGenSize;
+        private int initialGenCount;
+        private int evaluationBatch;
+        private int currentGeneration;
+        private int generationCount = 1;
+        private List<string> objectiveNames = new List<string>();
+
+        //Tab Control and process
+        public bool cancelRequested;
+        public bool isExporting;
+        public List<double> objectiveValues = new List<double>();
+        public long simulationTime;
+        private int clusteringMode;
+        #region Global Variables
+            private System.ComponentModel.BackgroundWorker backgroundWorker;
+
+            private List<List<double>> objectiveMatrix;
+            private SeriesCollection parallelCoordinateSeries;
+            private string[] pcpLabels;
+            private List<CartesianChart> sdCharts;
+            private int selectedDimension;
+            private List<List<double>> generationObjectives = new List<List<double>>();
+
+            private List<int> selectedRanks = new List<int>();
+            private Model3D axisModel;
+
+            private List<List<double>> objectiveHistory = new List<List<double>>();
+            private List<CartesianChart> fvCharts;
+            private List<CartesianChart> fvCharts2;
+            private List<CartesianChart> sdTrendCharts;
+            private List<CartesianChart> mnTrendCharts;
+            private List<List<TextBlock>> cellLabels = new List<List<TextBlock>>();
+            public List<string> diamondAxisLabels = new List<string>();
+
+            //PCP
+            private string[] axesNames;
+            private ObservableCollection<ChartLine> chartLines;
+            private List<CheckBox> solutionCheckBoxes = new List<CheckBox>();
+            private List<List<int>> generationIndexLists = new List<List<int>>();
+            private List<List<int>> resultGroups = new List<List<int>>();
+            private List<List<int>> generationGroups = new List<List<int>>();
+            private List<Solution> nullPoolSolutions = new List<Solution>();
+            private SeriesCollection parallelPlotSeries;
+
+            private List<List<int>> clusterGroups = new List<List<int>>();
+            private List<Brush> ClusterBrushes = new List<Brush>();
+            private List<List<List<int>>> clusterIndices = new List<List<List<int>>>();
+            private ClusterSet exportController;
+            private List<List<List<int>>> clusterGroups2;
+        #endregion
+
+        #region Layout
+            internal TabItem tab1_WallaceiSettings;
+            internal ColumnDefinition tab1_SD_col;
+            internal ColumnDefinition tab1_PCP_OS_col;
+            internal TextBox tab1_CtrPanel_GenSize;
+            internal TextBox tab1_CtrPanel_GenCount;
+            internal TextBlock tab1_CtrPanel_PopSzie;
+            internal CheckBox tab1_1ncheckBox;
+            internal TextBox tab1_CtrPanel_CrossRate;
+            internal TextBox tab1_CtrPanel_MutRate;
+            internal TextBox tab1_CtrPanel_DisIndx;
+            internal TextBox tab1_CtrPanel_DisIndxMu;
+            internal TextBox tab1_CtrPanel_RandomSeed;
+            internal TextBlock tab1_CtrPanel_NoGen;
+            internal TextBlock tab1_CtrPanel_NoVar;
+            internal TextBlock tab1_CtrPanel_NoOb;
+            internal TextBlock tab1_CtrPanel_SearchSzie;
+            internal Ellipse tab1_nullIndicator;
+            internal TextBlock tab1_NoNull;
+            internal ProgressBar progressBar;
+            internal TextBlock tab1_CtrPanel_CurrentGen;
+            internal TextBlock tab1_CtrPanel_ParetoFront;
+            internal TextBlock tab1_CtrPanel_EvalTime;
+            internal TextBlock tab1_CtrPanel_EstimTime;
+            internal TextBlock tab1_CtrPanel_SimTime;
+            internal CheckBox tab1_PcpDynamic;
+            internal CheckBox tab1_Pcp_win;
+            internal CheckBox tab1_SdDynamic;
+            internal CheckBox tab1_Sd_win;
+            internal CheckBox tab1_OSDynamic;
+            internal CheckBox tab1_OS_win;
+            internal CheckBox tab1_ParetoDynamic;
+            internal CheckBox tab1_Autosave;
+            internal CheckBox tab1_MinRhino;
+            internal Button tab1_Start;
+            internal Button tab1_Reset;
+            internal StackPanel tab1_SDGraphs;
+            internal RowDefinition tab1_PCP_row;
+            internal RowDefinition tab1_OS_row;
+            internal Button tab1_EnitrePopulationButton;
+            internal Button tab1_ParetoFront;
+            internal Button tab1_zoomextents;
+            internal HelixViewport3D helixToolKitMain;
+            internal TabItem tab2_WallaceiAnalytics;
+            internal CheckBox tab2_SelSolGenCheckBox;
+            internal CheckBox tab2_SelObRankCheckBox;
+            internal TextBox tab2_selGen;
+            internal TextBox tab2_selSol;
+            internal TextBox tab2_selOb;
+            internal TextBox tab2_selRank;
+            internal CheckBox tab2_sd_win;
+            internal CheckBox tab2_fv_win;
+            internal CheckBox tab2_sdt_win;
+            internal CheckBox tab2_mnt_win;
+            internal TextBlock tab2_solutionSelAddress;
+            internal StackPanel tab2_SelSolInfoG0;
+            internal StackPanel tab2_SelSolInfoG1;
+            internal Grid tab2_DiamondChart;
+            internal Button tab2_drawButton;
+            internal Button tab2_SelectButton;
+            internal Button tab2_AddSelectedSolToExportList;
+            internal ColumnDefinition tab2_sd_col;
+            internal ColumnDefinition tab2_fv_col;
+            internal ColumnDefinition tab2_sdt_col;
+            internal ColumnDefinition Tab2_mnt_col;
+            internal StackPanel tab2_SDGraphs;
+            internal StackPanel tab2_FVGraphs;
+            internal StackPanel tab2_SDTrend;
+            internal StackPanel tab2_MNTrend;
+            internal TabItem tab3_WallaceiSelection;
+            internal StackPanel tab3_pcpStackPanel;
+            internal Button tab3_PcpButton;
+            internal CheckBox tab3_PCPAnalysisCheckBox;
+            internal ComboBox tab3_abalysisPCP;
+            internal TextBox tabe3_FoTextBox;
+            internal TextBlock tab3_noMostRepeatedFV;
+            internal TextBox tabe3_SelRankTextBox;
+            internal TextBlock tab3_FitnessCriteriaName;
+            internal TextBlock tab3_FitnessValue;
+            internal TextBlock tab3_NumberOfRepition;
+            internal Button tab3_runPCPanalysisButton;
+            internal CheckBox tab3_ClustringCheckBox;
+            internal ComboBox tab3_clustering;
+            internal TextBox tabe3_selGenToCluster;
+            internal TextBox tabe3_selNumCluster;
+            internal CheckBox tab3_ParetoGenCluster;
+            internal CheckBox tab3_ParetoAllCluster;
+            internal TextBlock tab3_noClusters;
+            internal Button tab3_runClustering;
+            internal Button tab3_clusteringOnPcp;
+            internal CheckBox tab3_ParetoFrontCheckBox;
+            internal CheckBox tab3_ParetoAllCheckBox;
+            internal TextBlock tab3_NumberOfParetoText;
+            internal Button tab3_showParetoPCP;
+            internal CheckBox tab3_GenerationsCheckBox;
+            internal TextBox tabe3_selGenPCP;
+            internal Button tab3_showGenPCP;
+            internal CheckBox tab3_NullPoolCheckBox;
+            internal TextBlock tab3_nullCountTxt;
+            internal TextBlock tab3_pcpClusterGenTitles;
+            internal CheckBox tab3_selectAll;
+            internal StackPanel Tab3_PCPSolutions;
+            internal ProgressBar progressBarEx;
+            internal StackPanel Tab3_ExportSolutions;
+            internal Button tab3_stopExportButtom;
+            internal CartesianChart tab3_PCP;
+            internal Button tab3_3dSpaceCluster;
+            internal Button tab3_dendroCluster;
+            internal Button tab3_dendro3DCluster;
+            internal Button tab3_zoomextent;
+            internal ColumnDefinition tab3_3dSpaceColumn;
+            internal ColumnDefinition tab3_dendroColumn;
+            internal HelixViewport3D helixToolKitTab3;
+            internal HelixViewport3D helixToolKitTab3_Dendro;
+            internal Grid tab4_webBrowser;
+            internal Button tab4_backButtom;
+            internal Button tab4_forwardButtom;
+            internal Forms.WebBrowser browser;
+            internal Grid tab5_webBrowser;
+            internal System.Windows.Controls.WebBrowser wbSamplePrimer;
+            private bool isComponentLoaded;
+        #endregion
+
+        #region External Import Class ----------------------------------------------------------------------------------------------------------------------
+            [System.Runtime.InteropServices.DllImport("wininet.dll")]
+            private extern static bool InternetGetConnectedState(out int Description, int ReservedValue);
+        #endregion
+
+        //Construction
+        public WallaceiWindow(CalibrationData calibrationData)
+        {
+            #region WPF Attributes
+            InitializeComponent();
+
+            calibration = calibrationData;
+            calibration.abort = false;
+            objectiveNames = new List<string>(calibration.GetObjectiveNames());
+            clusteringMode = 0;
+            calibration.windowOpen = true;
+            initialGenSize = calibration.p0PopulationSize;
+            initialGenCount = calibration.p0GenCount;
+            backgroundWorker = (System.ComponentModel.BackgroundWorker)this.FindResource(TextResources.cpo(23495));
+
+            //Genes and search space
+            List<GH_NumberSlider> sliders = new List<GH_NumberSlider>();
+            List<GalapagosGeneListObject> genePools = new List<GalapagosGeneListObject>();
+            calibration.CollectGenes(sliders, genePools);
+
+            int genePoolGeneCount = 0;
+            foreach (GalapagosGeneListObject genePool in genePools)
+            {
+                genePoolGeneCount += genePool.Count;
+            }
+
+            int variableCount = 0;
+            foreach (GH_NumberSlider slider in sliders)
+            {
+                variableCount += slider.TickCount + 1;
+            }
+            foreach (GalapagosGeneListObject genePool in genePools)
+            {
+                variableCount += (genePool.TickCount + 1) * genePool.Count;
+            }
+
+            double searchSpace = 1.0;
+            foreach (GH_NumberSlider slider in sliders)
+            {
+                searchSpace *= slider.TickCount + 1;
+            }
+            foreach (GalapagosGeneListObject genePool in genePools)
+            {
+                searchSpace *= Math.Pow((double)(genePool.TickCount + 1), (double)genePool.Count);
+            }
+            Rhino.RhinoApp.WriteLine(TextResources.cpo(23510) + searchSpace.ToString());
+
+            double searchPower = Math.Floor(Math.Log10(searchSpace));
+            string searchSize = Math.Round(searchSpace / Math.Pow(10, searchPower), 1).ToString() + "e" + searchPower.ToString();
+
+            generationCount = genePoolGeneCount + sliders.Count();
+
+            #region Tab1
+            //File Data
+            tab1_CtrPanel_NoOb.Text = calibration.pCPOptimisationObjs.Count().ToString();
+
+            //Set Panel Values
+            tab1_CtrPanel_NoGen.Text = generationCount.ToString();
+            tab1_CtrPanel_NoVar.Text = variableCount.ToString();
+            tab1_CtrPanel_SearchSzie.Text = searchSize;
+
+            //Set Parameter Settings
+            tab1_CtrPanel_PopSzie.Text = (int.Parse(tab1_CtrPanel_GenCount.Text) * int.Parse(tab1_CtrPanel_GenSize.Text)).ToString();
+            tab1_CtrPanel_MutRate.Text = "";
+            tab1_CtrPanel_MutRate.IsEnabled = false;
+
+            if (calibration.p0PopulationSize != -1 && calibration.p0GenCount != -1)
+            {
+                tab1_CtrPanel_GenCount.Text = calibration.p0GenCount.ToString();
+                tab1_CtrPanel_GenSize.Text = calibration.p0PopulationSize.ToString();
+            }
+
+            if (calibration.simulationTime != 0 && tab1_CtrPanel_SimTime != null)
+            {
+                tab1_CtrPanel_SimTime.Text = FormatElapsedTime(calibration.simulationTime);
+            }
+
+            //PCP - Into right format
+            parallelCoordinatePlot = CreateParallelCoordinateSeries();
+
+            //PCP list axis lable
+            tab1_pcpLabes = CreateLabels(calibration.pCPOptimisationObjs.Count());
+
+            //Preload the x axis PCP
+            ParallelCharts = CreateSdCharts(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+
+            //Preload the axis lines
+            BuildAxisModel();
+
+            //Build the x and y axis
+            DrawAxisLabels(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+            #endregion
+
+            #region Tab 2 - Analytics
+            Charts = CreateSdCharts2(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+
+            //FV And SD Trends
+            FvCharts = CreateFvCharts(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+            DiamondCharts = CreateSdTrendCharts(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+            AverageCharts = CreateMnTrendCharts(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+
+            for (int i = 0; i < calibration.optimisationInfoTitles.Count(); i++)
+            {
+                string title = calibration.optimisationInfoTitles[i];
+                BuildSolutionInfoGroup0(title, i + 1);
+                cellLabels.Add(BuildSolutionInfoGroup1());
+                diamondAxisLabels.Add("Axis" + (i + 1).ToString());
+            }
+            calibration.objectiveCount = calibration.optimisationInfoTitles.Count();
+
+            diamondAxesArray = diamondAxisLabels.ToArray();
+            diamondLines = new ObservableCollection<ChartLine>();
+            #endregion
+
+            #region Tab 3
+            parallelCoordinatePlotTab3 = CreateSeriesCollection();
+            #endregion
+
+            //Help pages when a connection is available
+            int connectionDescription;
+            if (InternetGetConnectedState(out connectionDescription, 0))
+            {
+                browser.Navigate(TextResources.cpo(22587));
+                wbSamplePrimer.Navigate(TextResources.cpo(22550));
+            }
+
+            this.DataContext = this;
+            #endregion
+        }
+
+        //Control the PCP - stack arraged - x axis - Value
+        public SeriesCollection parallelCoordinatePlot
+        {
+            get { return parallelCoordinateSeries; }
+            set { parallelCoordinateSeries = value; }
+        }
+
+        public string[] tab1_pcpLabes
+        {
+            get { return pcpLabels; }
+            set { pcpLabels = value; }
+        }
+
+        private SeriesCollection CreateParallelCoordinateSeries()
+        {
+            return new SeriesCollection();
+        }
+
+        //Draw PCP - Cross lines
+        private void AddLineSeries(SeriesCollection charList, List<double> plotY_axis, int solCount, int solInex)
+        {
+            int colour_level = (int)Math.Floor((double)((solInex * 255) / solCount));
+
+            SolidColorBrush stacked_sol_colour = new SolidColorBrush(Color.FromArgb(200, (byte)(255 - colour_level), 0, (byte)colour_level));
+
+            ChartValues<double> sd_sol = new ChartValues<double>(plotY_axis);
+
+            var line = new LiveCharts.Wpf.LineSeries
+            {
+                Values = sd_sol,
+                LineSmoothness = 0.0,
+                Opacity = 0.9,
+                Fill = Brushes.Transparent,
+                Stroke = stacked_sol_colour,
+                PointGeometry = null,
+                DataLabels = false,
+                StrokeThickness = 0.7
+            };
+            charList.Add(line);
+
+            DataContext = this;
+        }
+
+        //Label are collector - pcp
+        private string[] CreateLabels(int xAxis)
+        {
+            List<string> _asd = new List<string>();
+
+            for (int a = 0; a < xAxis; a++)
+            {
+                string asd = "Obj_" + (a + 1).ToString();
+
+                _asd.Add(asd);
+            }
+
+            return _asd.ToArray();
+
+        }
+        #region PCP
+
+        //List of line graphs - PCP
+        public List<CartesianChart> ParallelCharts
+        {
+            get { return sdCharts; }
+            set { sdCharts = value; }
+        }
+
+        //PCP 0 - Pre and Post process
+        private List<CartesianChart> CreateSdCharts(int noGraphs, List<string> xAxisLables)
+        {
+
+            List<CartesianChart> charList = new List<CartesianChart>();
+
+            //create the number of PCPs
+            for (int i = 0; i < noGraphs; i++)
+            {
+                charList.Add(new CartesianChart()
+                {
+                    Height = 300
+                });
+
+                charList[i].DisableAnimations = true;
+                charList[i].Hoverable = false;
+                charList[i].LegendLocation = LegendLocation.None;
+                charList[i].DataTooltip = null;
+
+            }
+
+            for (int LabelRow = 0; LabelRow < xAxisLables.Count; LabelRow++)
+            {
+                charList[LabelRow].AxisX.Add(new LiveCharts.Wpf.Axis
+                {
+                    Title = "Obj_" + (LabelRow + 1).ToString() + "\n" + xAxisLables[LabelRow]
+                });
+                //Remove the y axis
+                charList[LabelRow].AxisY.Add(new LiveCharts.Wpf.Axis
+                {
+                    ShowLabels = false
+                });
+            }
+
+            foreach (var chart in charList)
+            {
+                tab1_SDGraphs.Children.Add(chart);
+            }
+
+            return charList;
+
+        }
+
+        public Model3D axis
+        {
+            get { return axisModel; }
+            set { axisModel = value; }
+        }
+
+        //Control - Draw the line
+        private void AddPointSeries(CartesianChart chartSelectio, List<double> yData, List<double> zData, int solCount, int solInex)
+        {
+            int colour_level = (int)Math.Floor((double)((solInex * 255) / solCount));
+
+            //Define array size of coloracy
+            SolidColorBrush zAxisColor_sol = new SolidColorBrush(Color.FromArgb(200, (byte)(255 - colour_level), 0, (byte)colour_level));
+
+            //Count and define the array size
+            ChartValues<ObservablePoint> sd_sol = new ChartValues<ObservablePoint>();
+
+            //Index and Y value
+            for (int a = 0; a < yData.Count(); a++)
+            {
+                sd_sol.Add(new ObservablePoint(yData[a], zData[a]));
+            }
+
+
+            var line = new LiveCharts.Wpf.LineSeries
+            {
+                Title = TextResources.cpo(22693),
+                Values = sd_sol,
+                LineSmoothness = 1.0,
+                Opacity = 0.9,
+                Fill = Brushes.Transparent,
+                Stroke = zAxisColor_sol,
+                PointGeometry = null,
+                DataLabels = false,
+                StrokeThickness = 0.7,
+
+            };
+
+            chartSelectio.Series.Add(line);
+
+
+
+            DataContext = this;
+
+        }
+
+        //List of Standard Diviation
+        private double CalculateStandardDeviation(List<double> sample)
+        {
+            double avg = sample.Average();
+            List<double> sd_Calc = new List<double>();
+            foreach (double val in sample)
+            {
+                sd_Calc.Add((val - avg)*(val - avg));
+            }
+            return Math.Sqrt(sd_Calc.Average());
+        }
+        //Offsets around the average
+        private List<double> CreateOffsetValues(double modifier, List<double> _scoreList)
+        {
+            return new List<double> {
+
+                _scoreList.Average() + modifier * 3.0, //- right X
+
+                _scoreList.Average() + modifier * 2.5, //- right X
+                
+                _scoreList.Average() + modifier * 2.0, //- right X
+                
+                _scoreList.Average() + modifier * 1.5, //- right X
+                
+                _scoreList.Average() + modifier * 1.0, //- right X
+                
+                _scoreList.Average() + modifier * 0.5, //- right X
+                
+                _scoreList.Average() + modifier * 0.25, //- right X
+                
+                _scoreList.Average() + modifier * 0,  //- Average X
+                
+                _scoreList.Average() + modifier * -0.25, //- left X
+                
+                _scoreList.Average() + modifier * -0.50, //- left X
+                
+                _scoreList.Average() + modifier * -1.0, //- left X
+                
+                _scoreList.Average() + modifier * -1.5, //- left X
+                
+                _scoreList.Average() + modifier * -2.0, //- left X
+                
+                _scoreList.Average() + modifier * -2.5, //- left X
+                
+                _scoreList.Average() + modifier * -3.0 //- left X
+            };
+        }
+        //Deal 1 - Y axis mapping 
+        private List<double> CalculateGaussianDensity(List<double> SD, double score, List<double> _scoreList)
+        {
+            List<double> _SqSdList = new List<double>();
+
+            foreach (double val in SD)
+            {
+                _SqSdList.Add(((double)1 / score) * Math.Sqrt(2 * Math.PI) * Math.Pow(Math.E, -1 * (Math.Pow((val - _scoreList.Average()), 2) / (Math.Pow(score, 2) * 2))));
+            }
+
+            return _SqSdList;
+        }
+
+        //Co-ordinate System - axis arrows
+        private void BuildAxisModel()
+        {
+            Model3DGroup axisGroup = new Model3DGroup();
+            MeshBuilder meshBuilder = new MeshBuilder(false, false, false);
+            meshBuilder.AddArrow(new Point3D(0, 0, 0), new Point3D(10, 0, 0), 0.05, 5, 18);
+            meshBuilder.AddArrow(new Point3D(0, 0, 0), new Point3D(0, 10, 0), 0.05, 5, 18);
+            meshBuilder.AddArrow(new Point3D(0, 0, 0), new Point3D(0, 0, 10), 0.05, 5, 18);
+            MeshGeometry3D axisMesh = meshBuilder.ToMesh(true);
+
+            Material axisMaterial = MaterialHelper.CreateMaterial(Colors.Gray);
+            axisGroup.Children.Add(new GeometryModel3D
+            {
+                Geometry = axisMesh,
+                Material = axisMaterial
+            });
+
+            axis = axisGroup;
+        }
+        #endregion
+    }
+
+}

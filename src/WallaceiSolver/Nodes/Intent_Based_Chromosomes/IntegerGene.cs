@@ -1,0 +1,69 @@
+using System;
+
+public class IntegerGene : Value
+{
+
+    /// <summary>
+    /// Local variables
+    /// </summary>
+    /// 
+
+    private int DecodedValue;
+    public int Minimum;
+    public int Maximum;
+
+    /// <summary>
+    /// Access the Decoded value of the gene.
+    /// </summary>
+    public int Value2
+    {
+        get { return DecodedValue; }
+        set { DecodedValue = value; }
+    }
+
+    public IntegerGene()
+    {
+        Minimum = int.MinValue;
+        Maximum = int.MaxValue;
+        Value2 = 0;
+    }
+
+    public IntegerGene(int LowerRange, int UpperRange)
+    {
+        Minimum = LowerRange;
+        Maximum = UpperRange;
+        Value2 = RandomUtil.NextInt(LowerRange, UpperRange);
+    }
+
+    public IntegerGene(int value, int LowerRange, int UpperRange)
+    {
+        Value2 = value;
+        Minimum = LowerRange;
+        Maximum = UpperRange;
+    }
+
+    public IntegerGene(Value copyGene)
+    {
+        this.Minimum = (int)copyGene.Attachment;
+        this.Maximum = (int)copyGene.Annotation;
+        this.Value2 = (int)copyGene.Metadata;
+    }
+
+    public override Value Copy()
+    {
+        try
+        {
+            return new IntegerGene(this);
+        }
+        catch (Exception)
+        {
+            Console.WriteLine("Could not copy " + GetType().FullName + ".");
+            return null;
+        }
+    }
+
+    public override string ToString()
+    {
+        return Value2.ToString();
+    }
+}

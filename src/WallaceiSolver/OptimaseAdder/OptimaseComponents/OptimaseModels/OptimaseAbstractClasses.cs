@@ -1,0 +1,17 @@
+using System;
+
+//SOLVING COMPONENTS
+//1.DNA ABSTRACT
+public abstract class Value
+{
+    #region props
+    public abstract Value Clone();
+    public object Metadata { get; set; }
+    public object Attachment { get; set; }
+    public object Annotation { get; set; }
+    public System.Type RuntimeType()
+    {
+        return this.GetType();
+    }
+    #endregion //end of props
+}//end of Value

@@ -1,0 +1,24 @@
+//MANIPULATORS
+public abstract class Processor
+{
+    #region props
+    public abstract Value[] CreateValues();
+    public GenomeDescriptor Context { get; set; }
+    #endregion //end of props
+
+    public Processor(GenomeDescriptor context)
+    {
+        this.Context = context;
+    }
+
+    public virtual Value[] CloneAll(Value[] parents)
+    {
+        Value[] childMutSpc = new Value[parents.Length];
+        for (int i = 0; i < parents.Length; i++)
+        {
+            Value childSpc = parents[i].Clone();
+            childMutSpc[i] = childSpc;
+        }
+        return childMutSpc;
+    }
+}//end of Processor
