@@ -12,14 +12,14 @@ public class GalapagosRandomizeComponent : GH_Component
 {
     public GH_Canvas ActiveCanvas;
 
-    public GalapagosRandomizeComponent() : base(StringTable.cpo(11918), StringTable.cpo(12008), StringTable.cpo(12007), StringTable.cpo(12286), StringTable.cpo(12277))
+    public GalapagosRandomizeComponent() : base(StringTable.Get(11918), StringTable.Get(12008), StringTable.Get(12007), StringTable.Get(12286), StringTable.Get(12277))
     {
         ActiveCanvas = Grasshopper.Instances.ActiveCanvas;
     }
 
     protected override void RegisterInputParams(GH_InputParamManager inputs)
     {
-        inputs.AddBooleanParameter(StringTable.cpo(12250), StringTable.cpo(11307), StringTable.cpo(11308), GH_ParamAccess.item);
+        inputs.AddBooleanParameter(StringTable.Get(12250), StringTable.Get(11307), StringTable.Get(11308), GH_ParamAccess.item);
     }
 
     protected override void RegisterOutputParams(GH_OutputParamManager outputs)
@@ -49,7 +49,7 @@ public class GalapagosRandomizeComponent : GH_Component
                 {
                     if (current is GalapagosGeneListObject)
                     {
-                        if (((GalapagosGeneListObject)current).NickName.Split('_')[0] == StringTable.cpo(11429))
+                        if (((GalapagosGeneListObject)current).NickName.Split('_')[0] == StringTable.Get(11429))
                         {
                             geneLists.Add(current);
                         }
@@ -71,9 +71,9 @@ public class GalapagosRandomizeComponent : GH_Component
                 {
                     if (item is GH_NumberSlider)
                     {
-                        if (((GH_NumberSlider)item).NickName.Contains(StringTable.cpo(11449)))
+                        if (((GH_NumberSlider)item).NickName.Contains(StringTable.Get(11449)))
                         {
-                            if (((GH_NumberSlider)item).NickName.Split('_')[0] == StringTable.cpo(11429))
+                            if (((GH_NumberSlider)item).NickName.Split('_')[0] == StringTable.Get(11429))
                                 sliders.Add(item);
                         }
                     }
@@ -107,7 +107,7 @@ public class GalapagosRandomizeComponent : GH_Component
     {
         get
         {
-            return new Guid(StringTable.cpo(11452));
+            return new Guid(StringTable.Get(11452));
         }
     }
 }

@@ -25,7 +25,7 @@ namespace WALLACEI.Properties
             {
                 if (resourceMan == null)
                 {
-                    resourceMan = new ResourceManager(TextResources.Get(20271), typeof(Resources).Assembly);
+                    resourceMan = new ResourceManager(StringTable.Get(20271), typeof(Resources).Assembly);
                 }
                 return resourceMan;
             }
@@ -48,7 +48,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20233), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20233), resourceCulture);
             }
         }
 
@@ -56,7 +56,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20248), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20248), resourceCulture);
             }
         }
 
@@ -64,7 +64,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20247), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20247), resourceCulture);
             }
         }
 
@@ -72,7 +72,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20325), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20325), resourceCulture);
             }
         }
 
@@ -80,7 +80,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20296), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20296), resourceCulture);
             }
         }
 
@@ -88,7 +88,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20295), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20295), resourceCulture);
             }
         }
 
@@ -96,7 +96,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20306), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20306), resourceCulture);
             }
         }
 
@@ -104,7 +104,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20397), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20397), resourceCulture);
             }
         }
 
@@ -112,7 +112,7 @@ namespace WALLACEI.Properties
         {
             get
             {
-                return (Bitmap)Manager.GetObject(TextResources.Get(20403), resourceCulture);
+                return (Bitmap)Manager.GetObject(StringTable.Get(20403), resourceCulture);
             }
         }
     }

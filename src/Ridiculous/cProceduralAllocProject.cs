@@ -17,20 +17,20 @@ public class GridLabelComponent : GH_Component
     private readonly List<Text3d> caseTags = new List<Text3d>();
     private readonly List<Text3d> seriesTags = new List<Text3d>();
 
-    public GridLabelComponent() : base(StringTable.cpo(21112), StringTable.cpo(21069), StringTable.cpo(21081), StringTable.cpo(21233), StringTable.cpo(21192))
+    public GridLabelComponent() : base(StringTable.Get(21112), StringTable.Get(21069), StringTable.Get(21081), StringTable.Get(21233), StringTable.Get(21192))
     {
     }
 
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {
-        pManager.AddNumberParameter(StringTable.cpo(21189), StringTable.cpo(21189), StringTable.cpo(21206), GH_ParamAccess.list);
-        pManager.AddGenericParameter(StringTable.cpo(21327), StringTable.cpo(21327), StringTable.cpo(21314), GH_ParamAccess.list);
-        pManager.AddGenericParameter(StringTable.cpo(21480), StringTable.cpo(21500), StringTable.cpo(21448), GH_ParamAccess.list);
+        pManager.AddNumberParameter(StringTable.Get(21189), StringTable.Get(21189), StringTable.Get(21206), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.Get(21327), StringTable.Get(21327), StringTable.Get(21314), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.Get(21480), StringTable.Get(21500), StringTable.Get(21448), GH_ParamAccess.list);
         
-        pManager.AddNumberParameter(StringTable.cpo(20552), StringTable.cpo(20652), StringTable.cpo(20645), GH_ParamAccess.item);
-        pManager.AddNumberParameter(StringTable.cpo(20731), StringTable.cpo(20703), StringTable.cpo(20688), GH_ParamAccess.item);
-        pManager.AddNumberParameter(StringTable.cpo(20758), StringTable.cpo(20836), StringTable.cpo(20850), GH_ParamAccess.item);
-        pManager.AddIntegerParameter(StringTable.cpo(20926), StringTable.cpo(20879), StringTable.cpo(20871), GH_ParamAccess.item, 0);
+        pManager.AddNumberParameter(StringTable.Get(20552), StringTable.Get(20652), StringTable.Get(20645), GH_ParamAccess.item);
+        pManager.AddNumberParameter(StringTable.Get(20731), StringTable.Get(20703), StringTable.Get(20688), GH_ParamAccess.item);
+        pManager.AddNumberParameter(StringTable.Get(20758), StringTable.Get(20836), StringTable.Get(20850), GH_ParamAccess.item);
+        pManager.AddIntegerParameter(StringTable.Get(20926), StringTable.Get(20879), StringTable.Get(20871), GH_ParamAccess.item, 0);
         Hidden = true;
 
         Params.Input[1].Optional = true;
@@ -42,12 +42,12 @@ public class GridLabelComponent : GH_Component
 
     protected override void RegisterOutputParams(GH_OutputParamManager pManager)
     {
-        pManager.AddGenericParameter(StringTable.cpo(22043), StringTable.cpo(22112), StringTable.cpo(22129), GH_ParamAccess.list);
-        pManager.AddGenericParameter(StringTable.cpo(22198), StringTable.cpo(22149), StringTable.cpo(22168), GH_ParamAccess.list);
-        pManager.AddGenericParameter(StringTable.cpo(22215), StringTable.cpo(22312), StringTable.cpo(22309), GH_ParamAccess.list);
-        pManager.AddMeshParameter(StringTable.cpo(22297), StringTable.cpo(22382), StringTable.cpo(22375), GH_ParamAccess.list);
-        pManager.AddNumberParameter(StringTable.cpo(22343), StringTable.cpo(22443), StringTable.cpo(22435), GH_ParamAccess.list);
-        pManager.AddGenericParameter(StringTable.cpo(22402), StringTable.cpo(22419), StringTable.cpo(22422), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.Get(22043), StringTable.Get(22112), StringTable.Get(22129), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.Get(22198), StringTable.Get(22149), StringTable.Get(22168), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.Get(22215), StringTable.Get(22312), StringTable.Get(22309), GH_ParamAccess.list);
+        pManager.AddMeshParameter(StringTable.Get(22297), StringTable.Get(22382), StringTable.Get(22375), GH_ParamAccess.list);
+        pManager.AddNumberParameter(StringTable.Get(22343), StringTable.Get(22443), StringTable.Get(22435), GH_ParamAccess.list);
+        pManager.AddGenericParameter(StringTable.Get(22402), StringTable.Get(22419), StringTable.Get(22422), GH_ParamAccess.list);
     }
 
     protected override void SolveInstance(IGH_DataAccess DA)
@@ -138,7 +138,7 @@ public class GridLabelComponent : GH_Component
             var TextX = new GH_Point(OutAllDefPoints[i]);
             OutTreeAllPoints.Append(TextX, paths);
 
-            var TextString = StringTable.cpo(21515) + CrossRefAllValsTV.get_Path(i).get_Dimension(0) + StringTable.cpo(21517) + CrossRefAllValsTV.get_Path(i).get_Dimension(1);
+            var TextString = StringTable.Get(21515) + CrossRefAllValsTV.get_Path(i).get_Dimension(0) + StringTable.Get(21517) + CrossRefAllValsTV.get_Path(i).get_Dimension(1);
             var plane = Plane.WorldXY;
 
             var originT = new Point3d(OutAllDefPoints[i].X, OutAllDefPoints[i].Y - OverrideTextHeight * 2, 0);
@@ -150,7 +150,7 @@ public class GridLabelComponent : GH_Component
 
             if (i == CrossRefAllValsTV.PathCount - 1)
             {
-                var finalRangeString = StringTable.cpo(21531) + CrossRefAllValsTV.PathCount + StringTable.cpo(21627) + CrossRefNumberChannelsFinalTV.PathCount;
+                var finalRangeString = StringTable.Get(21531) + CrossRefAllValsTV.PathCount + StringTable.Get(21627) + CrossRefNumberChannelsFinalTV.PathCount;
                 var finalRangePlane = Plane.WorldXY;
                 var finalRangeOrigin = new Point3d(OutAllDefPoints[0].X, OutAllDefPoints[0].Y - OverrideTextHeight * 15, 0);
                 finalRangePlane.Origin = finalRangeOrigin;
@@ -341,7 +341,7 @@ public class GridLabelComponent : GH_Component
 
             for (var k = 0; k < CrossRefNumberChannelsFinalTV.get_Branch(path).Count; k++)
             {
-                var CaseString = StringTable.cpo(21618) + (k + 1) + StringTable.cpo(21621) + CrossRefNumberChannelsFinalTV.get_Branch(path)[k];
+                var CaseString = StringTable.Get(21618) + (k + 1) + StringTable.Get(21621) + CrossRefNumberChannelsFinalTV.get_Branch(path)[k];
                 var plane3 = Plane.WorldXY;
                 pt = new Point3d(originT.X, originT.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
                 plane3.Origin = pt;
@@ -360,7 +360,7 @@ public class GridLabelComponent : GH_Component
             {
                 for (var k = 0; k < CrossRefAllOtherGeomsTV.get_Branch(paths).Count; k++)
                 {
-                    var CaseString = StringTable.cpo(21577) + (k + 1) + StringTable.cpo(21621) + CrossRefAllOtherGeomsTV.get_Branch(path)[k];
+                    var CaseString = StringTable.Get(21577) + (k + 1) + StringTable.Get(21621) + CrossRefAllOtherGeomsTV.get_Branch(path)[k];
                     var plane3 = Plane.WorldXY;
                     pt2 = new Point3d(pt.X, pt.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
                     plane3.Origin = pt2;
@@ -377,7 +377,7 @@ public class GridLabelComponent : GH_Component
             {
                 for (var k = 0; k < TempSerieRandomPoints.Count; k++)
                 {
-                    var CaseString = StringTable.cpo(21573) + (k + 1) + StringTable.cpo(21621) + TempSerieRandomPoints[k];
+                    var CaseString = StringTable.Get(21573) + (k + 1) + StringTable.Get(21621) + TempSerieRandomPoints[k];
                     var plane3 = Plane.WorldXY;
                     if (hasSimulatedData)
                     {
@@ -450,5 +450,5 @@ public class GridLabelComponent : GH_Component
 
     protected override Bitmap Icon => Resources.Image1;
 
-    public override Guid ComponentGuid => new Guid(StringTable.cpo(21591));
+    public override Guid ComponentGuid => new Guid(StringTable.Get(21591));
 }

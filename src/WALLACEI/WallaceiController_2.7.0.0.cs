@@ -220,7 +220,7 @@ namespace WALLACEI
             calibration.windowOpen = true;
             initialGenSize = calibration.p0PopulationSize;
             initialGenCount = calibration.p0GenCount;
-            backgroundWorker = (System.ComponentModel.BackgroundWorker)this.FindResource(TextResources.cpo(23495));
+            backgroundWorker = (System.ComponentModel.BackgroundWorker)this.FindResource(StringTable.Get(23495));
 
             //Genes and search space
             List<GH_NumberSlider> sliders = new List<GH_NumberSlider>();
@@ -252,7 +252,7 @@ namespace WALLACEI
             {
                 searchSpace *= Math.Pow((double)(genePool.TickCount + 1), (double)genePool.Count);
             }
-            Rhino.RhinoApp.WriteLine(TextResources.cpo(23510) + searchSpace.ToString());
+            Rhino.RhinoApp.WriteLine(StringTable.Get(23510) + searchSpace.ToString());
 
             double searchPower = Math.Floor(Math.Log10(searchSpace));
             string searchSize = Math.Round(searchSpace / Math.Pow(10, searchPower), 1).ToString() + "e" + searchPower.ToString();
@@ -329,8 +329,8 @@ namespace WALLACEI
             int connectionDescription;
             if (InternetGetConnectedState(out connectionDescription, 0))
             {
-                browser.Navigate(TextResources.cpo(22587));
-                wbSamplePrimer.Navigate(TextResources.cpo(22550));
+                browser.Navigate(StringTable.Get(22587));
+                wbSamplePrimer.Navigate(StringTable.Get(22550));
             }
 
             this.DataContext = this;
@@ -473,7 +473,7 @@ namespace WALLACEI
 
             var line = new LiveCharts.Wpf.LineSeries
             {
-                Title = TextResources.cpo(22693),
+                Title = StringTable.Get(22693),
                 Values = sd_sol,
                 LineSmoothness = 1.0,
                 Opacity = 0.9,

@@ -82,7 +82,7 @@ namespace WALLACEI
                 legendText.TextDirection = new Vector3D(1, 0, 0);
                 legendText.UpDirection = new Vector3D(0, 1, 0);
                 legendText.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                legendText.Text = TextResources.cpo(23676) + (i + 1).ToString();
+                legendText.Text = StringTable.Get(23676) + (i + 1).ToString();
                 legendText.Height = 0.5;
                 legendTexts.Add(legendText);
             }

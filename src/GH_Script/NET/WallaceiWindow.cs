@@ -69,7 +69,7 @@ namespace WALLACEI
             window.Focus();
             e.Handled = true;
 
-            window.Title = TextResources.cpo(24118) + row + TextResources.cpo(24095);
+            window.Title = StringTable.Get(24118) + row + StringTable.Get(24095);
             window.Height = 800;
             window.Width = 1294;
 
@@ -98,7 +98,7 @@ namespace WALLACEI
             }
             catch
             {
-                MessageBox.Show(TextResources.cpo(24175));
+                MessageBox.Show(StringTable.Get(24175));
             }
         }
 

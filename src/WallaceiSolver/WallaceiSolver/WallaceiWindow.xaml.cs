@@ -29,7 +29,7 @@ namespace WALLACEI
             chartWindow.Show();
             chartWindow.Focus();
             e.Handled = true;
-            chartWindow.Title = TextResources.cpo(24337) + chartTitle + TextResources.cpo(24386); // Set the title of the new window
+            chartWindow.Title = StringTable.Get(24337) + chartTitle + StringTable.Get(24386); // Set the title of the new window
             chartWindow.Height = 800; // Set the height of the window
             chartWindow.Width = 1294; // Set the width of the window
 
@@ -66,7 +66,7 @@ namespace WALLACEI
             }
             catch
             {
-                MessageBox.Show(TextResources.cpo(24402));
+                MessageBox.Show(StringTable.Get(24402));
             }
         }
 
@@ -75,7 +75,7 @@ namespace WALLACEI
             System.Collections.Generic.List<System.Windows.Controls.TextBlock> textBlocks = new System.Collections.Generic.List<System.Windows.Controls.TextBlock>();
 
             TextBlock numberBlock = new TextBlock(); // Number of the selected solution
-            numberBlock.Text = TextResources.cpo(24448) + solutionNumber + TextResources.cpo(24453) + solutionInfo;
+            numberBlock.Text = StringTable.Get(24448) + solutionNumber + StringTable.Get(24453) + solutionInfo;
             numberBlock.Margin = new System.Windows.Thickness(10, 15, 0, 0);
             numberBlock.TextAlignment = TextAlignment.Left;
             numberBlock.FontSize = 12;
@@ -84,7 +84,7 @@ namespace WALLACEI
             textBlocks.Add(numberBlock);
 
             TextBlock infoBlock = new TextBlock(); // Selected solution info
-            infoBlock.Text = TextResources.cpo(24473);
+            infoBlock.Text = StringTable.Get(24473);
             infoBlock.Margin = new System.Windows.Thickness(50, 0, 0, 0);
             infoBlock.TextAlignment = TextAlignment.Left;
             infoBlock.FontSize = 12;
@@ -92,7 +92,7 @@ namespace WALLACEI
             textBlocks.Add(infoBlock);
 
             TextBlock detailBlock = new TextBlock();
-            detailBlock.Text = TextResources.cpo(24554);
+            detailBlock.Text = StringTable.Get(24554);
             detailBlock.Margin = new System.Windows.Thickness(50, 0, 0, 0);
             detailBlock.TextAlignment = TextAlignment.Left;
             detailBlock.FontSize = 12;
@@ -111,7 +111,7 @@ namespace WALLACEI
 
             // Display Solutions to Export text message box
             TextBlock exportBlock = new TextBlock();
-            exportBlock.Text = TextResources.cpo(24548) + generation.ToString() + TextResources.cpo(24574) + solution.ToString();
+            exportBlock.Text = StringTable.Get(24548) + generation.ToString() + StringTable.Get(24574) + solution.ToString();
             exportBlock.Margin = new System.Windows.Thickness(30, 5, 0, 0);
             exportBlock.TextAlignment = TextAlignment.Left;
             exportBlock.FontSize = 11;
@@ -130,7 +130,7 @@ namespace WALLACEI
             tab2_SelSolInfoG1.Children.Add(headerBlock);
 
             TextBlock firstBlock = new TextBlock();
-            firstBlock.Text = TextResources.cpo(24564);
+            firstBlock.Text = StringTable.Get(24564);
             firstBlock.Margin = new System.Windows.Thickness(-80, 0, 0, 0);
             firstBlock.TextAlignment = TextAlignment.Left;
             firstBlock.FontSize = 12;
@@ -138,7 +138,7 @@ namespace WALLACEI
             textBlocks.Add(firstBlock);
 
             TextBlock secondBlock = new TextBlock();
-            secondBlock.Text = TextResources.cpo(24564);
+            secondBlock.Text = StringTable.Get(24564);
             secondBlock.Margin = new System.Windows.Thickness(-80, 0, 0, 0);
             secondBlock.TextAlignment = TextAlignment.Left;
             secondBlock.FontSize = 12;
@@ -209,7 +209,7 @@ namespace WALLACEI
                 int shade = colorIndex * 255 / total;
                 var stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)115, (byte)(255 - shade), (byte)0, (byte)(shade)));
                 LiveCharts.ChartValues<double> rowValues = new LiveCharts.ChartValues<double>(rows[row]);
-                var lineSeries = new LineSeries { Title = TextResources.cpo(24520), Values = rowValues, LineSmoothness = 0, Opacity = 0.9, Fill = System.Windows.Media.Brushes.Transparent, Stroke = stroke, PointGeometry = null, DataLabels = false, StrokeThickness = 0.5 };
+                var lineSeries = new LineSeries { Title = StringTable.Get(24520), Values = rowValues, LineSmoothness = 0, Opacity = 0.9, Fill = System.Windows.Media.Brushes.Transparent, Stroke = stroke, PointGeometry = null, DataLabels = false, StrokeThickness = 0.5 };
                 LiveCharts.Wpf.LineSeries series = lineSeries;
                 System.Collections.Generic.List<LiveCharts.Wpf.LineSeries> target = lineSeriesList;
                 LiveCharts.Wpf.LineSeries seriesToAdd = series;
@@ -228,7 +228,7 @@ namespace WALLACEI
                 int shade = colorIndex * 255 / total;
                 var stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)115, (byte)(255 - shade), (byte)0, (byte)(shade)));
                 LiveCharts.ChartValues<double> rowValues = new LiveCharts.ChartValues<double>(rows[row]);
-                var lineSeries = new LineSeries { Title = TextResources.cpo(24538), Values = rowValues, LineSmoothness = 0, Opacity = 0.9, Fill = System.Windows.Media.Brushes.Transparent, Stroke = stroke, PointGeometry = null, DataLabels = false, StrokeThickness = 0.5 };
+                var lineSeries = new LineSeries { Title = StringTable.Get(24538), Values = rowValues, LineSmoothness = 0, Opacity = 0.9, Fill = System.Windows.Media.Brushes.Transparent, Stroke = stroke, PointGeometry = null, DataLabels = false, StrokeThickness = 0.5 };
                 LiveCharts.Wpf.LineSeries series = lineSeries;
                 System.Collections.Generic.List<LiveCharts.Wpf.LineSeries> target = lineSeriesList;
                 LiveCharts.Wpf.LineSeries seriesToAdd = series;

@@ -20,54 +20,54 @@ public class OptimizerBenchmarkA
 
         if (args.Length == 1)
         {
-            object[] problemParams = { StringTable.cpo(4811) };
+            object[] problemParams = { StringTable.Get(4811) };
             problem = ProblemLoader.aik(args[0], problemParams);
         }
         else if (args.Length == 2)
         {
-            object[] problemParams = { StringTable.cpo(4811) };
+            object[] problemParams = { StringTable.Get(4811) };
             problem = ProblemLoader.aik(args[0], problemParams);
             experiment = new Experiment(problem, args[1]);
         }
         else
         {
-            problem = new BenchmarkFunction(StringTable.cpo(4811), 3);
+            problem = new BenchmarkFunction(StringTable.Get(4811), 3);
         }
 
         SwarmOptimizer optimizer = new SwarmOptimizer(problem);
-        optimizer.bkk(StringTable.cpo(4814), 20);
-        optimizer.bkk(StringTable.cpo(4831), 10);
-        optimizer.bkk(StringTable.cpo(4907), 10);
-        optimizer.bkk(StringTable.cpo(4903), 100);
-        optimizer.bkk(StringTable.cpo(4915), 25000);
+        optimizer.bkk(StringTable.Get(4814), 20);
+        optimizer.bkk(StringTable.Get(4831), 10);
+        optimizer.bkk(StringTable.Get(4907), 10);
+        optimizer.bkk(StringTable.Get(4903), 100);
+        optimizer.bkk(StringTable.Get(4915), 25000);
 
         parameters = new Dictionary<string, object>();
-        parameters.Add(StringTable.cpo(4876), 0.9);
-        parameters.Add(StringTable.cpo(4888), 20.0);
-        barrier = BarrierTerm.aor(StringTable.cpo(4974), parameters);
+        parameters.Add(StringTable.Get(4876), 0.9);
+        parameters.Add(StringTable.Get(4888), 20.0);
+        barrier = BarrierTerm.aor(StringTable.Get(4974), parameters);
 
         parameters = new Dictionary<string, object>();
-        parameters.Add(StringTable.cpo(4876), 1.0 / problem.GeneCount);
-        parameters.Add(StringTable.cpo(4888), 20.0);
-        mutation = MutationFactory.anb(StringTable.cpo(4985), parameters);
+        parameters.Add(StringTable.Get(4876), 1.0 / problem.GeneCount);
+        parameters.Add(StringTable.Get(4888), 20.0);
+        mutation = MutationFactory.anb(StringTable.Get(4985), parameters);
 
         parameters = new Dictionary<string, object>();
-        parameters.Add(StringTable.cpo(4942), 1);
-        parameters.Add(StringTable.cpo(4956), problem);
-        parameters.Add(StringTable.cpo(4948), mutation);
+        parameters.Add(StringTable.Get(4942), 1);
+        parameters.Add(StringTable.Get(4956), problem);
+        parameters.Add(StringTable.Get(4948), mutation);
         stopCondition = new StopCondition(parameters);
 
-        optimizer.bki(StringTable.cpo(5027), barrier);
-        optimizer.bki(StringTable.cpo(5049), stopCondition);
+        optimizer.bki(StringTable.Get(5027), barrier);
+        optimizer.bki(StringTable.Get(5049), stopCondition);
 
         initTime = Environment.TickCount;
         RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
         elapsedTime = Environment.TickCount - initTime;
 
-        results.SaveDelimited(StringTable.cpo(5045));
-        results.SaveToFile(StringTable.cpo(5001));
+        results.SaveDelimited(StringTable.Get(5045));
+        results.SaveToFile(StringTable.Get(5001));
 
-        Console.WriteLine(StringTable.cpo(5005) + elapsedTime + StringTable.cpo(5014));
+        Console.WriteLine(StringTable.Get(5005) + elapsedTime + StringTable.Get(5014));
         Console.ReadLine();
     }
 }
@@ -91,43 +91,43 @@ public class OptimizerBenchmarkB
 
         if (args.Length == 1)
         {
-            object[] problemParams = { StringTable.cpo(5099) };
+            object[] problemParams = { StringTable.Get(5099) };
             problem = ProblemLoader.aik(args[0], problemParams);
         }
         else if (args.Length == 2)
         {
-            object[] problemParams = { StringTable.cpo(5099) };
+            object[] problemParams = { StringTable.Get(5099) };
             problem = ProblemLoader.aik(args[0], problemParams);
             experiment = new Experiment(problem, args[1]);
         }
         else
         {
-            problem = new BenchmarkFunction(StringTable.cpo(5099), 3);
+            problem = new BenchmarkFunction(StringTable.Get(5099), 3);
         }
 
         GeneticOptimizer optimizer = new GeneticOptimizer(problem);
-        optimizer.bkk(StringTable.cpo(5102), 100);
-        optimizer.bkk(StringTable.cpo(5119), 250);
+        optimizer.bkk(StringTable.Get(5102), 100);
+        optimizer.bkk(StringTable.Get(5119), 250);
 
         parameters = new Dictionary<string, object>();
-        parameters.Add(StringTable.cpo(5065), 0.5);
-        parameters.Add(StringTable.cpo(5070), 0.5);
-        barrier = BarrierTerm.aor(StringTable.cpo(5068), parameters);
+        parameters.Add(StringTable.Get(5065), 0.5);
+        parameters.Add(StringTable.Get(5070), 0.5);
+        barrier = BarrierTerm.aor(StringTable.Get(5068), parameters);
 
         parameters = null;
-        constraint = ConstraintFactory.amw(StringTable.cpo(4141), parameters);
+        constraint = ConstraintFactory.amw(StringTable.Get(4141), parameters);
 
-        optimizer.bki(StringTable.cpo(4110), barrier);
-        optimizer.bki(StringTable.cpo(4100), constraint);
+        optimizer.bki(StringTable.Get(4110), barrier);
+        optimizer.bki(StringTable.Get(4100), constraint);
 
         initTime = Environment.TickCount;
         RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
         elapsedTime = Environment.TickCount - initTime;
 
-        results.SaveToFile(StringTable.cpo(4114));
-        results.SaveDelimited(StringTable.cpo(4118));
+        results.SaveToFile(StringTable.Get(4114));
+        results.SaveDelimited(StringTable.Get(4118));
 
-        Console.WriteLine(StringTable.cpo(4202) + elapsedTime + StringTable.cpo(4211));
+        Console.WriteLine(StringTable.Get(4202) + elapsedTime + StringTable.Get(4211));
         Console.ReadLine();
     }
 }
@@ -151,51 +151,51 @@ public class OptimizerBenchmarkC
 
         if (args.Length == 1)
         {
-            object[] problemParams = { StringTable.cpo(4208) };
+            object[] problemParams = { StringTable.Get(4208) };
             problem = ProblemLoader.aik(args[0], problemParams);
         }
         else if (args.Length == 2)
         {
-            object[] problemParams = { StringTable.cpo(4208) };
+            object[] problemParams = { StringTable.Get(4208) };
             problem = ProblemLoader.aik(args[0], problemParams);
             experiment = new Experiment(problem, args[1]);
         }
         else
         {
-            problem = new BenchmarkFunction(StringTable.cpo(4208), 3);
+            problem = new BenchmarkFunction(StringTable.Get(4208), 3);
         }
 
         DifferentialEvolution optimizer = new DifferentialEvolution(problem);
-        optimizer.bkk(StringTable.cpo(4171), 100);
-        optimizer.bkk(StringTable.cpo(4164), 100);
-        optimizer.bkk(StringTable.cpo(4176), 25000);
-        optimizer.bkk(StringTable.cpo(4257), 20);
+        optimizer.bkk(StringTable.Get(4171), 100);
+        optimizer.bkk(StringTable.Get(4164), 100);
+        optimizer.bkk(StringTable.Get(4176), 25000);
+        optimizer.bkk(StringTable.Get(4257), 20);
 
         parameters = new Dictionary<string, object>();
-        parameters.Add(StringTable.cpo(4280), 0.9);
-        parameters.Add(StringTable.cpo(4276), 20.0);
-        barrier = BarrierTerm.aor(StringTable.cpo(4250), parameters);
+        parameters.Add(StringTable.Get(4280), 0.9);
+        parameters.Add(StringTable.Get(4276), 20.0);
+        barrier = BarrierTerm.aor(StringTable.Get(4250), parameters);
 
         parameters = new Dictionary<string, object>();
-        parameters.Add(StringTable.cpo(4280), 1.0 / problem.GeneCount);
-        parameters.Add(StringTable.cpo(4276), 20.0);
-        mutation = MutationFactory.anb(StringTable.cpo(4245), parameters);
+        parameters.Add(StringTable.Get(4280), 1.0 / problem.GeneCount);
+        parameters.Add(StringTable.Get(4276), 20.0);
+        mutation = MutationFactory.anb(StringTable.Get(4245), parameters);
 
         parameters = null;
-        constraint = ConstraintFactory.amw(StringTable.cpo(4346), parameters);
+        constraint = ConstraintFactory.amw(StringTable.Get(4346), parameters);
 
-        optimizer.bki(StringTable.cpo(4297), barrier);
-        optimizer.bki(StringTable.cpo(4295), mutation);
-        optimizer.bki(StringTable.cpo(4318), constraint);
+        optimizer.bki(StringTable.Get(4297), barrier);
+        optimizer.bki(StringTable.Get(4295), mutation);
+        optimizer.bki(StringTable.Get(4318), constraint);
 
         initTime = Environment.TickCount;
         RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
         elapsedTime = Environment.TickCount - initTime;
 
-        results.SaveToFile(StringTable.cpo(4308));
-        results.SaveDelimited(StringTable.cpo(4392));
+        results.SaveToFile(StringTable.Get(4308));
+        results.SaveDelimited(StringTable.Get(4392));
 
-        Console.WriteLine(StringTable.cpo(4396) + elapsedTime + StringTable.cpo(4405));
+        Console.WriteLine(StringTable.Get(4396) + elapsedTime + StringTable.Get(4405));
         Console.ReadLine();
     }
 }

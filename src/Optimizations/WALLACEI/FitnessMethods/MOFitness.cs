@@ -159,7 +159,7 @@ public class KMeansClusterer
             // add the design vector to the cluster whose centre is nearest
             for (int i = 0; i < multiObjectiveGroup.Count(); i++)
             {
-                if(multiObjectiveGroup[i].Parent.Index == select.Index)
+                if(multiObjectiveGroup[i].Parent == select)
                 {
                     multiObjectiveGroup[i].AddPoint(individual);
                 }

@@ -185,7 +185,7 @@ namespace WALLACEI
             }
             catch
             {
-                MessageBox.Show(TextResources.cpo(23888));
+                MessageBox.Show(StringTable.Get(23888));
             }
         }
         #endregion

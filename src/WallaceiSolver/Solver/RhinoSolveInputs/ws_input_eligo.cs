@@ -44,18 +44,18 @@ public class SolverWorker : OptimizerBase
         Objective cloneExtractedSelection;
         Objective invokeSelection;
         RankingSorter thisSubSelection = new RankingSorter();
-        ConfigReader.abl(this.Parameters, StringTable.cpo(18753), ref totalSolutions);
-        ConfigReader.abl(this.Parameters, StringTable.cpo(18770), ref atMax);
-        ConfigReader.abp(this.Parameters, StringTable.cpo(18851), ref db1DataAccess);
+        ConfigReader.abl(this.Parameters, StringTable.Get(18753), ref totalSolutions);
+        ConfigReader.abl(this.Parameters, StringTable.Get(18770), ref atMax);
+        ConfigReader.abp(this.Parameters, StringTable.Get(18851), ref db1DataAccess);
         thisEvolutionResults = new RecordList(atMax);
         progCount = 0;
         totCount = 0;
         int prog = 0;
         thisEvolutionHasMinCountResults = new RecordList(totalSolutions);
         generatedCountByFitAt98Percent = 0;
-        extractSelection = this.Objectives[StringTable.cpo(18872)];
-        cloneExtractedSelection = this.Objectives[StringTable.cpo(18871)];
-        invokeSelection = this.Objectives[StringTable.cpo(18829)];
+        extractSelection = this.Objectives[StringTable.Get(18872)];
+        cloneExtractedSelection = this.Objectives[StringTable.Get(18871)];
+        invokeSelection = this.Objectives[StringTable.Get(18829)];
         RandomUtil.aab(this.settings.chn);
         GalapagosSolution context = (GalapagosSolution) this.Descriptor;
         List<System.Collections.Generic.List<double>> thisSelectionGenomes = new List<List<double>>();
@@ -467,14 +467,14 @@ public class SolverWorker : OptimizerBase
                     }
                     catch (Exception exception2)
                     {
-                        var thisMessage2 = StringTable.cpo(18843) + exception2.Message;
+                        var thisMessage2 = StringTable.Get(18843) + exception2.Message;
                         this.settings.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, thisMessage2);
                     }
                 }
             }
             catch (Exception exception)
             {
-                var thisMessage = StringTable.cpo(18917) + exception.Message;
+                var thisMessage = StringTable.Get(18917) + exception.Message;
                 this.settings.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, thisMessage);
             }
 

@@ -1,0 +1,158 @@
+// Stand-in for Grasshopper's data trees (Grasshopper.Kernel.Data): paths and structures of goo.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Grasshopper.Kernel.Types;
+
+namespace Grasshopper.Kernel.Data
+{
+    public class GH_Path : IComparable<GH_Path>
+    {
+        private readonly int[] indices;
+
+        public GH_Path(params int[] args)
+        {
+            indices = args == null || args.Length == 0 ? new int[] { 0 } : (int[])args.Clone();
+        }
+
+        public GH_Path(GH_Path other)
+        {
+            indices = (int[])other.indices.Clone();
+        }
+
+        public int Length { get { return indices.Length; } }
+        public int[] Indices { get { return (int[])indices.Clone(); } }
+        public int this[int index] { get { return indices[index]; } }
+
+        public GH_Path AppendElement(int index)
+        {
+            return new GH_Path(indices.Concat(new int[] { index }).ToArray());
+        }
+
+        public int CompareTo(GH_Path other)
+        {
+            for (int i = 0; i < Math.Min(indices.Length, other.indices.Length); i++)
+            {
+                if (indices[i] != other.indices[i])
+                {
+                    return indices[i].CompareTo(other.indices[i]);
+                }
+            }
+            return indices.Length.CompareTo(other.indices.Length);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is GH_Path other && indices.SequenceEqual(other.indices);
+        }
+
+        public override int GetHashCode()
+        {
+            int hash = 17;
+            foreach (int i in indices)
+            {
+                hash = hash * 31 + i;
+            }
+            return hash;
+        }
+
+        public override string ToString()
+        {
+            return "{" + string.Join(";", indices) + "}";
+        }
+    }
+
+    public interface IGH_Structure
+    {
+        int PathCount { get; }
+        int DataCount { get; }
+        IList<GH_Path> Paths { get; }
+        IList get_Branch(GH_Path path);
+        void Clear();
+    }
+
+    public class GH_Structure<T> : IGH_Structure where T : IGH_Goo
+    {
+        private readonly SortedList<GH_Path, List<T>> branches = new SortedList<GH_Path, List<T>>();
+
+        public GH_Structure()
+        {
+        }
+
+        public GH_Structure(GH_Structure<T> other, bool shallowCopy)
+        {
+            for (int i = 0; i < other.PathCount; i++)
+            {
+                AppendRange(other.branches.Values[i], other.branches.Keys[i]);
+            }
+        }
+
+        public int PathCount { get { return branches.Count; } }
+        public int DataCount { get { return branches.Values.Sum(b => b.Count); } }
+        public IList<GH_Path> Paths { get { return branches.Keys.ToList(); } }
+        public IList<List<T>> Branches { get { return branches.Values.ToList(); } }
+        public bool IsEmpty { get { return DataCount == 0; } }
+
+        public IEnumerable<T> AllData(bool skipNulls)
+        {
+            return branches.Values.SelectMany(b => b).Where(item => !skipNulls || item != null);
+        }
+
+        public List<T> EnsurePath(GH_Path path)
+        {
+            List<T> branch;
+            if (!branches.TryGetValue(path, out branch))
+            {
+                branch = new List<T>();
+                branches.Add(new GH_Path(path), branch);
+            }
+            return branch;
+        }
+
+        public List<T> EnsurePath(params int[] path)
+        {
+            return EnsurePath(new GH_Path(path));
+        }
+
+        public void Append(T data)
+        {
+            Append(data, new GH_Path(0));
+        }
+
+        public void Append(T data, GH_Path path)
+        {
+            EnsurePath(path).Add(data);
+        }
+
+        public void AppendRange(IEnumerable<T> data, GH_Path path)
+        {
+            EnsurePath(path).AddRange(data);
+        }
+
+        public List<T> get_Branch(int index) { return branches.Values[index]; }
+
+        public List<T> get_Branch(GH_Path path)
+        {
+            List<T> branch;
+            return branches.TryGetValue(path, out branch) ? branch : null;
+        }
+
+        IList IGH_Structure.get_Branch(GH_Path path) { return get_Branch(path); }
+
+        public GH_Path get_Path(int index) { return branches.Keys[index]; }
+
+        public T get_DataItem(GH_Path path, int index) { return branches[path][index]; }
+
+        public bool PathExists(GH_Path path) { return branches.ContainsKey(path); }
+
+        public void Clear() { branches.Clear(); }
+
+        public GH_Structure<T> Duplicate() { return new GH_Structure<T>(this, false); }
+
+        public override string ToString()
+        {
+            return PathCount + " branches, " + DataCount + " items";
+        }
+    }
+}
