@@ -1,8 +1,10 @@
-// Stand-in for Grasshopper's data trees (Grasshopper.Kernel.Data): paths and structures of goo.
+// Stand-in for Grasshopper's data trees (Grasshopper.Kernel.Data, Grasshopper.DataTree): paths,
+// structures of goo and the plain data tree.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 
 namespace Grasshopper.Kernel.Data
@@ -24,6 +26,7 @@ namespace Grasshopper.Kernel.Data
         public int Length { get { return indices.Length; } }
         public int[] Indices { get { return (int[])indices.Clone(); } }
         public int this[int index] { get { return indices[index]; } }
+        public int get_Dimension(int index) { return indices[index]; }
 
         public GH_Path AppendElement(int index)
         {
@@ -69,10 +72,22 @@ namespace Grasshopper.Kernel.Data
         int DataCount { get; }
         IList<GH_Path> Paths { get; }
         IList get_Branch(GH_Path path);
+        IEnumerable<IGH_Goo> AllData(bool skipNulls);
         void Clear();
     }
 
-    public class GH_Structure<T> : IGH_Structure where T : IGH_Goo
+    public interface IGH_DataTree
+    {
+        IList<GH_Path> Paths { get; }
+        IList Branch(GH_Path path);
+    }
+
+    public enum GH_SimplificationMode
+    {
+        CollapseAllOverlaps
+    }
+
+    public class GH_Structure<T> : IGH_Structure, IEnumerable<T> where T : IGH_Goo
     {
         private readonly SortedList<GH_Path, List<T>> branches = new SortedList<GH_Path, List<T>>();
 
@@ -97,6 +112,45 @@ namespace Grasshopper.Kernel.Data
         public IEnumerable<T> AllData(bool skipNulls)
         {
             return branches.Values.SelectMany(b => b).Where(item => !skipNulls || item != null);
+        }
+
+        IEnumerable<IGH_Goo> IGH_Structure.AllData(bool skipNulls) { return AllData(skipNulls).Cast<IGH_Goo>(); }
+        public IEnumerator<T> GetEnumerator() { return AllData(false).GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+        public T get_FirstItem(bool skipNulls) { return AllData(skipNulls).FirstOrDefault(); }
+
+        public void Flatten(GH_Path path)
+        {
+            List<T> all = AllData(false).ToList();
+            branches.Clear();
+            AppendRange(all, path ?? new GH_Path(0));
+        }
+
+        // Strips the leading and trailing path indices that all paths share (each path keeps one index at least).
+        public void Simplify(GH_SimplificationMode mode)
+        {
+            IList<GH_Path> paths = Paths;
+            if (paths.Count == 0)
+            {
+                return;
+            }
+            int shortest = paths.Min(p => p.Length);
+            int lead = 0;
+            while (lead < shortest - 1 && paths.All(p => p[lead] == paths[0][lead]))
+            {
+                lead++;
+            }
+            int trail = 0;
+            while (lead + trail < shortest - 1 && paths.All(p => p[p.Length - 1 - trail] == paths[0][paths[0].Length - 1 - trail]))
+            {
+                trail++;
+            }
+            IList<List<T>> old = Branches;
+            branches.Clear();
+            for (int i = 0; i < paths.Count; i++)
+            {
+                AppendRange(old[i], new GH_Path(paths[i].Indices.Skip(lead).Take(paths[i].Length - lead - trail).ToArray()));
+            }
         }
 
         public List<T> EnsurePath(GH_Path path)
@@ -153,6 +207,56 @@ namespace Grasshopper.Kernel.Data
         public override string ToString()
         {
             return PathCount + " branches, " + DataCount + " items";
+        }
+    }
+}
+
+namespace Grasshopper
+{
+    public class DataTree<T> : IGH_DataTree
+    {
+        private readonly SortedList<GH_Path, List<T>> branches = new SortedList<GH_Path, List<T>>();
+
+        public IList<GH_Path> Paths { get { return branches.Keys.ToList(); } }
+
+        public void Add(T data, GH_Path path)
+        {
+            AddRange(new T[] { data }, path);
+        }
+
+        public void AddRange(IEnumerable<T> data, GH_Path path)
+        {
+            List<T> branch;
+            if (!branches.TryGetValue(path, out branch))
+            {
+                branch = new List<T>();
+                branches.Add(new GH_Path(path), branch);
+            }
+            branch.AddRange(data);
+        }
+
+        public List<T> Branch(GH_Path path)
+        {
+            List<T> branch;
+            return branches.TryGetValue(path, out branch) ? branch : null;
+        }
+
+        IList IGH_DataTree.Branch(GH_Path path) { return Branch(path); }
+
+        public bool RemovePath(GH_Path path)
+        {
+            return branches.Remove(path);
+        }
+
+        // Renumbers the paths, in their order, as {0}, {1}, {2}...
+        public void RenumberPaths()
+        {
+            IList<List<T>> all = branches.Values.ToList();
+            branches.Clear();
+            for (int i = 0; i < all.Count; i++)
+            {
+                branches.Add(new GH_Path(i), all[i]);
+            }
         }
     }
 }
