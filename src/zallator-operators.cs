@@ -24,37 +24,37 @@ public class BinaryCrossoverOperator : OperatorBase
             int sum = 0, modulo;
             BinaryChromosome p1s, p2s;
             for (int i = 0; i <  p1.Genes.Length; i++){
-              sum += ((BinaryChromosome)p1.Genes[i]).geneSum;
+              sum += ((BinaryChromosome)p1.Genes[i]).Length;
             }
             modulo = RandomUtil.NextInt(0, sum - 1);
-            int geneIndex = 0, chr_index = ((BinaryChromosome)p1.Genes[geneIndex]).geneSum;
+            int geneIndex = 0, chr_index = ((BinaryChromosome)p1.Genes[geneIndex]).Length;
             //calculate chromozome index within range
             while(chr_index < modulo + 1){
               geneIndex++;
-              chr_index += ((BinaryChromosome)p1.Genes[geneIndex]).geneSum;
+              chr_index += ((BinaryChromosome)p1.Genes[geneIndex]).Length;
             }
             int mod_dif =  chr_index - modulo;
-            int index = ((BinaryChromosome)p1.Genes[geneIndex]).geneSum - mod_dif;
-            p1s = (BinaryChromosome)p1.Genes[geneIndex].GetCopy();
-            p2s = (BinaryChromosome)p2.Genes[geneIndex].GetCopy();
+            int index = ((BinaryChromosome)p1.Genes[geneIndex]).Length - mod_dif;
+            p1s = (BinaryChromosome)p1.Genes[geneIndex].Copy();
+            p2s = (BinaryChromosome)p2.Genes[geneIndex].Copy();
             //cross the genes in the gene index
-            for(int i = index; i < p1s.geneSum; i++){
-              bool temp = p1s.geneString[i];
-              p1s.geneString[i] = p2s.geneString[i];
-              p2s.geneString[i] = temp;
+            for(int i = index; i < p1s.Length; i++){
+              bool temp = p1s.InternalBitmap[i];
+              p1s.InternalBitmap[i] = p2s.InternalBitmap[i];
+              p2s.InternalBitmap[i] = temp;
             }
             offSprings[0].Genes[geneIndex] = p1s;
             offSprings[1].Genes[geneIndex] = p2s;
             //copy genes
             for(int i = 0; i < geneIndex; i++){
-              offSprings[0].Genes[i] = p2.Genes[i].GetCopy();
-              offSprings[1].Genes[i] = p1.Genes[i].GetCopy();
+              offSprings[0].Genes[i] = p2.Genes[i].Copy();
+              offSprings[1].Genes[i] = p1.Genes[i].Copy();
             }
             //rectifier
             for(int i = 0; i < offSprings[0].Genes.Length; i++)
             {
-              ((BinaryChromosome)offSprings[0].Genes[i]).ResetGeneSum();
-              ((BinaryChromosome)offSprings[1].Genes[i]).ResetGeneSum();
+              ((BinaryChromosome)offSprings[0].Genes[i]).DecodeValue();
+              ((BinaryChromosome)offSprings[1].Genes[i]).DecodeValue();
 
             }
           } else {

@@ -38,7 +38,7 @@ public class ShapleyCalculator
                     double[] iVals = new double[parts.Length];
                     foreach (string part in parts)
                     {
-                        double jTemp = ConfigReader.abq(part);
+                        double jTemp = ConfigReader.ParseDouble(part);
                         iVals[i] = jTemp;
                         i++;
                     }
@@ -241,7 +241,7 @@ public class ShapleyCalculator
                     Individual iVals = new Individual(parts.Length);
                     foreach (string part in parts)
                     {
-                        double jTemp = ConfigReader.abq(part);
+                        double jTemp = ConfigReader.ParseDouble(part);
                         iVals.Values[i] = jTemp;
                         i++;
                     }
@@ -286,7 +286,7 @@ public class ShapleyCalculator
                     Individual iVals = new Individual(parts.Length);
                     foreach (string part in parts)
                     {
-                        double jTemp = ConfigReader.abq(part);
+                        double jTemp = ConfigReader.ParseDouble(part);
                         iVals.Values[i] = jTemp;
                         i++;
                     }
@@ -327,7 +327,7 @@ public class ShapleyCalculator
                     Individual iVals = new Individual(parts.Length);
                     foreach (string part in parts)
                     {
-                        double jTemp = ConfigReader.abq(part);
+                        double jTemp = ConfigReader.ParseDouble(part);
                         iVals.Values[i] = jTemp;
                         i++;
                     }
@@ -375,14 +375,14 @@ public class ShapleyCalculator
         List<double[]> points = new List<double[]>();
         points.AddRange(set);
         double[][] all = points.ToArray();
-        double total = hyperComputer.aem(all, all.Length, dim);
+        double total = hyperComputer.Compute(all, all.Length, dim);
 
         for (int i = 0; i < set.Length; i++)
         {
             double[] removed = points[i];
             points.RemoveAt(i);
             double[][] rest = points.ToArray();
-            double partial = hyperComputer.aem(rest, rest.Length, dim);
+            double partial = hyperComputer.Compute(rest, rest.Length, dim);
             contributions[i] = total - partial;
             points.Insert(i, removed);
         }
@@ -493,11 +493,11 @@ public class ShapleyCalculator
                     if (k < start || k >= end)
                         rest[r++] = flipped[0][k];
                 }
-                values[i] = hyperComputer.aem(flipped[0], flipped[0].Length, dim) - hyperComputer.aem(rest, rest.Length, dim);
+                values[i] = hyperComputer.Compute(flipped[0], flipped[0].Length, dim) - hyperComputer.Compute(rest, rest.Length, dim);
             }
             else
             {
-                values[i] = hyperComputer.aem(flipped[0], flipped[0].Length, dim);
+                values[i] = hyperComputer.Compute(flipped[0], flipped[0].Length, dim);
             }
         }
 
@@ -584,7 +584,7 @@ public class ShapleyCalculator
 
             if (total == front.GetCount())
             {
-                values[i] = hyperComputer.aem(flipped[0], flipped[0].Length, dim);
+                values[i] = hyperComputer.Compute(flipped[0], flipped[0].Length, dim);
                 continue;
             }
 
@@ -598,7 +598,7 @@ public class ShapleyCalculator
                         rest[r++] = flipped[k + 1][p];
                 }
             }
-            values[i] = hyperComputer.aem(flipped[0], flipped[0].Length, dim) - hyperComputer.aem(rest, rest.Length, dim);
+            values[i] = hyperComputer.Compute(flipped[0], flipped[0].Length, dim) - hyperComputer.Compute(rest, rest.Length, dim);
         }
 
         return values;

@@ -123,7 +123,7 @@ public class GalapagosSolution : GenomeDescriptor
         {
             for (int j = 0; j < GeneCount; j++)
             {
-                realParameters[j] = reader.mapParameter(j);
+                realParameters[j] = reader.GetValue(j);
 
                 // If the gene that we are trating belongs to the sliders length.
                 if (j < numSliders)
@@ -133,11 +133,11 @@ public class GalapagosSolution : GenomeDescriptor
                         if (slidersList[j].Slider.Type == GH_SliderAccuracy.Integer || slidersList[j].Slider.Type == GH_SliderAccuracy.Even
                             || slidersList[j].Slider.Type == GH_SliderAccuracy.Odd)
                         {
-                            rounded_realParameters[j] = Math.Round(reader.mapParameter(j));
+                            rounded_realParameters[j] = Math.Round(reader.GetValue(j));
                         }
                         else
                         {
-                            rounded_realParameters[j] = Math.Round(reader.mapParameter(j), slidersList[j].Slider.DecimalPlaces);
+                            rounded_realParameters[j] = Math.Round(reader.GetValue(j), slidersList[j].Slider.DecimalPlaces);
                         }
 
                         GH_NumberSlider sliderObj = slidersList[j];
@@ -154,7 +154,7 @@ public class GalapagosSolution : GenomeDescriptor
                 try
                 {
                     int adjJ = j - numSliders;
-                    rounded_realParameters[j] = Math.Round(reader.mapParameter(j), doubleDecimalNumber[adjJ]);
+                    rounded_realParameters[j] = Math.Round(reader.GetValue(j), doubleDecimalNumber[adjJ]);
                     iteratorInternalDoubleList = genePool[indexTracker[adjJ][0]];
                     decimal inputInternalDouble = (Convert.ToDecimal(rounded_realParameters[j]) - iteratorInternalDoubleList.Minimum) / (iteratorInternalDoubleList.Maximum - iteratorInternalDoubleList.Minimum);
                     iteratorInternalDoubleList.set_NormalisedValue(indexTracker[adjJ][1], inputInternalDouble);

@@ -35,11 +35,11 @@ public class OptimizerBenchmarkA
         }
 
         SwarmOptimizer optimizer = new SwarmOptimizer(problem);
-        optimizer.bkk(StringTable.Get(4814), 20);
-        optimizer.bkk(StringTable.Get(4831), 10);
-        optimizer.bkk(StringTable.Get(4907), 10);
-        optimizer.bkk(StringTable.Get(4903), 100);
-        optimizer.bkk(StringTable.Get(4915), 25000);
+        optimizer.SetParameter(StringTable.Get(4814), 20);
+        optimizer.SetParameter(StringTable.Get(4831), 10);
+        optimizer.SetParameter(StringTable.Get(4907), 10);
+        optimizer.SetParameter(StringTable.Get(4903), 100);
+        optimizer.SetParameter(StringTable.Get(4915), 25000);
 
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4876), 0.9);
@@ -57,11 +57,11 @@ public class OptimizerBenchmarkA
         parameters.Add(StringTable.Get(4948), mutation);
         stopCondition = new StopCondition(parameters);
 
-        optimizer.bki(StringTable.Get(5027), barrier);
-        optimizer.bki(StringTable.Get(5049), stopCondition);
+        optimizer.SetObjective(StringTable.Get(5027), barrier);
+        optimizer.SetObjective(StringTable.Get(5049), stopCondition);
 
         initTime = Environment.TickCount;
-        RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
+        RecordList results = optimizer.Solve();
         elapsedTime = Environment.TickCount - initTime;
 
         results.SaveDelimited(StringTable.Get(5045));
@@ -106,8 +106,8 @@ public class OptimizerBenchmarkB
         }
 
         GeneticOptimizer optimizer = new GeneticOptimizer(problem);
-        optimizer.bkk(StringTable.Get(5102), 100);
-        optimizer.bkk(StringTable.Get(5119), 250);
+        optimizer.SetParameter(StringTable.Get(5102), 100);
+        optimizer.SetParameter(StringTable.Get(5119), 250);
 
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(5065), 0.5);
@@ -117,11 +117,11 @@ public class OptimizerBenchmarkB
         parameters = null;
         constraint = ConstraintFactory.amw(StringTable.Get(4141), parameters);
 
-        optimizer.bki(StringTable.Get(4110), barrier);
-        optimizer.bki(StringTable.Get(4100), constraint);
+        optimizer.SetObjective(StringTable.Get(4110), barrier);
+        optimizer.SetObjective(StringTable.Get(4100), constraint);
 
         initTime = Environment.TickCount;
-        RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
+        RecordList results = optimizer.Solve();
         elapsedTime = Environment.TickCount - initTime;
 
         results.SaveToFile(StringTable.Get(4114));
@@ -166,10 +166,10 @@ public class OptimizerBenchmarkC
         }
 
         DifferentialEvolution optimizer = new DifferentialEvolution(problem);
-        optimizer.bkk(StringTable.Get(4171), 100);
-        optimizer.bkk(StringTable.Get(4164), 100);
-        optimizer.bkk(StringTable.Get(4176), 25000);
-        optimizer.bkk(StringTable.Get(4257), 20);
+        optimizer.SetParameter(StringTable.Get(4171), 100);
+        optimizer.SetParameter(StringTable.Get(4164), 100);
+        optimizer.SetParameter(StringTable.Get(4176), 25000);
+        optimizer.SetParameter(StringTable.Get(4257), 20);
 
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4280), 0.9);
@@ -184,12 +184,12 @@ public class OptimizerBenchmarkC
         parameters = null;
         constraint = ConstraintFactory.amw(StringTable.Get(4346), parameters);
 
-        optimizer.bki(StringTable.Get(4297), barrier);
-        optimizer.bki(StringTable.Get(4295), mutation);
-        optimizer.bki(StringTable.Get(4318), constraint);
+        optimizer.SetObjective(StringTable.Get(4297), barrier);
+        optimizer.SetObjective(StringTable.Get(4295), mutation);
+        optimizer.SetObjective(StringTable.Get(4318), constraint);
 
         initTime = Environment.TickCount;
-        RecordList results = optimizer.__nffdd50dda2e596e1a951fe52();
+        RecordList results = optimizer.Solve();
         elapsedTime = Environment.TickCount - initTime;
 
         results.SaveToFile(StringTable.Get(4308));

@@ -78,7 +78,7 @@ public class BinaryRealGene : BinaryChromosome
     /// <summary>
     /// Decode the bits into a double between the upper range and the lower range
     /// </summary>
-    public void DecodeValue()
+    public override void DecodeValue()
     {
 
         double value = 0;
@@ -116,7 +116,7 @@ public class BinaryRealGene : BinaryChromosome
 
         BitSet tempGene = new BitSet(numOfBits);
 
-        if (Value <= Minimum)
+        if (value <= Minimum)
         {
             tempGene.Clear();
         }

@@ -44,9 +44,9 @@ public class IntegerGene : Value
 
     public IntegerGene(Value copyGene)
     {
-        this.Minimum = (int)copyGene.Attachment;
-        this.Maximum = (int)copyGene.Annotation;
-        this.Value2 = (int)copyGene.Metadata;
+        this.Minimum = ((IntegerGene)copyGene).Minimum;
+        this.Maximum = ((IntegerGene)copyGene).Maximum;
+        this.Value2 = ((IntegerGene)copyGene).Value2;
     }
 
     public override Value Copy()

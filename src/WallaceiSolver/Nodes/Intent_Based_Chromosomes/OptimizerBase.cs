@@ -12,9 +12,8 @@ public abstract class OptimizerBase
     private Dictionary<string, object> tags;
     private RecordList result;
 
-    public abstract RecordList Solve();
-    public abstract RecordList Solve(int generations);
-    public abstract RecordList Solve(BackgroundWorker worker, DoWorkEventArgs e);
+    public virtual RecordList Solve() { return Solve(null, null); }
+    public virtual RecordList Solve(BackgroundWorker worker, DoWorkEventArgs e) { return Solve(); }
 
     protected GenomeDescriptor Descriptor
     {

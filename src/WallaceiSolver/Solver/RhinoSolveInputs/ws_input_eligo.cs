@@ -44,9 +44,9 @@ public class SolverWorker : OptimizerBase
         Objective cloneExtractedSelection;
         Objective invokeSelection;
         RankingSorter thisSubSelection = new RankingSorter();
-        ConfigReader.abl(this.Parameters, StringTable.Get(18753), ref totalSolutions);
-        ConfigReader.abl(this.Parameters, StringTable.Get(18770), ref atMax);
-        ConfigReader.abp(this.Parameters, StringTable.Get(18851), ref db1DataAccess);
+        ConfigReader.ReadInt(this.Parameters, StringTable.Get(18753), ref totalSolutions);
+        ConfigReader.ReadInt(this.Parameters, StringTable.Get(18770), ref atMax);
+        ConfigReader.ReadExperiment(this.Parameters, StringTable.Get(18851), ref db1DataAccess);
         thisEvolutionResults = new RecordList(atMax);
         progCount = 0;
         totCount = 0;
@@ -56,7 +56,7 @@ public class SolverWorker : OptimizerBase
         extractSelection = this.Objectives[StringTable.Get(18872)];
         cloneExtractedSelection = this.Objectives[StringTable.Get(18871)];
         invokeSelection = this.Objectives[StringTable.Get(18829)];
-        RandomUtil.aab(this.settings.chn);
+        RandomUtil.SetSeed(this.settings.chn);
         GalapagosSolution context = (GalapagosSolution) this.Descriptor;
         List<System.Collections.Generic.List<double>> thisSelectionGenomes = new List<List<double>>();
         List<System.Collections.Generic.List<double>> thisSelectionResultsSolutions = new List<List<double>>();
@@ -353,7 +353,7 @@ public class SolverWorker : OptimizerBase
             var subResultsCount = atMax;
             var NumSelect = 0;
             thisEvolutionResults.Clear();
-            RecordList thisSubSelection1 = subSelectionResults1.aay(NumSelect);
+            RecordList thisSubSelection1 = subSelectionResults1.GetFront(NumSelect);
             while (subResultsCount > 0 && subResultsCount >= thisSubSelection1.GetCount())
             {
                 if(worker.CancellationPending)
@@ -361,7 +361,7 @@ public class SolverWorker : OptimizerBase
                    eventArgs.Cancel = true;
                    this.settings.cft = false;
                 }
-                thisSubSelection.zo(thisSubSelection1, context.VariableCount);
+                thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
                 for (int x = 0; x < thisSubSelection1.GetCount(); x++)
                 {
                     Individual thisComponent1 = thisSubSelection1.GetAt(x);
@@ -373,7 +373,7 @@ public class SolverWorker : OptimizerBase
                 NumSelect++;
                 if (subResultsCount > 0)
                 {
-                    thisSubSelection1 = subSelectionResults1.aay(NumSelect);
+                    thisSubSelection1 = subSelectionResults1.GetFront(NumSelect);
                 }
             }
 
@@ -385,7 +385,7 @@ public class SolverWorker : OptimizerBase
                    eventArgs.Cancel = true;
                    this.settings.cft = false;
                 }
-                thisSubSelection.zo(thisSubSelection1, context.VariableCount);
+                thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
                 thisSubSelection1.SortBy(new CrowdingDistanceComparer());
                 for (int x = 0; x < subResultsCount; x++)
                 {
@@ -400,8 +400,8 @@ public class SolverWorker : OptimizerBase
             {
                 if (generatedCountByFitAt98Percent == 0)
                 {
-                    if (db1DataAccess.aff(thisEvolutionResults) >=
-                        0.98*db1DataAccess.ctq)
+                    if (db1DataAccess.Measure(thisEvolutionResults) >=
+                        0.98*db1DataAccess.Target)
                     {
                         generatedCountByFitAt98Percent = progCount;
                     }
@@ -433,7 +433,7 @@ public class SolverWorker : OptimizerBase
                     }
 
                     var numSliders = sliders.Count;
-                    for (int j = 0; j < iEvoSolutionList.abz(); j++)
+                    for (int j = 0; j < iEvoSolutionList.GetCount(); j++)
                     {
                         double rounded;
                         if (j < numSliders)
@@ -441,17 +441,17 @@ public class SolverWorker : OptimizerBase
                             if (sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Integer || sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Even ||
                                 sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Odd)
                             {
-                                rounded = Math.Round(iEvoSolutionList.abu(j));
+                                rounded = Math.Round(iEvoSolutionList.GetValue(j));
                             }
                             else
                             {
-                                rounded = Math.Round(iEvoSolutionList.abu(j), sliders[j].Slider.DecimalPlaces);
+                                rounded = Math.Round(iEvoSolutionList.GetValue(j), sliders[j].Slider.DecimalPlaces);
                             }
                         }
                         else
                         {
                             int geneIndex = j - numSliders;
-                            rounded = Math.Round(iEvoSolutionList.abu(j), theseDecimals[geneIndex]);
+                            rounded = Math.Round(iEvoSolutionList.GetValue(j), theseDecimals[geneIndex]);
                         }
                         thisGenome.Add(rounded);
                     }
@@ -515,7 +515,7 @@ public class SolverWorker : OptimizerBase
         var thisSelectionResultsSolutions = new List<List<double>>();
         FrontSplitter subSelectionResults1 = new FrontSplitter(results);
         var subResultsIdx = 0;
-        RecordList thisSubSelection = subSelectionResults1.aay(subResultsIdx);
+        RecordList thisSubSelection = subSelectionResults1.GetFront(subResultsIdx);
         for (int s = 0; s < thisSubSelection.GetCount(); s++)
         {
             Individual iEvo = thisSubSelection.GetAt(s);
@@ -542,7 +542,7 @@ public class SolverWorker : OptimizerBase
         var allItems = results.Items;
         var thisSelectionResultsSolutions = new List<List<double>>();
         FrontSplitter splitter = new FrontSplitter(results);
-        var firstFront = splitter.aay(0).Items.ToList();
+        var firstFront = splitter.GetFront(0).Items.ToList();
         var evolutionNumberNIndex = new List<List<int>>(firstFront.Count());
         var allThisRsltsCounter = new List<int>();
         for (int e = 0; e < firstFront.Count(); e++)
@@ -565,7 +565,7 @@ public class SolverWorker : OptimizerBase
             results.Items;
         var thisSelectionResultsSolutions = new List<List<double>>();
         FrontSplitter splitter = new FrontSplitter(results);
-        var firstFront = splitter.aay(0).Items.ToList();
+        var firstFront = splitter.GetFront(0).Items.ToList();
         var evolutionNumberNIndex = new List<List<int>>(firstFront.Count());
         var allThisRsltsCounter = new List<int>();
         for (int e = 0; e < firstFront.Count(); e++)

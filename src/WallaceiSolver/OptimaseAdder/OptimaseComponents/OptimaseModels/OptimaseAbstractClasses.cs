@@ -5,7 +5,7 @@ using System;
 public abstract class Value
 {
     #region props
-    public abstract Value Clone();
+    public abstract Value Copy();
     public object Metadata { get; set; }
     public object Attachment { get; set; }
     public object Annotation { get; set; }

@@ -16,7 +16,7 @@ public abstract class Processor
         Value[] childMutSpc = new Value[parents.Length];
         for (int i = 0; i < parents.Length; i++)
         {
-            Value childSpc = parents[i].Clone();
+            Value childSpc = parents[i].Copy();
             childMutSpc[i] = childSpc;
         }
         return childMutSpc;
