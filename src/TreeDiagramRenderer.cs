@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
-using HelixToolkitM.Wpf;
+using HelixToolkit.Wpf;
 
 public class TreeDiagramRenderer
 {

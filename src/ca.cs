@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
-using HelixToolkitM.Wpf;
+using HelixToolkit.Wpf;
 using Rhino;
 using Rhino.Geometry;
 using LiveCharts;

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using System.Windows.Controls;
-using HelixToolkitM.Wpf;
+using HelixToolkit.Wpf;
 using LiveCharts;
 using LiveCharts.Wpf;
 

@@ -25,6 +25,8 @@ public static class StringTable
         { 20325, "Image4" },
         { 20397, "Image8" },
         { 20403, "Image9" },
+        // window view: key of the BackgroundWorker resource in WallaceiWindow.xaml
+        { 23495, "backgroundWorker" },
     };
 
     public static string Get(int id)

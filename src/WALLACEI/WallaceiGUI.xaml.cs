@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using HelixToolkitM.Wpf;
+using HelixToolkit.Wpf;
 using LiveCharts;
 using LiveCharts.Defaults;
 using LiveCharts.Wpf;

@@ -12,7 +12,7 @@ using LiveCharts;
 using LiveCharts.Wpf;
 using LiveCharts.Wpf.Points;
 using System.Windows.Media.Media3D;
-using HelixToolkitM.Wpf;
+using HelixToolkit.Wpf;
 using System.Windows.Forms;
 using Button = System.Windows.Controls.Button;
 using TextBox = System.Windows.Controls.TextBox;
