@@ -89,6 +89,8 @@ public static class StringTable
         { 22422, "Grid point of each case" },
         { 22435, "Numbers carried by each geometry tree" },
         { 22443, "S" },
+        // window view: key of the BackgroundWorker resource in WallaceiWindow.xaml
+        { 23495, "backgroundWorker" },
     };
 
     public static string Get(int id)
