@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-public class BinaryCrossoverOperator : OperatorBase
+public class BinaryCrossoverOperator : Objective
 {
   private double? CVMATPB;
   public BinaryCrossoverOperator(Dictionary<string, object> configParamDict) : base(configParamDict)
@@ -97,7 +97,7 @@ public class BinaryCrossoverOperator : OperatorBase
   private static readonly List<Type> legalTypes = new List<Type>() { typeof(BinaryGeneFactory), typeof(BinaryRealFactory), typeof(IntegerGeneFactory) };
 }
 
-public class PermutationCrossoverOperator : OperatorBase
+public class PermutationCrossoverOperator : Objective
 {
   private double? CVMATPA;
   public PermutationCrossoverOperator(Dictionary<string, object> configParamDict) : base(configParamDict)

@@ -21,12 +21,12 @@ public class OptimizerBenchmarkA
         if (args.Length == 1)
         {
             object[] problemParams = { StringTable.Get(4811) };
-            problem = ProblemLoader.aik(args[0], problemParams);
+            problem = ProblemLoader.Load(args[0], problemParams);
         }
         else if (args.Length == 2)
         {
             object[] problemParams = { StringTable.Get(4811) };
-            problem = ProblemLoader.aik(args[0], problemParams);
+            problem = ProblemLoader.Load(args[0], problemParams);
             experiment = new Experiment(problem, args[1]);
         }
         else
@@ -44,12 +44,12 @@ public class OptimizerBenchmarkA
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4876), 0.9);
         parameters.Add(StringTable.Get(4888), 20.0);
-        barrier = BarrierTerm.aor(StringTable.Get(4974), parameters);
+        barrier = BarrierTerm.Create(StringTable.Get(4974), parameters);
 
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4876), 1.0 / problem.GeneCount);
         parameters.Add(StringTable.Get(4888), 20.0);
-        mutation = MutationFactory.anb(StringTable.Get(4985), parameters);
+        mutation = MutationFactory.Create(StringTable.Get(4985), parameters);
 
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4942), 1);
@@ -92,12 +92,12 @@ public class OptimizerBenchmarkB
         if (args.Length == 1)
         {
             object[] problemParams = { StringTable.Get(5099) };
-            problem = ProblemLoader.aik(args[0], problemParams);
+            problem = ProblemLoader.Load(args[0], problemParams);
         }
         else if (args.Length == 2)
         {
             object[] problemParams = { StringTable.Get(5099) };
-            problem = ProblemLoader.aik(args[0], problemParams);
+            problem = ProblemLoader.Load(args[0], problemParams);
             experiment = new Experiment(problem, args[1]);
         }
         else
@@ -112,10 +112,10 @@ public class OptimizerBenchmarkB
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(5065), 0.5);
         parameters.Add(StringTable.Get(5070), 0.5);
-        barrier = BarrierTerm.aor(StringTable.Get(5068), parameters);
+        barrier = BarrierTerm.Create(StringTable.Get(5068), parameters);
 
         parameters = null;
-        constraint = ConstraintFactory.amw(StringTable.Get(4141), parameters);
+        constraint = ConstraintFactory.Create(StringTable.Get(4141), parameters);
 
         optimizer.SetObjective(StringTable.Get(4110), barrier);
         optimizer.SetObjective(StringTable.Get(4100), constraint);
@@ -152,12 +152,12 @@ public class OptimizerBenchmarkC
         if (args.Length == 1)
         {
             object[] problemParams = { StringTable.Get(4208) };
-            problem = ProblemLoader.aik(args[0], problemParams);
+            problem = ProblemLoader.Load(args[0], problemParams);
         }
         else if (args.Length == 2)
         {
             object[] problemParams = { StringTable.Get(4208) };
-            problem = ProblemLoader.aik(args[0], problemParams);
+            problem = ProblemLoader.Load(args[0], problemParams);
             experiment = new Experiment(problem, args[1]);
         }
         else
@@ -174,15 +174,15 @@ public class OptimizerBenchmarkC
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4280), 0.9);
         parameters.Add(StringTable.Get(4276), 20.0);
-        barrier = BarrierTerm.aor(StringTable.Get(4250), parameters);
+        barrier = BarrierTerm.Create(StringTable.Get(4250), parameters);
 
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4280), 1.0 / problem.GeneCount);
         parameters.Add(StringTable.Get(4276), 20.0);
-        mutation = MutationFactory.anb(StringTable.Get(4245), parameters);
+        mutation = MutationFactory.Create(StringTable.Get(4245), parameters);
 
         parameters = null;
-        constraint = ConstraintFactory.amw(StringTable.Get(4346), parameters);
+        constraint = ConstraintFactory.Create(StringTable.Get(4346), parameters);
 
         optimizer.SetObjective(StringTable.Get(4297), barrier);
         optimizer.SetObjective(StringTable.Get(4295), mutation);

@@ -7,7 +7,7 @@ public abstract class Objective
 {
     protected Dictionary<string, object> parameters;
 
-    public abstract object Evaluate(object input);
+    public abstract object Operate(object input);
 
     public Objective(Dictionary<string, object> parameters)
     {

@@ -183,11 +183,11 @@ public class SolverWorker : OptimizerBase
                                   this.settings.cft = false;
                                   break;
                                }
-                               thisSelectedComponents[0] = (Individual) invokeSelection.__n8b9794607bbcacfe485db95b(thisEvolutionResults);
-                               thisSelectedComponents[1] = (Individual) invokeSelection.__n8b9794607bbcacfe485db95b(thisEvolutionResults);
-                               Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.__n8b9794607bbcacfe485db95b(thisSelectedComponents);
-                                extractSelection.__n8b9794607bbcacfe485db95b(thisSelectedComponentsClone[0]);
-                                extractSelection.__n8b9794607bbcacfe485db95b(thisSelectedComponentsClone[1]);
+                               thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
+                               thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
+                               Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
+                                extractSelection.Operate(thisSelectedComponentsClone[0]);
+                                extractSelection.Operate(thisSelectedComponentsClone[1]);
                                 List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 var thisSelectionResultsSolutions1 = new List<NumberListGoo>();
                                 context.Decode(thisSelectedComponentsClone[0]);
@@ -251,11 +251,11 @@ public class SolverWorker : OptimizerBase
                             var SecondarySelectionisTrue = false;
                             while (!PrimarySelectionisTrue || !SecondarySelectionisTrue)
                             {
-                               thisSelectedComponents[0] = (Individual) invokeSelection.__n8b9794607bbcacfe485db95b(thisEvolutionResults);
-                                thisSelectedComponents[1] = (Individual) invokeSelection.__n8b9794607bbcacfe485db95b(thisEvolutionResults);
-                                Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.__n8b9794607bbcacfe485db95b(thisSelectedComponents);
-                                extractSelection.__n8b9794607bbcacfe485db95b(thisSelectedComponentsClone[0]);
-                                extractSelection.__n8b9794607bbcacfe485db95b(thisSelectedComponentsClone[1]);
+                               thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
+                                thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
+                                Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
+                                extractSelection.Operate(thisSelectedComponentsClone[0]);
+                                extractSelection.Operate(thisSelectedComponentsClone[1]);
                                 List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 List<NumberListGoo> thisSelectionResultsSolutions1 =
                                   new List<NumberListGoo>();
@@ -321,13 +321,13 @@ public class SolverWorker : OptimizerBase
                         Individual[] thisSelectedComponentsClone = new Individual[2];
                         while (!PrimarySelectionisTrue)
                         {
-                            thisSelectedComponents[0] = (Individual) invokeSelection.__n8b9794607bbcacfe485db95b(thisEvolutionResults);
+                            thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
 
 
-                            thisSelectedComponents[1] = (Individual) invokeSelection.__n8b9794607bbcacfe485db95b(thisEvolutionResults);
-                            thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.__n8b9794607bbcacfe485db95b(thisSelectedComponents);
+                            thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
+                            thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
                             
-                            extractSelection.__n8b9794607bbcacfe485db95b(thisSelectedComponentsClone[0]); 
+                            extractSelection.Operate(thisSelectedComponentsClone[0]); 
 
                             context.Decode(thisSelectedComponentsClone[0]);
                             thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.chz, false);

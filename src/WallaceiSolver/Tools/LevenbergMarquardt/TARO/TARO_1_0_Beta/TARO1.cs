@@ -7,7 +7,7 @@ public class WaveletFilterSparse : WaveletBase {
 
     public WaveletFilterSparse(string path, int numberOfControlPoints, int numberOfControlPointsFirstSub, int numberOfSubgroups) : base(path, numberOfControlPoints, numberOfControlPointsFirstSub, numberOfSubgroups)
     {
-        Array_deviation0Curve = StringTable.Get(26);
+        Name = StringTable.Get(26);
         
         factor = new int[numberOfSubgroups];
         for (int i = 0; i < numberOfSubgroups; i++)

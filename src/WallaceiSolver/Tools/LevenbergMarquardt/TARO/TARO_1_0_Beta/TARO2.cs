@@ -5,7 +5,7 @@ public class WaveletFilterDense : WaveletBase {
 
     public WaveletFilterDense(string path, int numberOfControlPoints, int numberOfControlPointsFirstSub, int numberOfSubgroups) : base(path, numberOfControlPoints, numberOfControlPointsFirstSub, numberOfSubgroups)
     {
-        Array_deviation0Curve = StringTable.Get(29);
+        Name = StringTable.Get(29);
         
         factor = new int[numberOfSubgroups];
         for (int i = 0; i < numberOfSubgroups; i++)

@@ -5,7 +5,7 @@ public class WaveletFilterSoft : WaveletBase {
 
     public WaveletFilterSoft(string path, int numberOfControlPoints, int numberOfControlPointsFirstSub, int numberOfSubgroups) : base(path, numberOfControlPoints, numberOfControlPointsFirstSub, numberOfSubgroups)
     {
-        Array_deviation0Curve = StringTable.Get(16);
+        Name = StringTable.Get(16);
         
         factor = new int[numberOfSubgroups];
         for (int i = 0; i < numberOfSubgroups; i++)

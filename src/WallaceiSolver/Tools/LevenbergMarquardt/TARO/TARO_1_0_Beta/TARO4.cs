@@ -7,7 +7,7 @@ public class WaveletFilterHalf : WaveletBase {
 
     public WaveletFilterHalf(string path, int numberOfControlPoints, int numberOfControlPointsFirstSub, int numberOfSubgroups) : base(path, numberOfControlPoints, numberOfControlPointsFirstSub, numberOfSubgroups)
     {
-        Array_deviation0Curve = StringTable.Get(107);
+        Name = StringTable.Get(107);
         
         factor = new int[numberOfSubgroups];
         for (int i = 0; i < numberOfSubgroups; i++)

@@ -7,7 +7,7 @@ public class WaveletFilterPrefix : WaveletBase {
 
     public WaveletFilterPrefix(string path, int numberOfControlPoints, int numberOfControlPointsFirstSub, int numberOfSubgroups) : base(path, numberOfControlPoints, numberOfControlPointsFirstSub, numberOfSubgroups)
     {
-        Array_deviation0Curve = StringTable.Get(97);
+        Name = StringTable.Get(97);
         
         factor = new int[numberOfSubgroups];
         for (int i = 0; i < numberOfSubgroups; i++)

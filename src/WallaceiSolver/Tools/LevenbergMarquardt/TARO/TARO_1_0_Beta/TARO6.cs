@@ -5,7 +5,7 @@ public class WaveletFilterTail : WaveletBase {
 
     public WaveletFilterTail(string path, int numberOfControlPoints, int numberOfControlPointsFirstSub, int numberOfSubgroups) : base(path, numberOfControlPoints, numberOfControlPointsFirstSub, numberOfSubgroups)
     {
-        Array_deviation0Curve = StringTable.Get(100);
+        Name = StringTable.Get(100);
         
         factor = new int[numberOfSubgroups];
         for (int i = 0; i < numberOfSubgroups; i++)

@@ -7,7 +7,7 @@ public class WaveletFilterBlend : WaveletBase {
 
     public WaveletFilterBlend(string path, int numberOfControlPoints, int numberOfControlPointsFirstSub, int numberOfSubgroups) : base(path, numberOfControlPoints, numberOfControlPointsFirstSub, numberOfSubgroups)
     {
-        Array_deviation0Curve = StringTable.Get(110);
+        Name = StringTable.Get(110);
         
         factor = new int[numberOfSubgroups];
         for (int i = 0; i < numberOfSubgroups; i++)
