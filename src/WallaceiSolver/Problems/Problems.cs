@@ -167,7 +167,8 @@ public class ExpressionProblem : ProblemBase
 
 /// <summary>
 /// A bi-objective travelling-salesman problem: the length of the round trip of a permutation
-/// under each of two distance matrices read from files (the city count, then its rows).
+/// under each of two distance matrices read from files (the city count, then its rows); a
+/// relative file name is taken from the program's directory, where the build copies Data/.
 /// </summary>
 public class ExternalProblem : ProblemBase
 {
@@ -184,7 +185,7 @@ public class ExternalProblem : ProblemBase
 
     private static double[][] ReadMatrix(string file)
     {
-        string[] tokens = File.ReadAllText(file).Split(new char[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] tokens = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file)).Split(new char[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         int n = int.Parse(tokens[0]);
         double[][] matrix = new double[n][];
         for (int i = 0; i < n; i++)
