@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using GalapagosComponents;
 using Grasshopper;
 using Grasshopper.Kernel;
@@ -14,7 +16,8 @@ using Rhino.Display;
 using Rhino.Geometry;
 
 // Does Grasshopper's part: builds a document with sliders, a gene list and the plug-in's components,
-// wires them as a user would, solves it and prints what each component outputs.
+// wires them as a user would, solves it and prints what each component outputs; then runs an
+// optimisation with the Wallacei component and prints its progress and Pareto front.
 public static class Program
 {
     public static void Main()
@@ -101,6 +104,94 @@ public static class Program
         foreach (Text3d text in rhino.Objects)
         {
             Console.WriteLine("  " + text.Text);
+        }
+        Optimise();
+    }
+
+    // Three sliders and a gene list wired to the Wallacei component's genes input and to a definition
+    // that turns them into two objectives, wired to the component's objectives input. The run is given
+    // a worker that reports progress, as the window's Start does; here it runs on this thread.
+    private static void Optimise()
+    {
+        GH_Document doc = new GH_Document();
+        Instances.ActiveCanvas.Document = doc;
+        List<IGH_Param> genes = new List<IGH_Param>();
+        foreach (string name in new[] { "x", "y", "z" })
+        {
+            genes.Add(AddSlider(doc, name, 1));
+        }
+        GalapagosGeneListObject pool = new GalapagosGeneListObject { NickName = "pool", Count = 3, Decimals = 3 };
+        doc.AddObject(pool, false);
+        genes.Add(pool);
+        Definition definition = new Definition();
+        SolverSettings wallacei = new SolverSettings();
+        doc.AddObject(definition, false);
+        doc.AddObject(wallacei, false);
+        foreach (IGH_Param gene in genes)
+        {
+            definition.Params.Input[0].AddSource(gene);
+            wallacei.Params.Input[0].AddSource(gene);
+        }
+        wallacei.Params.Input[1].AddSource(definition.Params.Output[0]);
+        wallacei.Params.Input[1].AddSource(definition.Params.Output[1]);
+        doc.NewSolution(false);
+
+        wallacei.GenerationSize = 20;
+        wallacei.GenerationCount = 10;
+        wallacei.PopulationSize = wallacei.GenerationSize * wallacei.GenerationCount;
+        wallacei.MutationRate = 1.0 / genes.Count;
+        wallacei.RandomSeed = 7;
+        Console.WriteLine("Optimising " + string.Join(", ", wallacei.outputNames) + " over 6 genes: " + wallacei.GenerationCount + " generations of " + wallacei.GenerationSize);
+        BackgroundWorker worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+        int generation = 0;
+        worker.ProgressChanged += (sender, e) =>
+        {
+            if (e.UserState != null)
+            {
+                List<List<double>> rows = (List<List<double>>)e.UserState;
+                generation++;
+                Console.WriteLine("  generation " + generation + ": " + e.ProgressPercentage + "%, best f1 " + rows.Min(r => r[0]).ToString("0.000")
+                    + ", best f2 " + rows.Min(r => r[1]).ToString("0.000") + ", time left " + wallacei.estimateTime);
+            }
+        };
+        wallacei.runWork(worker, new DoWorkEventArgs(null));
+
+        Console.WriteLine("Pareto front of the run (" + wallacei.paretoSolutions.Count + " solutions, " + wallacei.nullObjCount + " null), [generation, solution]: genes -> objectives");
+        foreach (List<int> position in wallacei.paretoSolutions.OrderBy(p => wallacei.AllResults[p[0] * wallacei.GenerationSize + p[1]][0]))
+        {
+            int index = position[0] * wallacei.GenerationSize + position[1];
+            Console.WriteLine("  [" + position[0] + ", " + position[1] + "]: " + string.Join(" ", wallacei.cgq[index].Values.Select(v => v.ToString("0.000")))
+                + " -> " + string.Join(" ", wallacei.AllResults[index].Select(v => v.ToString("0.000"))));
+        }
+    }
+
+    // Stands for the user's definition: ZDT1 of the genes (each 0 to 1), f1 = the first gene and
+    // f2 = g (1 - sqrt(f1 / g)) with g = 1 + 9 x the mean of the others.
+    private class Definition : GH_Component
+    {
+        public Definition() : base("Definition", "Def", "Two objectives of the genes", "Example", "Example")
+        {
+        }
+
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            pManager.AddNumberParameter("Genes", "G", "Gene values", GH_ParamAccess.list);
+        }
+
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            pManager.AddNumberParameter("f1", "f1", "First objective", GH_ParamAccess.item);
+            pManager.AddNumberParameter("f2", "f2", "Second objective", GH_ParamAccess.item);
+        }
+
+        protected override void SolveInstance(IGH_DataAccess DA)
+        {
+            GH_Structure<GH_Number> genes;
+            DA.GetDataTree(0, out genes);
+            List<double> x = genes.AllData(true).Select(n => n.Value).ToList();
+            double g = 1 + 9 * x.Skip(1).Average();
+            DA.SetData(0, x[0]);
+            DA.SetData(1, g * (1 - Math.Sqrt(x[0] / g)));
         }
     }
 

@@ -64,8 +64,8 @@ namespace WALLACEI
                     /// Add objectives to the boudary layer arrary
                     /// </summary> 
                     parallelCoordinatePlot.Clear();
-                    TrimVisuals(helixToolKitMain, calibration.objNo);
-                    for (int i = 0; i < calibration.objNo; i++) // initial boudary array
+                    TrimVisuals(helixToolKitMain, calibration.objectiveCount);
+                    for (int i = 0; i < calibration.objectiveCount; i++) // initial boudary array
                     {
                        Results_Transpose1.Add(new List<double>());
                        selectedRanks.Add(0);
@@ -118,7 +118,7 @@ namespace WALLACEI
 
                     if ((this.tab1_PcpDynamic.IsChecked == true))
                     {
-                        if (calibration.objNo == 1)
+                        if (calibration.objectiveCount == 1)
                         {
                             //special case for PCP if objectives is only 1
                             //duplicate it so it can be looped by the number (2) it needs
@@ -173,7 +173,7 @@ namespace WALLACEI
                         }
                     }
 
-                    for (int i = 0; i < calibration.objNo; i++)
+                    for (int i = 0; i < calibration.objectiveCount; i++)
                     {
                         selectedRanks[i]++;
                     }

@@ -28,9 +28,9 @@ internal class ClusterAnalyzer
     public ClusterAnalyzer(SolverSettings settings, int generation)
     {
         selectedRows = new List<double[]>();
-        allRows = new List<List<double>>(settings.cgp);
-        generationCount = settings.chh;
-        populationSize = settings.chg;
+        allRows = new List<List<double>>(settings.AllResults);
+        generationCount = settings.GenerationCount;
+        populationSize = settings.GenerationSize;
         for (int i = populationSize * generation; i < populationSize * (generation + 1); i++)
         {
             selectedRows.Add(allRows[i].ToArray());
@@ -41,8 +41,8 @@ internal class ClusterAnalyzer
     public ClusterAnalyzer(SolverSettings settings, List<List<int>> pairs)
     {
         selectedRows = new List<double[]>();
-        allRows = new List<List<double>>(settings.cgp);
-        populationSize = settings.chg;
+        allRows = new List<List<double>>(settings.AllResults);
+        populationSize = settings.GenerationSize;
         for (int i = 0; i < pairs.Count; i++)
         {
             int index = pairs[i][0] * populationSize + pairs[i][1];

@@ -90,7 +90,7 @@ namespace WALLACEI
             {
                 if (seriesView is LineSeries)
                 {
-                    if (position >= calibration.chi)
+                    if (position >= calibration.PopulationSize)
                     {
                         chart.Series.Remove(seriesView);
                     }
@@ -205,7 +205,7 @@ namespace WALLACEI
             {
                 if (seriesView is LineSeries)
                 {
-                    if (position >= calibration.chi)
+                    if (position >= calibration.PopulationSize)
                     {
                         chart.Series.Remove(seriesView);
                     }
@@ -334,7 +334,7 @@ namespace WALLACEI
             {
                 if (seriesView is LineSeries)
                 {
-                    if (position >= calibration.chi)
+                    if (position >= calibration.PopulationSize)
                     {
                         chart.Series.Remove(seriesView);
                     }

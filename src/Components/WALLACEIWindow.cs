@@ -169,7 +169,7 @@ namespace WALLACEI
             {
                 if (a is LiveCharts.Wpf.LineSeries)
                 {
-                    if (k >= calibration.baseSeriesCount)
+                    if (k >= calibration.PopulationSize)
                     {
                         dj.Series.Remove(a);
                     }
@@ -227,7 +227,7 @@ namespace WALLACEI
             int k = 0;
             foreach (var a in dj.Series.ToList())
             {
-                if (a is LiveCharts.Wpf.LineSeries && k >= calibration.baseSeriesCount)
+                if (a is LiveCharts.Wpf.LineSeries && k >= calibration.PopulationSize)
                 {
                     dj.Series.Remove(a);
                 }
@@ -254,7 +254,7 @@ namespace WALLACEI
 
             if (e.Cancelled == false)
             {
-                tab1_CtrPanel_SimTime.Text = FormatElapsedTime(calibration.globalruntime);
+                tab1_CtrPanel_SimTime.Text = FormatElapsedTime(calibration.totalRunTime);
             }
 
             tab1_CtrPanel_GenSize.IsEnabled = true;

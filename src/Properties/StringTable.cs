@@ -224,6 +224,25 @@ public static class StringTable
         { 6735, "selection" },
         { 6768, "mutation" },
         { 6778, "crossover" },
+        // step 9: the optimisation run: SolverWorker2 sets, SolverWorker reads (ws_input_eligo.cs, UnknownFile.cs)
+        { 18753, "maxEvaluations" },
+        { 18770, "populationSize" },
+        { 18829, "selection" },
+        { 18843, "Could not keep the phenotype of a solution: " },
+        { 18851, "indicators" },
+        { 18871, "crossover" },
+        { 18872, "mutation" },
+        { 18917, "Could not read the genes of the generation: " },
+        { 19970, "Unknown solution type " },
+        { 19988, ": no genes created" },
+        { 20011, "Wallacei" },
+        { 20040, "populationSize" },
+        { 20057, "maxEvaluations" },
+        { 20064, "Could not read the objective values of the solution" },
+        { 20166, "indicators" },
+        { 20168, "selection" },
+        { 20209, "mutation" },
+        { 20219, "crossover" },
     };
 
     public static string Get(int id)

@@ -26,7 +26,7 @@ namespace WALLACEI
 {
     public partial class WallaceiWindow : Window, IComponentConnector
     { 
-        private CalibrationData calibration;
+        private SolverSettings calibration;
 
         private int initialGenSize;
         private int initialGenCount;
@@ -89,18 +89,18 @@ namespace WALLACEI
         #endregion
 
         //Construction
-        public WallaceiWindow(CalibrationData calibrationData)
+        public WallaceiWindow(SolverSettings calibrationData)
         {
             #region WPF Attributes
             InitializeComponent();
 
             calibration = calibrationData;
-            calibration.abort = false;
-            objectiveNames = new List<string>(calibration.GetObjectiveNames());
+            calibration.StopRequested = false;
+            objectiveNames = new List<string>(calibration.outputNames);
             clusteringMode = 0;
             calibration.windowOpen = true;
-            initialGenSize = calibration.p0PopulationSize;
-            initialGenCount = calibration.p0GenCount;
+            initialGenSize = calibration.GenerationSize;
+            initialGenCount = calibration.GenerationCount;
             backgroundWorker = (System.ComponentModel.BackgroundWorker)this.FindResource(StringTable.Get(23495));
 
             //Genes and search space
@@ -142,7 +142,7 @@ namespace WALLACEI
 
             #region Tab1
             //File Data
-            tab1_CtrPanel_NoOb.Text = calibration.pCPOptimisationObjs.Count().ToString();
+            tab1_CtrPanel_NoOb.Text = calibration.Objectives.Count().ToString();
 
             //Set Panel Values
             tab1_CtrPanel_NoGen.Text = generationCount.ToString();
@@ -154,49 +154,49 @@ namespace WALLACEI
             tab1_CtrPanel_MutRate.Text = "";
             tab1_CtrPanel_MutRate.IsEnabled = false;
 
-            if (calibration.p0PopulationSize != -1 && calibration.p0GenCount != -1)
+            if (calibration.GenerationSize != -1 && calibration.GenerationCount != -1)
             {
-                tab1_CtrPanel_GenCount.Text = calibration.p0GenCount.ToString();
-                tab1_CtrPanel_GenSize.Text = calibration.p0PopulationSize.ToString();
+                tab1_CtrPanel_GenCount.Text = calibration.GenerationCount.ToString();
+                tab1_CtrPanel_GenSize.Text = calibration.GenerationSize.ToString();
             }
 
-            if (calibration.simulationTime != 0 && tab1_CtrPanel_SimTime != null)
+            if (calibration.totalRunTime != 0 && tab1_CtrPanel_SimTime != null)
             {
-                tab1_CtrPanel_SimTime.Text = FormatElapsedTime(calibration.simulationTime);
+                tab1_CtrPanel_SimTime.Text = FormatElapsedTime(calibration.totalRunTime);
             }
 
             //PCP - Into right format
             parallelCoordinatePlot = CreateParallelCoordinateSeries();
 
             //PCP list axis lable
-            tab1_pcpLabes = CreateLabels(calibration.pCPOptimisationObjs.Count());
+            tab1_pcpLabes = CreateLabels(calibration.Objectives.Count());
 
             //Preload the x axis PCP
-            ParallelCharts = CreateSdCharts(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+            ParallelCharts = CreateSdCharts(calibration.Objectives.Count(), calibration.outputNames);
 
             //Preload the axis lines
             BuildAxisModel();
 
             //Build the x and y axis
-            DrawAxisLabels(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+            DrawAxisLabels(calibration.Objectives.Count(), calibration.outputNames);
             #endregion
 
             #region Tab 2 - Analytics
-            Charts = CreateSdCharts2(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+            Charts = CreateSdCharts2(calibration.Objectives.Count(), calibration.outputNames);
 
             //FV And SD Trends
-            FvCharts = CreateFvCharts(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
-            DiamondCharts = CreateSdTrendCharts(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
-            AverageCharts = CreateMnTrendCharts(calibration.pCPOptimisationObjs.Count(), calibration.optimisationInfoTitles);
+            FvCharts = CreateFvCharts(calibration.Objectives.Count(), calibration.outputNames);
+            DiamondCharts = CreateSdTrendCharts(calibration.Objectives.Count(), calibration.outputNames);
+            AverageCharts = CreateMnTrendCharts(calibration.Objectives.Count(), calibration.outputNames);
 
-            for (int i = 0; i < calibration.optimisationInfoTitles.Count(); i++)
+            for (int i = 0; i < calibration.outputNames.Count(); i++)
             {
-                string title = calibration.optimisationInfoTitles[i];
+                string title = calibration.outputNames[i];
                 BuildSolutionInfoGroup0(title, i + 1);
                 cellLabels.Add(BuildSolutionInfoGroup1());
                 diamondAxisLabels.Add("Axis" + (i + 1).ToString());
             }
-            calibration.objectiveCount = calibration.optimisationInfoTitles.Count();
+            calibration.objectiveCount = calibration.outputNames.Count();
 
             diamondAxesArray = diamondAxisLabels.ToArray();
             diamondLines = new ObservableCollection<ChartLine>();

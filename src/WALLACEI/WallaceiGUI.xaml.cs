@@ -24,7 +24,7 @@ namespace WALLACEI
 
             for(int i = 0; i < idcs.Count(); i++)
             {
-                points.Add(valsList[(idcs[i][0] * calibration.populationSize) + idcs[i][1]]);
+                points.Add(valsList[(idcs[i][0] * calibration.GenerationSize) + idcs[i][1]]);
             }
 
             List<BoxVisual3D> boxes = new List<BoxVisual3D>();
@@ -335,7 +335,7 @@ namespace WALLACEI
 
             try
             {
-                List<List<double>> chromsTranspose = calibration.listChroms;
+                List<List<double>> chromsTranspose = calibration.AllResults;
                 List<double> oneDim = new List<double>();
                 foreach (List<double> chrom in chromsTranspose)
                 {
@@ -344,7 +344,7 @@ namespace WALLACEI
 
                 //Group the selected values into one list per generation
                 List<List<double>> allAreasSorted = new List<List<double>>();
-                allAreasSorted = ChunkList(oneDim, calibration.populationSize).ToList();
+                allAreasSorted = ChunkList(oneDim, calibration.GenerationSize).ToList();
 
                 //Mean and standard deviation of each generation
                 List<double> areasMin = new List<double>();
@@ -359,7 +359,7 @@ namespace WALLACEI
                     var a2 = CreateOffsetValues(CalculateStandardDeviation(allAreasSorted[j]), allAreasSorted[j]);
                     var b2 = CalculateGaussianDensity(a2, CalculateStandardDeviation(allAreasSorted[j]), allAreasSorted[j]);
 
-                    AddSdHighlightSeries(cartesian_chart_fitness_r7, a2, b2, calibration.totalGenerations, count2);
+                    AddSdHighlightSeries(cartesian_chart_fitness_r7, a2, b2, calibration.GenerationCount, count2);
                     count2++;
                 }
             }

@@ -232,7 +232,7 @@ namespace WALLACEI
 
                 if (series as LineSeries != null)
                 {//Line series beyond the original ones get removed
-                    if (seriesIndex >= calibration.chi)
+                    if (seriesIndex >= calibration.PopulationSize)
                     {
                         _plot.Series.Remove(series);
                     }

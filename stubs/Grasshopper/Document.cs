@@ -93,6 +93,11 @@ namespace Grasshopper.Kernel
         internal abstract void ComputeData();
     }
 
+    public enum GH_AutoSaveTrigger
+    {
+        solution_expired
+    }
+
     public class GH_Document
     {
         public delegate void GH_ScheduleDelegate(GH_Document doc);
@@ -132,6 +137,11 @@ namespace Grasshopper.Kernel
                     RunSchedules();
                 }
             }
+        }
+
+        // The stand-in document has no file to save to.
+        public void AutoSave(GH_AutoSaveTrigger trigger)
+        {
         }
 
         // Runs the callback and a new solution once the current solution is over (at once when none runs).

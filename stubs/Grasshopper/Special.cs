@@ -12,6 +12,14 @@ using Grasshopper.Kernel.Types;
 
 namespace Grasshopper.GUI.Base
 {
+    public enum GH_SliderAccuracy
+    {
+        Float,
+        Integer,
+        Even,
+        Odd
+    }
+
     public class GH_SliderBase
     {
         private decimal value;
@@ -25,6 +33,7 @@ namespace Grasshopper.GUI.Base
         public decimal Minimum { get; set; }
         public decimal Maximum { get; set; }
         public int DecimalPlaces { get; set; }
+        public GH_SliderAccuracy Type { get; set; }
         public decimal Value { get { return value; } set { this.value = Math.Round(value, DecimalPlaces); } }
     }
 }
@@ -41,6 +50,13 @@ namespace Grasshopper.Kernel.Special
         }
 
         public GH_SliderBase Slider { get; private set; }
+        public int TickCount { get { return (int)((Slider.Maximum - Slider.Minimum) * (decimal)Math.Pow(10, Slider.DecimalPlaces)); } }
+
+        public bool SetSliderValue(decimal value)
+        {
+            Slider.Value = value;
+            return true;
+        }
 
         internal override void ComputeData()
         {

@@ -82,17 +82,17 @@ namespace WALLACEI
             try
             {
                 List<double> valuesX = new List<double>();
-                foreach (List<double> row1 in calibration.cgp)
+                foreach (List<double> row1 in calibration.AllResults)
                 {
                     valuesX.Add(row1[index]);
                 }
 
-                List<List<double>> chunks = ChunkList<double>(valuesX, calibration.chg).ToList();
+                List<List<double>> chunks = ChunkList<double>(valuesX, calibration.GenerationSize).ToList();
 
                 int k = 0;
                 for (int j = 0; j < chunks.Count(); j++)
                 {
-                    AddFvPointSeries(chart, chunks[j], calibration.chh, k++);
+                    AddFvPointSeries(chart, chunks[j], calibration.GenerationCount, k++);
                     k++;
                 }
             }
@@ -229,12 +229,12 @@ namespace WALLACEI
             try
             {
                 List<double> trianglesX = new List<double>();
-                foreach (List<double> row1 in calibration.cgp)
+                foreach (List<double> row1 in calibration.AllResults)
                 {
                     trianglesX.Add(row1[ac]);
                 }
 
-                List<List<double>> qt1 = ChunkList<double>(trianglesX, calibration.chg).ToList();
+                List<List<double>> qt1 = ChunkList<double>(trianglesX, calibration.GenerationSize).ToList();
 
                 var axx = new List<double>();
 

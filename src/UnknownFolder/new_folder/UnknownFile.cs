@@ -37,7 +37,7 @@ public class GalapagosSolution : GenomeDescriptor
     public GalapagosSolution(string setupType, SolverSettings originalSettings, int iterations)
     {
         settings = originalSettings;
-        originalSettings.GalapagosSelection(slidersList, genePool);
+        originalSettings.CollectGenes(slidersList, genePool);
         int numSliders = slidersList.Count;
         int genePoolLength = genePool.Count;
         ResetOutputs();
@@ -47,7 +47,7 @@ public class GalapagosSolution : GenomeDescriptor
             totalDecimals += genePool[i].Count;
         }
         GeneCount = numSliders + totalDecimals;
-        VariableCount = originalSettings.resultContainers.Count;
+        VariableCount = originalSettings.Objectives.Count;
         Index = 0;
         Name = StringTable.Get(20011);
         UpperBounds = new double[GeneCount];
@@ -175,15 +175,15 @@ public class GalapagosSolution : GenomeDescriptor
 
         long timeMark4 = Environment.TickCount;
 
-        if (settings.resultContainers.Count == settings.numOutputs && settings.outputNames.Contains(null) == false)
+        if (settings.Objectives.Count == settings.objectiveCount && settings.outputNames.Contains(null) == false)
         {
             IsInitialized = true;
             try
             {
-                for (int j = 0; j < settings.resultContainers.Count; j++)
+                for (int j = 0; j < settings.Objectives.Count; j++)
                 {
-                    individual.Values[j] = settings.resultContainers[j];
-                    double lis1 = settings.resultContainers[j];
+                    individual.Values[j] = settings.Objectives[j];
+                    double lis1 = settings.Objectives[j];
                     trackedValues.Add(lis1);
                 }
                 if (settings.geometry.DataCount > 0)
@@ -197,12 +197,12 @@ public class GalapagosSolution : GenomeDescriptor
         }
         else if (settings.HasErrors())
         {
-            settings.failedRuns += 1;
+            settings.nullObjCount += 1;
             IsInitialized = false;
         }
-        else if (settings.resultContainers.Count != settings.numOutputs)
+        else if (settings.Objectives.Count != settings.objectiveCount)
         {
-            settings.failedRuns += 1;
+            settings.nullObjCount += 1;
             IsInitialized = false;
         }
 
@@ -213,7 +213,7 @@ public class GalapagosSolution : GenomeDescriptor
         settings.era = Environment.TickCount - timeMark2;
         settings.Eras.Add(settings.era);
 
-        settings.start = Convert.ToInt64(settings.Eras.Average());
+        settings._evaluationTime = Convert.ToInt64(settings.Eras.Average());
     }
 
     public void ResetOutputs()
@@ -245,14 +245,14 @@ public class SolverWorker2
     {
         GenomeDescriptor myGenome = givenGenome;
         settings = givenSettings;
-        fitness = givenSettings.fitness;
-        birds = givenSettings.birds;
+        fitness = givenSettings.CrossoverRate;
+        birds = givenSettings.CrossoverDistributionIndex;
 
-        if (givenSettings.sad != 0.0)
+        if (givenSettings.MutationRate != 0.0)
         {
-            stubbornness = givenSettings.sad;
+            stubbornness = givenSettings.MutationRate;
         }
-        pX = givenSettings.pX;
+        pX = givenSettings.MutationDistributionIndex;
 
         Objective crossover;
         Objective mutation;
@@ -261,8 +261,8 @@ public class SolverWorker2
         Experiment experiment = null;
 
         solver = new SolverWorker(myGenome, givenSettings);
-        solver.SetParameter(StringTable.Get(20040), givenSettings.startingAlpha);
-        solver.SetParameter(StringTable.Get(20057), givenSettings.endingOmega);
+        solver.SetParameter(StringTable.Get(20040), givenSettings.GenerationSize);
+        solver.SetParameter(StringTable.Get(20057), givenSettings.PopulationSize);
 
         options = new Dictionary<string, object>();
         options.Add(StringTable.Get(20138), fitness);

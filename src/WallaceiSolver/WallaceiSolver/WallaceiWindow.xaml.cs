@@ -44,7 +44,7 @@ namespace WALLACEI
             chartWindow.Content = content;  // make sure that the grid is assigned to the window
             try
             {
-                System.Collections.Generic.List<System.Collections.Generic.List<double>> allValues = calibration.cgp;
+                System.Collections.Generic.List<System.Collections.Generic.List<double>> allValues = calibration.AllResults;
                 System.Collections.Generic.List<double> objectiveValues = new System.Collections.Generic.List<double>();
                 foreach (System.Collections.Generic.List<double> row in allValues)
                 {
@@ -53,7 +53,7 @@ namespace WALLACEI
 
                 System.Collections.Generic.List<System.Collections.Generic.List<double>> bins = new System.Collections.Generic.List<System.Collections.Generic.List<double>>();
 
-                bins = Enumerable.ToList(this.ChunkList<double>(objectiveValues, calibration.chg));
+                bins = Enumerable.ToList(this.ChunkList<double>(objectiveValues, calibration.GenerationSize));
 
                 System.Collections.Generic.List<double> binAverages = new System.Collections.Generic.List<double>(); // Average value of each bin/bar
 
@@ -264,7 +264,7 @@ namespace WALLACEI
             int seriesIndex = 0;
             foreach (LiveCharts.Definitions.Series.ISeriesView series in Enumerable.ToList(chart.Series))
             {
-                if (series is LiveCharts.Wpf.LineSeries && seriesIndex >= this.calibration.chi)
+                if (series is LiveCharts.Wpf.LineSeries && seriesIndex >= this.calibration.PopulationSize)
                 {
                     chart.Series.Remove(series);
                 }
@@ -349,7 +349,7 @@ namespace WALLACEI
             int seriesIndex = 0;
             foreach (LiveCharts.Definitions.Series.ISeriesView series in Enumerable.ToList(chart.Series))
             {
-                if (series is LiveCharts.Wpf.LineSeries && seriesIndex >= this.calibration.chi)
+                if (series is LiveCharts.Wpf.LineSeries && seriesIndex >= this.calibration.PopulationSize)
                 {
                     chart.Series.Remove(series);
                 }

@@ -31,7 +31,7 @@ namespace WALLACEI
             #endregion
 
             // Objective vectors of all solutions
-            List<List<double>> objectiveVectors = TransposeMatrix(calibration.cgp);
+            List<List<double>> objectiveVectors = TransposeMatrix(calibration.AllResults);
             int gen = -1, sol = -1;//set two variable to store generation number and solution number of selected solution
             List<double> rank = new List<double>();//store selected solution rank
             List<List<double>> copiedVectors = CloneRows(objectiveVectors);
@@ -42,7 +42,7 @@ namespace WALLACEI
             for (int k = 0; k < objectiveVectors.Count(); k++)
                 generationVectors.Add(new List<List<double>>());
             for (int l = 0; l < objectiveVectors.Count(); l++)
-                generationVectors[l] = ChunkList(objectiveVectors[l], calibration.chg).ToList();
+                generationVectors[l] = ChunkList(objectiveVectors[l], calibration.GenerationSize).ToList();
 
             #region if user select solution based on generation and solution number
             if (tab2_selGen.IsEnabled && tab2_selGen.Text != "" && tab2_selSol.IsEnabled && tab2_selSol.Text != "")
@@ -53,8 +53,8 @@ namespace WALLACEI
                     {
                         objectiveVectors[m].Sort();
                         cellLabels[m][0].Text = generationVectors[m][int.Parse(tab2_selGen.Text)][int.Parse(tab2_selSol.Text)].ToString();
-                        cellLabels[m][1].Text = objectiveVectors[m].IndexOf(generationVectors[m][int.Parse(tab2_selGen.Text)][int.Parse(tab2_selSol.Text)]).ToString() + "/" + (calibration.chi - 1).ToString();
-                        rank.Add((double)objectiveVectors[m].IndexOf(generationVectors[m][int.Parse(tab2_selGen.Text)][int.Parse(tab2_selSol.Text)]) / (double)(calibration.chi - 1));
+                        cellLabels[m][1].Text = objectiveVectors[m].IndexOf(generationVectors[m][int.Parse(tab2_selGen.Text)][int.Parse(tab2_selSol.Text)]).ToString() + "/" + (calibration.PopulationSize - 1).ToString();
+                        rank.Add((double)objectiveVectors[m].IndexOf(generationVectors[m][int.Parse(tab2_selGen.Text)][int.Parse(tab2_selSol.Text)]) / (double)(calibration.PopulationSize - 1));
                     }
                     gen = int.Parse(tab2_selGen.Text);
                     sol = int.Parse(tab2_selSol.Text);
@@ -89,8 +89,8 @@ namespace WALLACEI
                     }
                     // Get the solution selected based on objective ranking
                     int selIndex = indexVect[int.Parse(tab2_selRank.Text)];
-                    gen = selIndex / calibration.chg;
-                    sol = selIndex % calibration.chg;
+                    gen = selIndex / calibration.GenerationSize;
+                    sol = selIndex % calibration.GenerationSize;
                     tab2_selGen.Text = gen.ToString();
                     tab2_selSol.Text = sol.ToString();
 
@@ -98,8 +98,8 @@ namespace WALLACEI
                     {
                         objectiveVectors[m].Sort();
                         cellLabels[m][0].Text = generationVectors[m][gen][sol].ToString();
-                        cellLabels[m][1].Text = objectiveVectors[m].IndexOf(generationVectors[m][gen][sol]).ToString() + "/" + (calibration.chi - 1).ToString();
-                        rank.Add((double)objectiveVectors[m].IndexOf(generationVectors[m][gen][sol]) / (double)(calibration.chi - 1));
+                        cellLabels[m][1].Text = objectiveVectors[m].IndexOf(generationVectors[m][gen][sol]).ToString() + "/" + (calibration.PopulationSize - 1).ToString();
+                        rank.Add((double)objectiveVectors[m].IndexOf(generationVectors[m][gen][sol]) / (double)(calibration.PopulationSize - 1));
                     }
                     //Write solution informaiton summary
                     tab2_solutionSelAddress.Text = "Selected solus address is: " + "(gen = " + gen + ", sol = " + sol;
@@ -114,8 +114,8 @@ namespace WALLACEI
             #region draw chart for selected solutions
             try
             {
-                AddRedLineSeries(gen, Charts, calibration.chh);
-                AddSdPointHighlights(gen, sol, FvCharts, calibration.chh);
+                AddRedLineSeries(gen, Charts, calibration.GenerationCount);
+                AddSdPointHighlights(gen, sol, FvCharts, calibration.GenerationCount);
                 AddSdPointMarkers(gen, DiamondCharts);
                 AddMnPointMarkers(gen, AverageCharts);
                 AddDiamondLines(rank);
@@ -158,10 +158,10 @@ namespace WALLACEI
                     FvCharts[o].Series.Clear();
                 }
 
-                List<List<double>> objectiveVectors = TransposeMatrix(calibration.cgp);
+                List<List<double>> objectiveVectors = TransposeMatrix(calibration.AllResults);
                 for (int o = 0; o < objectiveVectors.Count(); o++)
                 {
-                    List<List<double>> generations = ChunkList(objectiveVectors[o], calibration.chg).ToList();
+                    List<List<double>> generations = ChunkList(objectiveVectors[o], calibration.GenerationSize).ToList();
                     List<double> averages = new List<double>();
                     List<double> deviations = new List<double>();
                     int generation = 0;
@@ -171,8 +171,8 @@ namespace WALLACEI
                         deviations.Add(CalculateStandardDeviation(generations[k]));
                         List<double> offsets = CreateOffsetValues(CalculateStandardDeviation(generations[k]), generations[k]);
                         List<double> densities = CalculateGaussianDensity(offsets, CalculateStandardDeviation(generations[k]), generations[k]);
-                        AddSdLineSeries(Charts[o], offsets, densities, calibration.chh, generation);
-                        AddFvLineSeries(FvCharts[o], generations[k], calibration.chh, generation);
+                        AddSdLineSeries(Charts[o], offsets, densities, calibration.GenerationCount, generation);
+                        AddFvLineSeries(FvCharts[o], generations[k], calibration.GenerationCount, generation);
                         generation++;
                     }
                     AddMnLineSeries(AverageCharts[o], averages);
@@ -307,7 +307,7 @@ namespace WALLACEI
             try
             {
                 // Prepare objective vectors of the archive for the plot
-                List<List<double>> obMatrix = TransposeMatrix(calibration.cgp);
+                List<List<double>> obMatrix = TransposeMatrix(calibration.AllResults);
                 List<List<double>> rankObMatrix = CloneRows(obMatrix);
                 List<List<double>> resList = GroupByColumn(rankObMatrix);
                 if (resList[0].Count() == 1)
@@ -318,7 +318,7 @@ namespace WALLACEI
                     }
                 }
                 // Visualize results in PCP
-                AddParallelSeriesMain(parallelCoordinatePlotTab3, resList, calibration.chh * calibration.chg);
+                AddParallelSeriesMain(parallelCoordinatePlotTab3, resList, calibration.GenerationCount * calibration.GenerationSize);
                 tab3_GenerationsCheckBox.IsEnabled = true;
                 tab3_PCPAnalysisCheckBox.IsEnabled = true;
                 tab3_ClustringCheckBox.IsEnabled = true;
@@ -340,7 +340,7 @@ namespace WALLACEI
             try
             {
                 // Prepare objective vectors of the archive for the plot
-                List<List<double>> obMatrix = TransposeMatrix(calibration.cgp);
+                List<List<double>> obMatrix = TransposeMatrix(calibration.AllResults);
                 List<List<double>> rankObMatrix = CloneRows(obMatrix);
                 List<List<double>> resList = GroupByColumn(rankObMatrix);
 
@@ -386,7 +386,7 @@ namespace WALLACEI
                 });
 
                 SeriesCollection seriesCollection = new SeriesCollection();
-                AddParallelSeriesSecondary(seriesCollection, resList, calibration.chh * calibration.chg);
+                AddParallelSeriesSecondary(seriesCollection, resList, calibration.GenerationCount * calibration.GenerationSize);
                 chart.Series = seriesCollection;
 
                 grid.Children.Add(chart);
@@ -466,7 +466,7 @@ namespace WALLACEI
             if (index == 0)
                 try
                 {
-                    tab3_noMostRepeatedFV.Text = "The most repeated fitness value is " + AddCorrelationScatter(int.Parse(tabe3_FoTextBox.Text) - 1, calibration.cgp, tab3_PCP);
+                    tab3_noMostRepeatedFV.Text = "The most repeated fitness value is " + AddCorrelationScatter(int.Parse(tabe3_FoTextBox.Text) - 1, calibration.AllResults, tab3_PCP);
                     tab3_FitnessCriteriaName.Text = "Selected fitness value ranked for Fo: " + tabe3_FoTextBox.Text;
                     tab3_FitnessValue.Text = "";
                     tab3_NumberOfRepition.Text = "";
@@ -483,11 +483,11 @@ namespace WALLACEI
                     generationIndexLists.Clear();
                     List<int> indices;
                     double fitenssValue;
-                    indices = HighlightMatchingSeries(int.Parse(tabe3_FoTextBox.Text) - 1, int.Parse(tabe3_SelRankTextBox.Text), calibration.cgp, tab3_PCP, out fitenssValue);
+                    indices = HighlightMatchingSeries(int.Parse(tabe3_FoTextBox.Text) - 1, int.Parse(tabe3_SelRankTextBox.Text), calibration.AllResults, tab3_PCP, out fitenssValue);
                     tab3_NumberOfRepition.Text = indices.Count().ToString();
                     tab3_FitnessValue.Text = fitenssValue.ToString();
                     tab3_FitnessCriteriaName.Text = "Selected fitness value ranked for Fo: " + tabe3_FoTextBox.Text;
-                    generationIndexLists = BuildPcpSolutions(indices, calibration.chg);
+                    generationIndexLists = BuildPcpSolutions(indices, calibration.GenerationSize);
                     tab3_selectAll.IsEnabled = true;
                 }
                 catch
@@ -500,7 +500,7 @@ namespace WALLACEI
                 {
                     generationIndexLists.Clear();
                     int solutionIndex = AddRankedDeviationSeries(tab3_PCP, int.Parse(tabe3_SelRankTextBox.Text));
-                    generationIndexLists.Add(AddSingleSolution(calibration.chg, solutionIndex));
+                    generationIndexLists.Add(AddSingleSolution(calibration.GenerationSize, solutionIndex));
                     tab3_NumberOfRepition.Text = "";
                     tab3_FitnessValue.Text = "";
                     tab3_selectAll.IsEnabled = true;
@@ -515,7 +515,7 @@ namespace WALLACEI
                 {
                     generationIndexLists.Clear();
                     int solutionIndex = AddRankedAverageSeries(tab3_PCP, int.Parse(tabe3_SelRankTextBox.Text));
-                    generationIndexLists.Add(AddSingleSolution(calibration.chg, solutionIndex));
+                    generationIndexLists.Add(AddSingleSolution(calibration.GenerationSize, solutionIndex));
                     tab3_NumberOfRepition.Text = "";
                     tab3_FitnessValue.Text = "";
                     tab3_selectAll.IsEnabled = true;

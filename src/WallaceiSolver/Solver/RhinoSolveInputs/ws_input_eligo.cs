@@ -56,7 +56,7 @@ public class SolverWorker : OptimizerBase
         extractSelection = this.Objectives[StringTable.Get(18872)];
         cloneExtractedSelection = this.Objectives[StringTable.Get(18871)];
         invokeSelection = this.Objectives[StringTable.Get(18829)];
-        RandomUtil.SetSeed(this.settings.chn);
+        RandomUtil.SetSeed(this.settings.RandomSeed);
         GalapagosSolution context = (GalapagosSolution) this.Descriptor;
         List<System.Collections.Generic.List<double>> thisSelectionGenomes = new List<List<double>>();
         List<System.Collections.Generic.List<double>> thisSelectionResultsSolutions = new List<List<double>>();
@@ -90,7 +90,7 @@ public class SolverWorker : OptimizerBase
                         }
                         Individual rp1Result = new Individual(Descriptor);
                         context.Decode(rp1Result);
-                        rp1Result.Output = new GH_Structure<IGH_Goo>(settings.chz, false);
+                        rp1Result.Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                         setAllComponentsFalse = context.IsInitialized;
                         if (setAllComponentsFalse)
                         {
@@ -106,16 +106,16 @@ public class SolverWorker : OptimizerBase
                             if (i < atMax - 1)
                             {
                                 thisSelectionGenomesSortedByEco.Add(context.trackedValues); 
-                                this.settings.cfy = this.settings.cgj*(totalSolutions - progCount);
-                                this.settings.cgk = this.settings.cja(this.settings.cfy);
+                                this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
+                                this.settings.estimateTime = this.settings.cja(this.settings.cfy);
                                 prog = (int) ((float) progCount/totalSolutions*100); 
                                 worker.ReportProgress(prog); 
                             }
                             else if (i == atMax - 1)
                             {
                                 thisSelectionGenomesSortedByEco.Add(context.trackedValues); 
-                                this.settings.cfy = this.settings.cgj*(totalSolutions - progCount);
-                                this.settings.cgk = this.settings.cja(this.settings.cfy);
+                                this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
+                                this.settings.estimateTime = this.settings.cja(this.settings.cfy);
                                 prog = (int) ((float) progCount/totalSolutions*100); 
                                 worker.ReportProgress(prog, thisSelectionGenomesSortedByEco); 
                             }
@@ -134,13 +134,13 @@ public class SolverWorker : OptimizerBase
 
         }
 
-        this.settings.cgx = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
-        for (var index = 0; index < this.settings.cgx.Count(); index++)
+        this.settings.ResultPareto = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
+        for (var index = 0; index < this.settings.ResultPareto.Count(); index++)
         {
-            this.settings.cgz.Add(this.settings.cgx[index]);
+            this.settings.ResultMarkers.Add(this.settings.ResultPareto[index]);
         }
         this.settings.cgu = this.ExtractValues((RecordList) thisEvolutionResults);
-        this.settings.cgp = context.altValueSets;
+        this.settings.AllResults = context.altValueSets;
         this.settings.cgq = context.altResults;
 
         ////Start Auto-save Data to Grasshopper File
@@ -191,7 +191,7 @@ public class SolverWorker : OptimizerBase
                                 List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 var thisSelectionResultsSolutions1 = new List<NumberListGoo>();
                                 context.Decode(thisSelectedComponentsClone[0]);
-                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.chz, false);
+                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 PrimarySelectionisTrue = context.IsInitialized;
@@ -202,7 +202,7 @@ public class SolverWorker : OptimizerBase
                                 context.Configure(thisSelectedComponentsClone[0]);
 
                                 context.Decode(thisSelectedComponentsClone[1]);
-                                thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.chz, false);
+                                thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 SecondarySelectionisTrue = context.IsInitialized;
@@ -214,16 +214,16 @@ public class SolverWorker : OptimizerBase
                                 {
                                     subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
                                     progCount++;
-                                    this.settings.cfy = this.settings.cgj*(totalSolutions - progCount);
-                                    this.settings.cgk = this.settings.cja(this.settings.cfy);
+                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
                                     prog = (int) ((float) progCount/totalSolutions*100);
                                     worker.ReportProgress(prog);
                                     subSelectionResults.TryAdd(thisSelectedComponentsClone[1]);
                                     progCount++;
                                     if (iEvo < h2 - 1)
                                     {
-                                        this.settings.cfy = this.settings.cgj*(totalSolutions - progCount);
-                                        this.settings.cgk = this.settings.cja(this.settings.cfy);
+                                        this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
+                                        this.settings.estimateTime = this.settings.cja(this.settings.cfy);
                                         prog = (int) ((float) progCount/totalSolutions*100);
                                         worker.ReportProgress(prog); 
                                     }
@@ -262,11 +262,11 @@ public class SolverWorker : OptimizerBase
                                 List<GH_Structure<IGH_Goo>> thisSelectionSolutionObj = new List<GH_Structure<IGH_Goo>>();
 
                                 context.Decode(thisSelectedComponentsClone[0]);
-                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.chz, false);
+                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(context.outputData, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
-                                if (settings.chz.DataCount > 0)
+                                if (settings.geometry.DataCount > 0)
                                 {
                                     thisSelectionSolutionObj.Add(context.outputData);
                                 }
@@ -278,10 +278,10 @@ public class SolverWorker : OptimizerBase
                                 context.Configure(thisSelectedComponentsClone[0]);
 
                                 context.Decode(thisSelectedComponentsClone[1]);
-                                thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.chz, false);
+                                thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
-                                if (settings.chz.DataCount > 0)
+                                if (settings.geometry.DataCount > 0)
                                 {
                                     thisSelectionSolutionObj.Add(context.outputData);
                                 }
@@ -294,14 +294,14 @@ public class SolverWorker : OptimizerBase
                                 {
                                     subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
                                     progCount++;
-                                    this.settings.cfy = this.settings.cgj*(totalSolutions - progCount);
-                                    this.settings.cgk = this.settings.cja(this.settings.cfy);
+                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
                                     subSelectionResults.TryAdd(thisSelectedComponentsClone[1]);
                                     progCount++;
-                                    this.settings.cfy = this.settings.cgj*(totalSolutions - progCount);
-                                    this.settings.cgk = this.settings.cja(this.settings.cfy);
+                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
                                     context.Configure(thisSelectedComponentsClone[1]);
@@ -330,7 +330,7 @@ public class SolverWorker : OptimizerBase
                             extractSelection.Operate(thisSelectedComponentsClone[0]); 
 
                             context.Decode(thisSelectedComponentsClone[0]);
-                            thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.chz, false);
+                            thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                             PrimarySelectionisTrue = context.IsInitialized;
                             if (!PrimarySelectionisTrue)
                             {
@@ -479,17 +479,17 @@ public class SolverWorker : OptimizerBase
             }
 
 
-            this.settings.cfy = this.settings.cgj*(totalSolutions - progCount);
-            this.settings.cgk = this.settings.cja(this.settings.cfy);
+            this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
+            this.settings.estimateTime = this.settings.cja(this.settings.cfy);
             prog = (int) ((float) progCount/totalSolutions*100);
             worker.ReportProgress(prog, thisSelectionGenomesSortedByEco);
 
-            this.settings.cgx = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
-            for (var index = 0; index < this.settings.cgx.Count(); index++)
+            this.settings.ResultPareto = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
+            for (var index = 0; index < this.settings.ResultPareto.Count(); index++)
             {
-                this.settings.cgz.Add(this.settings.cgx[index]);
+                this.settings.ResultMarkers.Add(this.settings.ResultPareto[index]);
             }
-            this.settings.cgp = context.altValueSets;
+            this.settings.AllResults = context.altValueSets;
             this.settings.cgq = context.altResults;
 
             ////Start Auto-save Data to Grasshopper File
@@ -501,7 +501,7 @@ public class SolverWorker : OptimizerBase
             ////End Auto-save Data to Grasshopper File
         }
 
-        this.settings.cgy = this.ToGridCoordinates(thisEvolutionHasMinCountResults);
+        this.settings.paretoSolutions = this.ToGridCoordinates(thisEvolutionHasMinCountResults);
         /////////////////////////////////////////// Start Prepare to Return Results
         return Result;
         /////////////////////////////////////////// End Prepare to Return Results
@@ -552,8 +552,8 @@ public class SolverWorker : OptimizerBase
         var filteredVals = allThisRsltsCounter.Distinct().ToList();
         for (int f = 0; f < filteredVals.Count(); f++)
         {
-            var quotient = filteredVals[f]/this.settings.chg; 
-            var remainder = filteredVals[f]%this.settings.chg;
+            var quotient = filteredVals[f]/this.settings.GenerationSize; 
+            var remainder = filteredVals[f]%this.settings.GenerationSize;
             evolutionNumberNIndex.Add(new List<int> {quotient, remainder});
         }
         return evolutionNumberNIndex;
@@ -575,8 +575,8 @@ public class SolverWorker : OptimizerBase
         var filteredVals = allThisRsltsCounter.Distinct().ToList();
         for (int f = 0; f < filteredVals.Count(); f++)
         {
-            var quotient = filteredVals[f]/this.settings.chg;
-            var remainder = filteredVals[f]%this.settings.chg;
+            var quotient = filteredVals[f]/this.settings.GenerationSize;
+            var remainder = filteredVals[f]%this.settings.GenerationSize;
             evolutionNumberNIndex.Add(new List<int> {quotient, remainder});
         }
         return evolutionNumberNIndex;
