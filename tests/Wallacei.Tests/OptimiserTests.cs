@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The optimisers share one static random source (RandomUtil): tests must not run at the same time.
+// The optimisers share one static random source (RandomUtil) and the host one active document: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class OptimiserTests
