@@ -306,6 +306,19 @@ public static class StringTable
         { 12993, "maxIterations" },
         { 13011, "indicators" },
         { 13096, "mutation" },
+        // step 8: ReportWriter's rank test report (NimbusProcessDataProfiler.cs)
+        { 14678, "Reports" },
+        { 14753, "_RankTest.txt" },
+        { 14756, "Friedman rank test: every block ranks the average of each series, smallest first; tied averages share the mean of their ranks.\n" },
+        { 15981, "\nMean rank of each series over the blocks:\n" },
+        { 16104, "  " },
+        { 16110, ": " },
+        { 16108, "\n" },
+        { 16097, "\n" },
+        { 16078, "Friedman statistic (chi-square with " },
+        { 16227, " degrees of freedom): " },
+        { 16245, "\n" },
+        { 16200, "A statistic above the chi-square critical value means the series do not perform alike.\n" },
     };
 
     public static string Get(int id)
