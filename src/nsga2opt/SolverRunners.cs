@@ -36,7 +36,7 @@ public class IterativeSolverRunner : OptimizerBase
             RecordList offspring = Breed(population);
             Evaluate(offspring);
             evaluations += offspring.GetCount();
-            population = Survivors(population.Combine(offspring));
+            population = Survivors(population.Combine(offspring), populationSize, Descriptor.VariableCount);
             if (experiment != null && convergence == 0 && experiment.Measure(population) >= 0.98 * experiment.Target)
             {
                 convergence = evaluations;
@@ -81,18 +81,18 @@ public class IterativeSolverRunner : OptimizerBase
     }
 
     /// <summary>
-    /// The best populationSize of a set, front by front, each front by crowding distance;
+    /// The best size members of a set, front by front, each front by crowding distance;
     /// every one kept has its rank and crowding distance set.
     /// </summary>
-    private RecordList Survivors(RecordList union)
+    public static RecordList Survivors(RecordList union, int size, int objectives)
     {
-        RecordList next = new RecordList(populationSize);
+        RecordList next = new RecordList(size);
         FrontSplitter splitter = new FrontSplitter(union);
         RankingSorter sorter = new RankingSorter();
-        for (int i = 0; i < splitter.GetFrontCount() && next.GetCount() < populationSize; i++)
+        for (int i = 0; i < splitter.GetFrontCount() && next.GetCount() < size; i++)
         {
             RecordList front = splitter.GetFront(i);
-            sorter.Sort(front, Descriptor.VariableCount);
+            sorter.Sort(front, objectives);
             front.SortBy(new CrowdingDistanceComparer());
             for (int j = 0; j < front.GetCount(); j++)
             {

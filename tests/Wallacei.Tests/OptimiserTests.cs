@@ -155,4 +155,38 @@ public class OptimiserTests
         AssertNonDominatedAndBetterThanRandom(result, problem);
         Assert.InRange(result.GetCount(), 2, 20);
     }
+
+    [Fact]
+    public void SwarmOptimizerScatterSearchesFromItsReferenceSets()
+    {
+        var problem = new ChainProblem(StringTable.Get(4811), 5);
+        var mutation = MutationFactory.Create(StringTable.Get(4985), Options(4876, 1d / 5, 4888, 20d));
+        var result = Run(new SwarmOptimizer(problem), 4814, 10, 4831, 5, 4907, 5, 4903, 20, 4915, 1000,
+            5027, BarrierTerm.Create(StringTable.Get(4974), Options(4876, 0.9, 4888, 20d)),
+            5049, new StopCondition(Options(4942, 1, 4956, problem, 4948, mutation)));
+        AssertNonDominatedAndBetterThanRandom(result, problem);
+        Assert.InRange(result.GetCount(), 2, 20);
+    }
+
+    [Fact]
+    public void GeneticOptimizerKeepsTrialsAndParentsByDominance()
+    {
+        var problem = new ChainProblem(StringTable.Get(5099), 5);
+        var result = Run(new GeneticOptimizer(problem), 5102, 20, 5119, 50,
+            4110, BarrierTerm.Create(StringTable.Get(5068), Options(5065, 0.5, 5070, 0.5)),
+            4100, ConstraintFactory.Create(StringTable.Get(4141), null));
+        AssertNonDominatedAndBetterThanRandom(result, problem);
+    }
+
+    [Fact]
+    public void DifferentialEvolutionBreedsOnItsGridAndFeedsTheArchiveBack()
+    {
+        var problem = new ChainProblem(StringTable.Get(4208), 5);
+        var result = Run(new DifferentialEvolution(problem), 4171, 16, 4164, 20, 4176, 1000, 4257, 4,
+            4297, BarrierTerm.Create(StringTable.Get(4250), Options(4280, 0.9, 4276, 20d)),
+            4295, MutationFactory.Create(StringTable.Get(4245), Options(4280, 1d / 5, 4276, 20d)),
+            4318, ConstraintFactory.Create(StringTable.Get(4346), null));
+        AssertNonDominatedAndBetterThanRandom(result, problem);
+        Assert.InRange(result.GetCount(), 2, 20);
+    }
 }

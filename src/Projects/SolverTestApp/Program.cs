@@ -38,6 +38,15 @@ public class Program
             case "PopulationSolveBenchmark":
                 PopulationSolveBenchmark.RunPopulationSolve(rest);
                 break;
+            case "OptimizerBenchmarkA":
+                OptimizerBenchmarkA.Run(rest);
+                break;
+            case "OptimizerBenchmarkB":
+                OptimizerBenchmarkB.Run(rest);
+                break;
+            case "OptimizerBenchmarkC":
+                OptimizerBenchmarkC.Run(rest);
+                break;
             default:
                 Console.WriteLine("Usage: SolverTestApp <benchmark> [problem class [true Pareto front file]]");
                 break;
