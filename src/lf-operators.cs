@@ -31,9 +31,9 @@ public class SwarmOptimiser : OptimizerBase
   private double changeVelocity2;
   private double[] deltaMax;
   private double[] deltaMin;
-  private ArchiveSet archive;
+  private ArchiveBase archive;
 
-  private ArchiveSet Archive
+  private ArchiveBase Archive
   {
     get { return archive; }
     set { archive = value; }
@@ -67,7 +67,7 @@ public class SwarmOptimiser : OptimizerBase
     this.iteration = 1;
     this.swarm = new RecordList(this.swarmSize);
     this.bestPositions = new Individual[this.swarmSize];
-    this.Archive = new ArchiveSet(this.archiveSize, base.Descriptor.VariableCount);
+    this.Archive = CreateArchive(this.archiveSize, base.Descriptor.VariableCount);
     this.crowdingComparer = new CrowdingDistanceComparer2();
     this.dominanceComparer = new DominanceComparer();
     this.sorter = new RankingSorter();
@@ -83,6 +83,16 @@ public class SwarmOptimiser : OptimizerBase
       this.deltaMax[i] = (base.Descriptor.UpperBounds[i] - base.Descriptor.LowerBounds[i]) / 2.0;
       this.deltaMin[i] = -this.deltaMax[i];
     }
+  }
+
+  protected virtual ArchiveBase CreateArchive (int size, int objectives)
+  {
+    return new ArchiveSet(size, objectives);
+  }
+
+  protected virtual void RankLeaders (ArchiveBase leaders)
+  {
+    this.sorter.Sort(leaders, base.Descriptor.VariableCount);
   }
 
   private double InertiaWeight (int iter, int miter, double wma, double wmin)
@@ -210,7 +220,7 @@ public class SwarmOptimiser : OptimizerBase
       Individual particle = new Individual(this.swarm.GetAt(i));
       this.bestPositions[i] = particle;
     }
-    this.sorter.Sort(this.Archive, base.Descriptor.VariableCount);
+    RankLeaders(this.Archive);
     while (this.iteration < this.maxIterations)
     {
       try
@@ -241,7 +251,7 @@ public class SwarmOptimiser : OptimizerBase
           this.bestPositions[i] = particle;
         }
       }
-      this.sorter.Sort(this.Archive, base.Descriptor.VariableCount);
+      RankLeaders(this.Archive);
       this.iteration++;
     }
     this.Result = this.Archive;

@@ -155,4 +155,56 @@ public class OptimiserTests
         AssertNonDominatedAndBetterThanRandom(result, problem);
         Assert.InRange(result.GetCount(), 2, 20);
     }
+
+    [Fact]
+    public void SolverRunnerSolvesTheSubproblemsOfItsWeights()
+    {
+        var problem = new ChainProblem(StringTable.Get(4362), 5);
+        var result = Run(new SolverRunner(problem), 4365, 20, 4382, 1000, 4440, 5, 4446, 0.9, 4432, 2,
+            4600, BarrierTerm.Create(StringTable.Get(4520), Options(4437, 1d, 4522, 0.5)),
+            4598, MutationFactory.Create(StringTable.Get(4587), Options(4489, 1d / 5, 4485, 20d)));
+        AssertNonDominatedAndBetterThanRandom(result, problem);
+    }
+
+    [Fact]
+    public void ProjectSolverRunnerEvaluatesItsChildrenOnItsThreads()
+    {
+        var problem = new ChainProblem(StringTable.Get(5667), 5);
+        var result = Run(new ProjectSolverRunner(problem), 5670, 20, 5687, 1000, 5632, 3, 5707, 5, 5705, 0.9, 5699, 2,
+            5867, BarrierTerm.Create(StringTable.Get(5723), Options(5696, 1d, 5701, 0.5)),
+            5857, MutationFactory.Create(StringTable.Get(5766), Options(5796, 1d / 5, 5808, 20d)));
+        AssertNonDominatedAndBetterThanRandom(result, problem);
+    }
+
+    [Fact]
+    public void DirectSolverRunnerKeepsAGridArchive()
+    {
+        var problem = new ChainProblem(StringTable.Get(5872), 5);
+        var result = Run(new DirectSolverRunner(problem), 5825, 10, 5853, 3, 5930, 1000,
+            5994, MutationFactory.Create(StringTable.Get(5893), Options(5947, 1d / 5, 5943, 20d)));
+        AssertNonDominatedAndBetterThanRandom(result, problem);
+        Assert.InRange(result.GetCount(), 2, 10);
+    }
+
+    [Fact]
+    public void SteppedSolverRunnerKeepsItsLeadersInACrowdingArchive()
+    {
+        var problem = new ChainProblem(StringTable.Get(5213), 5);
+        var result = Run(new SteppedSolverRunner(problem), 5200, 20, 5294, 10, 5306, 50,
+            5371, MutationFactory.Create(StringTable.Get(5270), Options(5300, 1d / 5, 5248, 20d)));
+        AssertNonDominatedAndBetterThanRandom(result, problem);
+        Assert.IsType<ArchiveSet>(result);
+        Assert.InRange(result.GetCount(), 2, 10);
+    }
+
+    [Fact]
+    public void ThresholdSolverRunnerKeepsItsLeadersInAHypervolumeArchive()
+    {
+        var problem = new ChainProblem(StringTable.Get(6106), 5);
+        var result = Run(new ThresholdSolverRunner(problem), 6109, 20, 5163, 10, 5159, 50,
+            5216, MutationFactory.Create(StringTable.Get(5139), Options(5169, 1d / 5, 5133, 20d)));
+        AssertNonDominatedAndBetterThanRandom(result, problem);
+        Assert.IsType<BoundedArchive>(result);
+        Assert.InRange(result.GetCount(), 2, 10);
+    }
 }

@@ -38,6 +38,21 @@ public class Program
             case "PopulationSolveBenchmark":
                 PopulationSolveBenchmark.RunPopulationSolve(rest);
                 break;
+            case "BasicSolveBenchmark":
+                BasicSolveBenchmark.RunBasicSolve(rest);
+                break;
+            case "FileSolveBenchmark":
+                FileSolveBenchmark.RunFileSolve(rest);
+                break;
+            case "LimitedSolveBenchmark":
+                LimitedSolveBenchmark.RunLimitedSolve(rest);
+                break;
+            case "SteppedSolveBenchmark":
+                SteppedSolveBenchmark.RunSteppedSolve(rest);
+                break;
+            case "ThresholdSolveBenchmark":
+                ThresholdSolveBenchmark.RunThresholdSolve(rest);
+                break;
             default:
                 Console.WriteLine("Usage: SolverTestApp <benchmark> [problem class [true Pareto front file]]");
                 break;

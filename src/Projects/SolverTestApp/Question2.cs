@@ -20,7 +20,7 @@ public class FileSolveBenchmark
         else if (args.Length == 3)
         {
             ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
-            popSize = Int32.Parse(args[1]);
+            popSize = Int32.Parse(args[2]);
         }
         else
         {
