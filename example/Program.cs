@@ -17,7 +17,7 @@ using Rhino.Geometry;
 
 // Does Grasshopper's part: builds a document with sliders, a gene list and the plug-in's components,
 // wires them as a user would, solves it and prints what each component outputs; then runs an
-// optimisation with the Wallacei component and prints its progress and Pareto front.
+// optimisation with the Wallacei component (whose menu opens the window) and prints its progress and Pareto front.
 public static class Program
 {
     public static void Main()
@@ -135,6 +135,9 @@ public static class Program
         wallacei.Params.Input[1].AddSource(definition.Params.Output[0]);
         wallacei.Params.Input[1].AddSource(definition.Params.Output[1]);
         doc.NewSolution(false);
+        System.Windows.Forms.ToolStripDropDownMenu menu = new System.Windows.Forms.ToolStripDropDownMenu();
+        wallacei.AppendMenuItems(menu);
+        Console.WriteLine("Component menu: " + menu.Items[0].Text + " (opens the window, which needs WPF)");
 
         wallacei.GenerationSize = 20;
         wallacei.GenerationCount = 10;

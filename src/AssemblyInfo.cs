@@ -82,7 +82,7 @@ namespace WALLACEI
                     {
                         responsesFT.Add(Results_Transpose1[i].Select(x => x / (Results_Transpose1[i].Average())).ToList());  //objective value a over average of a
                     }
-                    responsesFTT = GroupByColumn(responsesFT);                              // transpose it for population view (population, objectives)
+                    responsesFTT = TransposeMatrix(responsesFT);                              // transpose it for population view (population, objectives)
 
                     if ((this.tab1_OSDynamic.IsChecked == true))                  //update objective space
                     {
@@ -144,7 +144,7 @@ namespace WALLACEI
 
                             List<List<double>> nullCheck = TransposeMatrix(responseListcon);
                             List<List<double>> nullCheckfunction2 = MapRowsWithRange(nullCheck, 10.0, 1.0);
-                            List<List<double>> solutionRankedList = GroupByColumn(nullCheckfunction2);
+                            List<List<double>> solutionRankedList = TransposeMatrix(nullCheckfunction2);
                             List<List<double>> newResult = new List<List<double>>();
                             List<List<double>> allPop = new List<List<double>>();
 
@@ -410,7 +410,7 @@ namespace WALLACEI
                 TrimVisuals(helixToolKitMain, calibration.Objectives.Count());
                 List<List<double>> transposed = TransposeMatrix(calibration.AllResults);
                 List<List<double>> mapped = MapRowsWithRange(transposed, 10d, 1d);
-                List<List<double>> allSolutions = GroupByColumn(mapped);
+                List<List<double>> allSolutions = TransposeMatrix(mapped);
                 foreach (List<double> responseList in allSolutions)
                 {
                     AddPointBox(responseList);
@@ -438,7 +438,7 @@ namespace WALLACEI
                 }
                 List<List<double>> FTT = TransposeMatrix(eachPareto);               //transpose
                 List<List<double>> mapped = MapRowsWithRange(FTT, 10d, 1d);
-                List<List<double>> testLi = GroupByColumn(mapped);
+                List<List<double>> testLi = TransposeMatrix(mapped);
                 foreach (List<double> responseList in testLi)
                 {
                     AddPointBox(responseList);

@@ -12,8 +12,6 @@ namespace WALLACEI
 {
     public partial class WallaceiWindow : Window
     {
-        public List<CartesianChart> DiamondCharts { get; set; }
-        public List<CartesianChart> AverageCharts { get; set; }
 
         private List<List<int>> BuildPcpSolutions(List<int> currentFilter, int xDim)
         {

@@ -21,7 +21,6 @@ namespace WALLACEI
     public partial class WallaceiWindow : Window
     {
         #region Window Initialization
-        public List<CartesianChart> Charts { get; set; }
 
         #endregion
         #region 3D & 2D View Function

@@ -130,6 +130,18 @@ public class SolverSettings : GH_Component
         }
     }
 
+    // The component's menu opens the Wallacei window.
+    protected override void AppendAdditionalComponentMenuItems(System.Windows.Forms.ToolStripDropDown menu)
+    {
+        Menu_AppendItem(menu, "Open Wallacei", OpenWindow);
+    }
+
+    // Apart from the rest, so that the window's WPF types are only loaded when the window is opened.
+    private void OpenWindow(object sender, EventArgs e)
+    {
+        new WALLACEI.WallaceiWindow(this).Show();
+    }
+
     public bool HasErrors()
     {
         return RuntimeMessages(GH_RuntimeMessageLevel.Error).Count > 0;

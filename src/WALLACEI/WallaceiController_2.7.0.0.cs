@@ -31,7 +31,7 @@ namespace WALLACEI
         private int initialGenSize;
         private int initialGenCount;
         private int evaluationBatch;
-        private int currentGeneration;
+        private int currentGenIndicator;
         private int generationCount = 1;
         private List<string> objectiveNames = new List<string>();
 

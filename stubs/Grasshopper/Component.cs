@@ -1,10 +1,12 @@
 // Stand-in for Grasshopper's components (Grasshopper.Kernel): registration of input and output
 // parameters, runtime messages, and the solving of a component through IGH_DataAccess. Inputs with item
-// access are matched longest-list: one iteration per item of the longest of them.
+// access are matched longest-list: one iteration per item of the longest of them. The component's
+// context menu holds the items the component adds to it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using GH_IO.Serialization;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
@@ -92,6 +94,24 @@ namespace Grasshopper.Kernel
         public IList<string> RuntimeMessages(GH_RuntimeMessageLevel level)
         {
             return messages.Where(m => m.Key == level).Select(m => m.Value).ToList();
+        }
+
+        // Fills the component's context menu (the canvas shows it on a right click).
+        public bool AppendMenuItems(ToolStripDropDown menu)
+        {
+            AppendAdditionalComponentMenuItems(menu);
+            return true;
+        }
+
+        protected virtual void AppendAdditionalComponentMenuItems(ToolStripDropDown menu)
+        {
+        }
+
+        public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(text, null, click);
+            menu.Items.Add(item);
+            return item;
         }
 
         // The stand-in keeps no icon cache.

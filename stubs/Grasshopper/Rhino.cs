@@ -1,6 +1,6 @@
 // Stand-in for RhinoCommon's document, text and display (Rhino, Rhino.Display, Rhino.DocObjects):
-// a document whose object table keeps what is baked into it, 3-D text tags, and a display pipeline
-// that has no viewport to draw into here.
+// a document whose object table keeps what is baked into it, 3-D text tags, a display pipeline
+// that has no viewport to draw into here, and the application's command line (RhinoApp).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,6 +10,24 @@ using Rhino.Geometry;
 
 namespace Rhino
 {
+    // The command line is the console here; there are no Rhino commands for a script to run.
+    public static class RhinoApp
+    {
+        public static void WriteLine(string message)
+        {
+            Console.WriteLine(message);
+        }
+
+        public static bool RunScript(string script, bool echo)
+        {
+            if (echo)
+            {
+                WriteLine(script);
+            }
+            return false;
+        }
+    }
+
     public class RhinoDoc
     {
         private static readonly RhinoDoc active = new RhinoDoc();

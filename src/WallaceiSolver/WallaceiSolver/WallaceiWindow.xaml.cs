@@ -20,9 +20,6 @@ namespace WALLACEI
     /// </summary>
     public partial class WallaceiWindow : Window
     {
-        public List<LiveCharts.Wpf.CartesianChart> ParallelCharts { get; set; }
-        public List<LiveCharts.Wpf.CartesianChart> Charts { get; set; }
-        public List<LiveCharts.Wpf.CartesianChart> FvCharts { get; set; }
         void ShowChartWindow(object sender, System.Windows.Input.MouseButtonEventArgs e, string chartTitle, LiveCharts.Wpf.CartesianChart chart, int objectiveIndex)
         {
             var chartWindow = new System.Windows.Window();

@@ -35,7 +35,7 @@ namespace WALLACEI
             int gen = -1, sol = -1;//set two variable to store generation number and solution number of selected solution
             List<double> rank = new List<double>();//store selected solution rank
             List<List<double>> copiedVectors = CloneRows(objectiveVectors);
-            GroupByColumn(copiedVectors);
+            TransposeMatrix(copiedVectors);
 
             // Split each objective vector into generations
             List<List<List<double>>> generationVectors = new List<List<List<double>>>();
@@ -309,7 +309,7 @@ namespace WALLACEI
                 // Prepare objective vectors of the archive for the plot
                 List<List<double>> obMatrix = TransposeMatrix(calibration.AllResults);
                 List<List<double>> rankObMatrix = CloneRows(obMatrix);
-                List<List<double>> resList = GroupByColumn(rankObMatrix);
+                List<List<double>> resList = TransposeMatrix(rankObMatrix);
                 if (resList[0].Count() == 1)
                 {
                     foreach (List<double> obV in resList)
@@ -342,7 +342,7 @@ namespace WALLACEI
                 // Prepare objective vectors of the archive for the plot
                 List<List<double>> obMatrix = TransposeMatrix(calibration.AllResults);
                 List<List<double>> rankObMatrix = CloneRows(obMatrix);
-                List<List<double>> resList = GroupByColumn(rankObMatrix);
+                List<List<double>> resList = TransposeMatrix(rankObMatrix);
 
                 if (resList[0].Count() == 1)
                 {
