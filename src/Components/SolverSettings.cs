@@ -25,7 +25,6 @@ public class SolverSettings : GH_Component
     public double MutationRate;
     public double MutationDistributionIndex = 20;
     public int RandomSeed;
-    public bool cfh;
     public GH_Document cfi;
 
     // State flags.
@@ -33,7 +32,7 @@ public class SolverSettings : GH_Component
     public bool cft;
     public bool StopRequested;
     public bool windowOpen;
-    public bool tab_3_AP_win_visible;
+    public bool tab_3_AP_win_visible; // the window's Autosave: the run saves the document after every generation
 
     // The genes, and the objectives and phenotype of the current solution.
     public List<GH_NumberSlider> chf = new List<GH_NumberSlider>();

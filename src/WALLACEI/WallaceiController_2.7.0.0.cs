@@ -215,6 +215,7 @@ namespace WALLACEI
             }
 
             this.DataContext = this;
+            HookUpEventHandlers();
             #endregion
         }
 

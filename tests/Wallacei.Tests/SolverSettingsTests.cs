@@ -187,4 +187,21 @@ public class SolverSettingsTests
         Assert.Equal(Enumerable.Range(0, 10), sorted.SelectMany(c => c).Select(p => p[1]).OrderBy(i => i));
         Assert.All(sorted.SelectMany(c => c), p => Assert.Equal(1, p[0]));
     }
+
+    // The window's clustering of the run's Pareto front.
+    [Fact]
+    public void ClusteringTheParetoFrontSplitsItsSolutions()
+    {
+        SolverSettings wallacei = Document(10, 2);
+        bool cancelled;
+        Run(wallacei, -1, out cancelled);
+        List<List<int>> front = wallacei.paretoSolutions;
+        Type type = typeof(SolverSettings).Assembly.GetType("ClusterAnalyzer");
+        object analyzer = Activator.CreateInstance(type, wallacei, front);
+        object[] args = { 2, front, ClusterDistance.Linkage.Single, null, null };
+        var values = (List<List<List<double>>>)type.GetMethod("ComputeClustersFromPairs").Invoke(analyzer, args);
+        var sorted = (List<List<List<int>>>)args[3];
+        Assert.Equal(2, values.Count);
+        Assert.Equal(front.Select(p => p[0] * 10 + p[1]).OrderBy(i => i), sorted.SelectMany(c => c).Select(p => p[0] * 10 + p[1]).OrderBy(i => i));
+    }
 }

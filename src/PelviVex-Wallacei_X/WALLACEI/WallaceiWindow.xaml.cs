@@ -17,7 +17,7 @@ namespace WALLACEI
                 if (randomList.Count > 0 && nullPoolSolutions.Count == 0)
                 {
                     MessageBox.Show("Your list includes " + randomList.Count + " model(s)");
-                    isExporting = false;
+                    calibration.StopRequested = false;
                     RhinoApp.RunScript("_ResetAnalysisEnvironment", false);
                     //Run one time the component
                     await calibration.tab3_ParaAsync(randomList, this);
@@ -26,7 +26,7 @@ namespace WALLACEI
                 else if (nullPoolSolutions.Count > 0 && randomList.Count == 0)
                 {
                     MessageBox.Show("Your list includes " + nullPoolSolutions.Count + " model(s)");
-                    isExporting = false;
+                    calibration.StopRequested = false;
                     RhinoApp.RunScript("_ResetAnalysisEnvironment", false);
 
                     //Remap the results in the remap component

@@ -144,7 +144,7 @@ public class SolverWorker : OptimizerBase
         this.settings.cgq = context.altResults;
 
         ////Start Auto-save Data to Grasshopper File
-        if (settings.cfh)
+        if (settings.tab_3_AP_win_visible)
         {
             this.settings.cfi.AutoSave(GH_AutoSaveTrigger.solution_expired);
         }
@@ -493,7 +493,7 @@ public class SolverWorker : OptimizerBase
             this.settings.cgq = context.altResults;
 
             ////Start Auto-save Data to Grasshopper File
-            if (settings.cfh)
+            if (settings.tab_3_AP_win_visible)
             {
                 this.settings.cfi.AutoSave(GH_AutoSaveTrigger.solution_expired);
             }
