@@ -28,11 +28,6 @@ namespace Grasshopper.Kernel.Data
         public int this[int index] { get { return indices[index]; } }
         public int get_Dimension(int index) { return indices[index]; }
 
-        public GH_Path AppendElement(int index)
-        {
-            return new GH_Path(indices.Concat(new int[] { index }).ToArray());
-        }
-
         public int CompareTo(GH_Path other)
         {
             for (int i = 0; i < Math.Min(indices.Length, other.indices.Length); i++)
@@ -197,8 +192,6 @@ namespace Grasshopper.Kernel.Data
         public GH_Path get_Path(int index) { return branches.Keys[index]; }
 
         public T get_DataItem(GH_Path path, int index) { return branches[path][index]; }
-
-        public bool PathExists(GH_Path path) { return branches.ContainsKey(path); }
 
         public void Clear() { branches.Clear(); }
 

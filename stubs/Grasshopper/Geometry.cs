@@ -131,7 +131,6 @@ namespace Rhino.Geometry
         }
 
         public Point3d Center { get { return (Min + Max) * 0.5; } }
-        public Vector3d Diagonal { get { return Max - Min; } }
         public bool IsValid { get { return Min.X <= Max.X && Min.Y <= Max.Y && Min.Z <= Max.Z; } }
 
         public void Union(Point3d p)
