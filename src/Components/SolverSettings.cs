@@ -170,6 +170,7 @@ public class SolverSettings : GH_Component
     public void ClearData()
     {
         ResultMarkers = new List<List<int>>();
+        ResultPareto = new List<List<int>>();
         cgr = new List<NumberListGoo>();
         nullObjCount = 0;
         Eras = new List<long>();
@@ -200,7 +201,7 @@ public class SolverSettings : GH_Component
         for (int i = 0; i < pairs.Count && !StopRequested; i++)
         {
             Reinstate(cgq[pairs[i][0] * GenerationSize + pairs[i][1]].Values);
-            await Task.Yield();
+            await Task.Delay(1);
         }
     }
 
@@ -210,7 +211,7 @@ public class SolverSettings : GH_Component
         for (int i = 0; i < solutions.Count && !StopRequested; i++)
         {
             Reinstate(solutions[i].Genome);
-            await Task.Yield();
+            await Task.Delay(1);
         }
     }
 

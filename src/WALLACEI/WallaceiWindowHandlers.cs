@@ -42,7 +42,7 @@ namespace WALLACEI
         {
             try
             {
-                int generation = int.Parse(tabe3_selGenToCluster.Text);
+                int generation = tab3_ParetoAllCluster.IsChecked == true ? 0 : int.Parse(tabe3_selGenToCluster.Text);
                 int clusterCount = int.Parse(tabe3_selNumCluster.Text);
                 ClusterDistance.Linkage linkage = (ClusterDistance.Linkage)clusteringMode;
                 ClusterAnalyzer analyzer;

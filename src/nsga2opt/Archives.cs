@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// A bounded set of solutions whose TryAdd decides what it keeps.
 /// </summary>
@@ -11,48 +9,22 @@ public abstract class ArchiveBase : RecordList
 }
 
 /// <summary>
-/// A bounded archive of non-dominated solutions: a new solution that is dominated by a
-/// member, or equals one, is refused; the members it dominates go; when the archive
-/// overflows, the member with the smallest crowding distance goes.
+/// A bounded archive of non-dominated solutions: BoundedArchive's rules, but when the
+/// archive overflows, the member with the smallest crowding distance goes.
 /// </summary>
-public class ArchiveSet : ArchiveBase
+public class ArchiveSet : BoundedArchive
 {
     private int objectives;
-    private IComparer<Individual> dominance = new CrowdingDistanceComparer2();
-    private IComparer<Individual> equality = new ReverseDominanceComparer();
-    private IComparer<Individual> crowding = new CrowdingDistanceComparer();
 
-    public ArchiveSet(int size, int objectives) : base(size)
+    public ArchiveSet(int size, int objectives) : base(size, objectives)
     {
         this.objectives = objectives;
     }
 
-    public override bool TryAdd(Individual piece)
+    // The crowding distances, in place of the hypervolume contributions.
+    public override void Prune()
     {
-        for (int i = 0; i < Items.Count; i++)
-        {
-            int flag = dominance.Compare(piece, Items[i]);
-            if (flag == 1)
-            {
-                return false;
-            }
-            if (flag == -1)
-            {
-                Items.RemoveAt(i);
-                i--;
-            }
-            else if (equality.Compare(piece, Items[i]) == 0)
-            {
-                return false;
-            }
-        }
-        Items.Add(piece);
-        if (Items.Count > MaxCount)
-        {
-            new RankingSorter().Sort(this, objectives);
-            RemoveAtIfValid(FindMaxIndex(crowding));
-        }
-        return true;
+        new RankingSorter().Sort(this, objectives);
     }
 }
 

@@ -90,7 +90,7 @@ public class BoundedArchive : ArchiveBase
     /// <summary>
     /// Assigns hypervolume contributions to the lines of the layer
     /// </summary>
-    public void Prune()
+    public virtual void Prune()
     {
         if (this.GetCount() > 2)
         {

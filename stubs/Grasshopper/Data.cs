@@ -102,7 +102,6 @@ namespace Grasshopper.Kernel.Data
         public int DataCount { get { return branches.Values.Sum(b => b.Count); } }
         public IList<GH_Path> Paths { get { return branches.Keys.ToList(); } }
         public IList<List<T>> Branches { get { return branches.Values.ToList(); } }
-        public bool IsEmpty { get { return DataCount == 0; } }
 
         public IEnumerable<T> AllData(bool skipNulls)
         {
@@ -194,8 +193,6 @@ namespace Grasshopper.Kernel.Data
         public T get_DataItem(GH_Path path, int index) { return branches[path][index]; }
 
         public void Clear() { branches.Clear(); }
-
-        public GH_Structure<T> Duplicate() { return new GH_Structure<T>(this, false); }
 
         public override string ToString()
         {

@@ -57,18 +57,12 @@ namespace Grasshopper.Kernel
             Name = name;
             NickName = nickname;
             Description = description;
-            Category = category;
-            SubCategory = subCategory;
-            InstanceGuid = Guid.NewGuid();
             TopLevel = this;
         }
 
         public string Name { get; set; }
         public string NickName { get; set; }
         public string Description { get; set; }
-        public string Category { get; set; }
-        public string SubCategory { get; set; }
-        public Guid InstanceGuid { get; private set; }
         public bool Hidden { get; set; }
         public GH_Attributes Attributes { get; set; }
         public virtual Guid ComponentGuid { get { return Guid.Empty; } }

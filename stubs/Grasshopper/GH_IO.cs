@@ -17,16 +17,12 @@ namespace GH_IO.Serialization
     public interface GH_IWriter
     {
         void SetString(string itemName, string itemValue);
-        void SetInt32(string itemName, int itemValue);
-        void SetDouble(string itemName, double itemValue);
         void SetBoolean(string itemName, bool itemValue);
     }
 
     public interface GH_IReader
     {
         string GetString(string itemName);
-        int GetInt32(string itemName);
-        double GetDouble(string itemName);
         bool GetBoolean(string itemName);
         bool ItemExists(string itemName);
     }
@@ -43,13 +39,9 @@ namespace GH_IO.Serialization
         public string Name { get; private set; }
 
         public void SetString(string itemName, string itemValue) { items[itemName] = itemValue; }
-        public void SetInt32(string itemName, int itemValue) { items[itemName] = itemValue; }
-        public void SetDouble(string itemName, double itemValue) { items[itemName] = itemValue; }
         public void SetBoolean(string itemName, bool itemValue) { items[itemName] = itemValue; }
 
         public string GetString(string itemName) { return (string)items[itemName]; }
-        public int GetInt32(string itemName) { return (int)items[itemName]; }
-        public double GetDouble(string itemName) { return (double)items[itemName]; }
         public bool GetBoolean(string itemName) { return (bool)items[itemName]; }
         public bool ItemExists(string itemName) { return items.ContainsKey(itemName); }
     }

@@ -105,8 +105,6 @@ namespace Rhino.Geometry
         public static Vector3d operator +(Vector3d a, Vector3d b) { return new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector3d operator -(Vector3d v) { return new Vector3d(-v.X, -v.Y, -v.Z); }
         public static double operator *(Vector3d a, Vector3d b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
-
-        public override string ToString() { return X + "," + Y + "," + Z; }
     }
 
     public struct BoundingBox
@@ -130,19 +128,10 @@ namespace Rhino.Geometry
             }
         }
 
-        public Point3d Center { get { return (Min + Max) * 0.5; } }
-        public bool IsValid { get { return Min.X <= Max.X && Min.Y <= Max.Y && Min.Z <= Max.Z; } }
-
         public void Union(Point3d p)
         {
             Min = new Point3d(Math.Min(Min.X, p.X), Math.Min(Min.Y, p.Y), Math.Min(Min.Z, p.Z));
             Max = new Point3d(Math.Max(Max.X, p.X), Math.Max(Max.Y, p.Y), Math.Max(Max.Z, p.Z));
-        }
-
-        public void Union(BoundingBox other)
-        {
-            Union(other.Min);
-            Union(other.Max);
         }
     }
 
@@ -155,11 +144,6 @@ namespace Rhino.Geometry
             Transform xform = new Transform();
             xform.motion = motion;
             return xform;
-        }
-
-        public static Transform Translation(double dx, double dy, double dz)
-        {
-            return Translation(new Vector3d(dx, dy, dz));
         }
 
         public Point3d Apply(Point3d p)

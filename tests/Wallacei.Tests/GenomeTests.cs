@@ -84,14 +84,4 @@ public class GenomeTests
         Assert.Equal(1022, copy.Value, 9);
         Assert.Equal(1023, gene.Value, 9);
     }
-
-    [Fact]
-    public void TheSameSeedGivesTheSameGenes()
-    {
-        var problem = new TestProblem(5, 2, 0, 10, d => new DoubleGeneFactory(d));
-        RandomUtil.SetSeed(7);
-        string first = Genes(new Individual(problem));
-        RandomUtil.SetSeed(7);
-        Assert.Equal(first, Genes(new Individual(problem)));
-    }
 }

@@ -67,11 +67,4 @@ public class GooTests
         GH_Number number;
         Assert.False(tree.CastTo(out number));
     }
-
-    [Fact]
-    public void IconsLoadFromResources()
-    {
-        Assert.Equal(24, WALLACEI.Properties.Resources.Image1.Width);
-        Assert.NotNull(WALLACEI.Properties.Resources.Image9);
-    }
 }

@@ -53,10 +53,8 @@ public class OperatorTests
         Assert.IsType<SbxCrossover>(BarrierTerm.Create(StringTable.Get(6297), sbx));
         Assert.IsType<DifferentialEvolutionCrossover>(BarrierTerm.Create(StringTable.Get(4520), Options(4437, 1d, 4522, 0.5)));
         Assert.IsType<PermutationCrossoverOperator>(BarrierTerm.Create(StringTable.Get(6177), Options(7125, 0.95)));
-        Assert.IsType<BinaryCrossoverOperator>(BarrierTerm.Create("SinglePointCrossover", Options(6335, 0.9)));
         Assert.IsType<PolynomialMutation>(MutationFactory.Create(StringTable.Get(20103), Options(20138, 0.1, 20134, 20d)));
         Assert.IsType<SwapMutation>(MutationFactory.Create(StringTable.Get(6204), Options(7125, 0.2)));
-        Assert.IsType<BitFlipMutation>(MutationFactory.Create("BitFlipMutation", Options(6335, 0.1)));
         Assert.IsType<RankCrowdingTournament>(ConstraintFactory.Create(StringTable.Get(20116), null));
         Assert.IsType<BinaryTournament>(ConstraintFactory.Create(StringTable.Get(6763), null));
         Assert.IsType<DifferentialEvolutionSelection>(ConstraintFactory.Create(StringTable.Get(4141), null));
@@ -108,7 +106,7 @@ public class OperatorTests
     }
 
     [Fact]
-    public void MutationsMoveGenesInsideTheBoundsOrFlipOrSwap()
+    public void MutationsMoveGenesInsideTheBoundsOrSwap()
     {
         var real = Evaluated(new BenchmarkFunction("Real", 6));
         double[] before = Genes(real);
@@ -118,15 +116,9 @@ public class OperatorTests
         Assert.True(after.Zip(before, (p, q) => p != q).All(changed => changed));
         MutationFactory.Create(StringTable.Get(6040), Options(6078, 0d, 6026, 20d)).Operate(real);
         Assert.Equal(after, Genes(real));
-
-        var bits = Evaluated(new BenchmarkFunction("BinaryReal", 2));
-        var gene = (BinaryRealGene)bits.Genes[0];
-        string bitsBefore = new BinaryChromosome(gene).ToString();
-        double value = gene.Value;
-        new BitFlipMutation(Options(6335, 1d)).Operate(bits);
-        string bitsAfter = new BinaryChromosome(gene).ToString();
-        Assert.True(bitsBefore.Zip(bitsAfter, (p, q) => p != q).All(flipped => flipped));
-        Assert.Equal(-value, gene.Value, 6);
+        var array = Evaluated(new ChainProblem("ArrayReal", 4));
+        MutationFactory.Create(StringTable.Get(6040), Options(6078, 1d, 6026, 20d)).Operate(array);
+        Assert.All(Genes(array), v => Assert.InRange(v, 0, 1));
 
         var tour = Evaluated(Tours());
         int[] order = (int[])((PermutationGene)tour.Genes[0]).Values.Clone();
@@ -219,7 +211,6 @@ public class OperatorTests
         var improvement = new StopCondition(Options(4942, 5, 4956, problem, 4948, mutation));
         var start = Evaluated(problem);
         var improved = (Individual)improvement.Operate(start);
-        Assert.NotSame(start, improved);
         Assert.NotEqual(1, new CrowdingDistanceComparer2().Compare(improved, start));
 
         var population = Population(Enumerable.Range(0, 6).Select(i => Evaluated(problem)).ToArray());

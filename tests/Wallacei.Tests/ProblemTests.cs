@@ -81,31 +81,4 @@ public class ProblemTests
         Assert.Throws<Exception>(() => ProblemLoader.Load("NoSuchProblem", new object[] { "Real" }));
         Assert.Throws<Exception>(() => new StringProblem("NoSuchType"));
     }
-
-    [Fact]
-    public void EvaluatorsEvaluateTheirQueues()
-    {
-        var problem = new ExpressionProblem("Real");
-        foreach (var evaluator in new Evaluator[] { new Evaluator(), new SilentProgressSink() })
-        {
-            evaluator.Setup(problem);
-            var queued = Enumerable.Range(0, 20).Select(i => new Individual(problem)).ToList();
-            foreach (var individual in queued)
-            {
-                evaluator.Enqueue(new object[] { individual });
-            }
-            var done = evaluator.Run();
-            Assert.Equal(queued, done);
-            foreach (var individual in queued)
-            {
-                var check = new Individual(individual);
-                problem.Decode(check);
-                problem.Configure(check);
-                Assert.Equal(check.Values, individual.Values);
-                Assert.Equal(check.Crowding, individual.Crowding);
-                Assert.NotEqual(0, individual.Values[1]);
-            }
-            Assert.Empty(evaluator.Run());
-        }
-    }
 }

@@ -172,6 +172,19 @@ public class SolverSettingsTests
         Assert.Single(wallacei.Objectives);
     }
 
+    // The definition's current state is a null solution when the run starts.
+    [Fact]
+    public async Task RunAfterReinstatingANullSolutionKeepsEveryValidSolution()
+    {
+        SolverSettings wallacei = Document(4, 2);
+        bool cancelled;
+        Run(wallacei, -1, out cancelled);
+        await wallacei.tab3_ParaRemapAsync(new List<Solution> { new Solution(wallacei.cgr[0].Values) }, null);
+        Assert.Equal(2, Run(wallacei, -1, out cancelled));
+        Assert.Equal(8, wallacei.AllResults.Count);
+        Assert.All(wallacei.AllResults, r => Assert.Equal(2, r.Count));
+    }
+
     [Fact]
     public void ClusteringOneGenerationSplitsItsSolutions()
     {

@@ -47,7 +47,7 @@ public class GalapagosSolution : GenomeDescriptor
             totalDecimals += genePool[i].Count;
         }
         GeneCount = numSliders + totalDecimals;
-        VariableCount = originalSettings.Objectives.Count;
+        VariableCount = originalSettings.objectiveCount;
         Index = 0;
         Name = StringTable.Get(20011);
         UpperBounds = new double[GeneCount];

@@ -168,37 +168,6 @@ public class PolynomialMutation : Objective
 }
 
 /// <summary>
-/// Bit-flip mutation (probability): flips each bit of the binary genes with the given probability.
-/// </summary>
-public class BitFlipMutation : Objective
-{
-    private double probability;
-
-    public BitFlipMutation(Dictionary<string, object> parameters) : base(parameters)
-    {
-        ConfigReader.ReadDouble(parameters, "probability", ref probability);
-    }
-
-    public override object Operate(object input)
-    {
-        Individual individual = (Individual)input;
-        for (int i = 0; i < individual.Genes.Length; i++)
-        {
-            BinaryChromosome gene = (BinaryChromosome)individual.Genes[i];
-            for (int j = 0; j < gene.Length; j++)
-            {
-                if (RandomUtil.NextDouble() < probability)
-                {
-                    gene.InternalBitmap[j] = !gene.InternalBitmap[j];
-                }
-            }
-            gene.DecodeValue();
-        }
-        return individual;
-    }
-}
-
-/// <summary>
 /// Swap mutation (probability): swaps two positions of the permutation gene.
 /// </summary>
 public class SwapMutation : Objective
@@ -354,8 +323,6 @@ public static class BarrierTerm
                 return new SbxCrossover(parameters);
             case "DifferentialEvolutionCrossover":
                 return new DifferentialEvolutionCrossover(parameters);
-            case "SinglePointCrossover":
-                return new BinaryCrossoverOperator(parameters);
             case "PMXCrossover":
                 return new PermutationCrossoverOperator(parameters);
         }
@@ -374,8 +341,6 @@ public static class MutationFactory
         {
             case "PolynomialMutation":
                 return new PolynomialMutation(parameters);
-            case "BitFlipMutation":
-                return new BitFlipMutation(parameters);
             case "SwapMutation":
                 return new SwapMutation(parameters);
         }

@@ -92,12 +92,13 @@ public class GeneValueReader
     public void SetValue(int index, double value)
     {
         CountedGene array = individual.Genes[0] as CountedGene;
-        Value gene = individual.Genes[index];
         if (array != null)
         {
             array.Values[index] = array is FullGene ? Math.Round(value) : value;
+            return;
         }
-        else if (gene is DoubleGene)
+        Value gene = individual.Genes[index];
+        if (gene is DoubleGene)
         {
             ((DoubleGene)gene).Value3 = value;
         }
