@@ -14,17 +14,14 @@ public abstract class ArchiveBase : RecordList
 /// </summary>
 public class ArchiveSet : BoundedArchive
 {
-    private int objectives;
-
     public ArchiveSet(int size, int objectives) : base(size, objectives)
     {
-        this.objectives = objectives;
     }
 
     // The crowding distances, in place of the hypervolume contributions.
     public override void Prune()
     {
-        new RankingSorter().Sort(this, objectives);
+        new RankingSorter().Sort(this, dim);
     }
 }
 

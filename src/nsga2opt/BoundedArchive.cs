@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class BoundedArchive : ArchiveBase
 {
     int sizeL;
-    int dim;
+    protected int dim;
 
     /// <summary>
     /// Comparers:

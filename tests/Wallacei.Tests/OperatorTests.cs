@@ -116,6 +116,7 @@ public class OperatorTests
         Assert.True(after.Zip(before, (p, q) => p != q).All(changed => changed));
         MutationFactory.Create(StringTable.Get(6040), Options(6078, 0d, 6026, 20d)).Operate(real);
         Assert.Equal(after, Genes(real));
+
         var array = Evaluated(new ChainProblem("ArrayReal", 4));
         MutationFactory.Create(StringTable.Get(6040), Options(6078, 1d, 6026, 20d)).Operate(array);
         Assert.All(Genes(array), v => Assert.InRange(v, 0, 1));
