@@ -186,6 +186,14 @@ namespace WALLACEI
         /// </summary>
         private void OnStartClicked(object sender, System.Windows.RoutedEventArgs e)
         {
+            int number;
+            double rate;
+            if (!int.TryParse(tab1_CtrPanel_GenSize.Text, out number) || !int.TryParse(tab1_CtrPanel_GenCount.Text, out number) || !int.TryParse(tab1_CtrPanel_DisIndx.Text, out number) || !int.TryParse(tab1_CtrPanel_DisIndxMu.Text, out number)
+                || !int.TryParse(tab1_CtrPanel_RandomSeed.Text, out number) || !double.TryParse(tab1_CtrPanel_CrossRate.Text, out rate) || (tab1_1ncheckBox.IsChecked == false && !double.TryParse(tab1_CtrPanel_MutRate.Text, out rate)))
+            {
+                System.Windows.MessageBox.Show("Please enter numbers in the settings fields.");
+                return;
+            }
             calibration.ClearData();
             InitializeComponent();
             calibration.StopRequested = false;

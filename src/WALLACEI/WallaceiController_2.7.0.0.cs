@@ -150,7 +150,6 @@ namespace WALLACEI
             tab1_CtrPanel_SearchSzie.Text = searchSize;
 
             //Set Parameter Settings
-            tab1_CtrPanel_PopSzie.Text = (int.Parse(tab1_CtrPanel_GenCount.Text) * int.Parse(tab1_CtrPanel_GenSize.Text)).ToString();
             tab1_CtrPanel_MutRate.Text = "";
             tab1_CtrPanel_MutRate.IsEnabled = false;
 
@@ -159,6 +158,7 @@ namespace WALLACEI
                 tab1_CtrPanel_GenCount.Text = calibration.GenerationCount.ToString();
                 tab1_CtrPanel_GenSize.Text = calibration.GenerationSize.ToString();
             }
+            tab1_CtrPanel_PopSzie.Text = (int.Parse(tab1_CtrPanel_GenCount.Text) * int.Parse(tab1_CtrPanel_GenSize.Text)).ToString();
 
             if (calibration.totalRunTime != 0 && tab1_CtrPanel_SimTime != null)
             {
@@ -429,7 +429,7 @@ namespace WALLACEI
 
             foreach (double val in SD)
             {
-                _SqSdList.Add(((double)1 / score) * Math.Sqrt(2 * Math.PI) * Math.Pow(Math.E, -1 * (Math.Pow((val - _scoreList.Average()), 2) / (Math.Pow(score, 2) * 2))));
+                _SqSdList.Add(((double)1 / (score * Math.Sqrt(2 * Math.PI))) * Math.Pow(Math.E, -1 * (Math.Pow((val - _scoreList.Average()), 2) / (Math.Pow(score, 2) * 2))));
             }
 
             return _SqSdList;

@@ -287,7 +287,7 @@ namespace WALLACEI
             }
 
             chart.Series.AddRange(markers);
-            return tally.Values[0];
+            return tally.Values.Count > 0 ? tally.Values[0] : 1;
         }
         System.Collections.Generic.List<int> HighlightMatchingSeries(int column, int rank, System.Collections.Generic.List<System.Collections.Generic.List<double>> rows, LiveCharts.Wpf.CartesianChart chart, out double matchedValue)
         {

@@ -12,8 +12,10 @@ namespace WALLACEI {
             if (tab1_CtrPanel_GenSize != null && tab1_CtrPanel_PopSzie != null &&
                 tab1_CtrPanel_GenCount != null && tab1_CtrPanel_CrossRate != null && tab1_CtrPanel_MutRate != null &&
                 tab1_CtrPanel_DisIndx != null && tab1_CtrPanel_DisIndxMu != null && tab1_CtrPanel_RandomSeed != null && tab1_Start != null) {
-                if (tab1_CtrPanel_GenSize.Text != "" && tab1_CtrPanel_GenCount.Text != "") {
-                    tab1_CtrPanel_PopSzie.Text = (int.Parse(tab1_CtrPanel_GenSize.Text) * int.Parse(tab1_CtrPanel_GenCount.Text)).ToString();
+                int genSize;
+                int genCount;
+                if (int.TryParse(tab1_CtrPanel_GenSize.Text, out genSize) && int.TryParse(tab1_CtrPanel_GenCount.Text, out genCount)) {
+                    tab1_CtrPanel_PopSzie.Text = (genSize * genCount).ToString();
                 }
 
                 if (tab1_CtrPanel_GenSize.Text != "" &&
