@@ -84,7 +84,7 @@ internal class ClusterAnalyzer
             double[] array2 = new double[data[k].Length];
             for (int l = 0; l < data[k].Length; l++)
             {
-                array2[l] = (data[k][l] - list2[l][0]) / (list2[l][1] - list2[l][0]);
+                array2[l] = list2[l][1] == list2[l][0] ? 0.0 : (data[k][l] - list2[l][0]) / (list2[l][1] - list2[l][0]);
             }
             list.Add(array2);
         }

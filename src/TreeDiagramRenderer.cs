@@ -67,7 +67,7 @@ public class TreeDiagramRenderer
         if (clusters.Count() == 2 && clusters.ElementAt(0).GetChildCount() == 0)
         {
             left = CreateClusterLeaf(clusters.ElementAt(0));
-            right = CreateClusterLeaf(clusters.ElementAt(1));
+            right = BuildTree(new[] { clusters.ElementAt(1) });
             return CreateBranch(left, right);
         }
 
@@ -78,7 +78,7 @@ public class TreeDiagramRenderer
 
         if (clusters.Count() != 2 || clusters.ElementAt(0).GetChildCount() != 2)
         {
-            return root;
+            return CreateClusterLeaf(clusters.ElementAt(0));
         }
 
         left = BuildTree(clusters.ElementAt(0).GetChildren());

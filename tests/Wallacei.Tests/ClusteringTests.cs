@@ -48,9 +48,13 @@ public class ClusteringTests
     public void DistanceReportHoldsLowerTriangle()
     {
         string path = Path.Combine(Path.GetTempPath(), "wallacei-distances.csv");
-        new HierarchicalClusterer(Points(0, 3, 7)).WriteDistanceReport(path);
+        var clusterer = new HierarchicalClusterer(Points(0, 3, 7));
+        clusterer.WriteDistanceReport(path);
         string[] lines = File.ReadAllLines(path);
         Assert.Equal(new[] { "Cluster;C0;C1;C2", "C0;0;;", "C1;3;0;", "C2;7;4;0" }, lines);
+        // clustering after the report, and again, starts from the three points each time
+        Assert.Equal("0,1 | 2", Partition(clusterer.GetClustersAtLevel(clusterer.Cluster(ClusterDistance.Linkage.Single, 2), 2)));
+        Assert.Equal("0,1 | 2", Partition(clusterer.GetClustersAtLevel(clusterer.Cluster(ClusterDistance.Linkage.Single, 2), 2)));
     }
 
     [Fact]
@@ -58,6 +62,11 @@ public class ClusteringTests
     {
         var clusterer = new KMeansClusterer(Points(0, 1, 2, 100, 101, 102));
         Assert.Equal("0,1,2 | 3,4,5", Partition(clusterer.ClusterPoints(2)));
+        // equal points: the second centre gets none of them
+        Assert.Equal(" | 0,1,2", Partition(new KMeansClusterer(Points(4, 4, 4)).ClusterPoints(2)));
+        // as many clusters as points: one point each
+        Cluster[] single = new KMeansClusterer(Points(Enumerable.Range(0, 100).Select(i => (double)i).ToArray())).ClusterPoints(100);
+        Assert.All(single, c => Assert.Equal(1, c.GetPointCount()));
     }
 
     [Fact]
@@ -70,6 +79,11 @@ public class ClusteringTests
         DataPoint[] z = new ZScoreNormalizer().Normalize(features).ToArray();
         Assert.Equal(new[] { -1.22, -1.22 }, z[0].ToArray());
         Assert.Equal(new[] { 0.0, 0.0 }, z[1].ToArray());
+        Assert.Equal(1, minMax[1].Index);
+        // a column with the same value in every row
+        var constant = new List<double[]> { new[] { 0.0, 7 }, new[] { 10.0, 7 } };
+        Assert.Equal(new[] { 1.0, 0.0 }, new MinMaxNormalizer().Normalize(constant).ToArray()[1].ToArray());
+        Assert.Equal(new[] { 1.0, 0.0 }, new ZScoreNormalizer().Normalize(constant).ToArray()[1].ToArray());
     }
 
     private static Cluster MakeCluster(params double[][] points)
@@ -93,6 +107,10 @@ public class ClusteringTests
         Assert.Equal(4.0, DunnIndexCalculator.Compute(new[] { a, b }));
         // scatters 1 and 0.5 over separation 9.5
         Assert.Equal(System.Math.Round(1.5 / 9.5, 4), ClusterStatistics.MeanScore(new[] { a, b }));
+        // each cluster's worst ratio: a and b with each other, c and d 1 over 10 with their neighbours
+        Cluster c = MakeCluster(new[] { 20.0, 0 }, new[] { 21.0, 0 });
+        Cluster d = MakeCluster(new[] { 30.0, 0 }, new[] { 31.0, 0 });
+        Assert.Equal(System.Math.Round((1.5 / 9.5 * 2 + 0.1 * 2) / 4, 4), ClusterStatistics.MeanScore(new[] { a, b, c, d }));
     }
 
     private static ArrayList ClassMaps()

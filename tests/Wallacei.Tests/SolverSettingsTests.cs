@@ -199,6 +199,13 @@ public class SolverSettingsTests
         Assert.Equal(3, values.Count);
         Assert.Equal(Enumerable.Range(0, 10), sorted.SelectMany(c => c).Select(p => p[1]).OrderBy(i => i));
         Assert.All(sorted.SelectMany(c => c), p => Assert.Equal(1, p[0]));
+        // an objective with the same value in every solution
+        foreach (List<double> result in wallacei.AllResults)
+        {
+            result[1] = 0.5;
+        }
+        values = (List<List<List<double>>>)type.GetMethod("ComputeClusters").Invoke(Activator.CreateInstance(type, wallacei, 1), args);
+        Assert.All(values.SelectMany(c => c), p => Assert.Equal(0, p[1]));
     }
 
     // The window's clustering of the run's Pareto front.

@@ -12,7 +12,7 @@ public class ClusterSet : IEnumerable
         clusterList = new List<Cluster>();
     }
 
-    public int Count { get { return count; } private set { count = value; } }
+    public int Count { get { return clusterList.Count; } private set { count = value; } }
 
     /// <summary>
     /// Hinzufügen von Clustern

@@ -88,6 +88,7 @@ public class HierarchicalClusterer
 
     private void DoClusterSetup()
     {
+        clusters = new ClusterSet();
         clusters.LoadPoints(data);
     }
 

@@ -70,13 +70,18 @@ public static class ClusterStatistics
         }
         else
         {
-            for (int lp = 0; lp < ratios.Count() - 1; lp++)
+            // each cluster's largest ratio with any other cluster
+            Dictionary<Cluster, double> maxima = new Dictionary<Cluster, double>();
+            foreach (KeyValuePair<ClusterPair, double> ratio in ratios)
             {
-                for (int ls = lp + 1; ls < ratios.Count(); ls++)
+                foreach (Cluster cluster in new[] { ratio.Key.First, ratio.Key.Second })
                 {
-                    result[lp] = maximum(ratios.ElementAt(lp).Value, ratios.ElementAt(ls).Value);
+                    double max;
+                    maxima.TryGetValue(cluster, out max);
+                    maxima[cluster] = maximum(max, ratio.Value);
                 }
             }
+            result = maxima.Values.ToArray();
         }
         return result;
     }

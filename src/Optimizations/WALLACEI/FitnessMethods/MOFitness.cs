@@ -91,6 +91,10 @@ public class KMeansClusterer
         for (int g = 0; g < multiObjectiveGroup.Count(); g++)
         {
             Cluster objDim = multiObjectiveGroup[g];
+            if (objDim.GetPointCount() == 0)
+            {
+                continue;
+            }
             for (int i = 0; i < multiObjectiveGroup[0].GetPoint(0).ValueCount(); i++)
             {
                 foreach (DataPoint design in objDim.GetPoints())
@@ -127,7 +131,7 @@ public class KMeansClusterer
             if (!solutionAssignment.ContainsKey(onetime))
                 solutionAssignment.Add(onetime, onetime);
             attempts++;
-            if (attempts > 200)
+            if (attempts > 200 * wigPopulation)
                 break;
         }
     

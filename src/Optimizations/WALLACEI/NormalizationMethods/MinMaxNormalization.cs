@@ -25,6 +25,7 @@ using System.Collections.Generic;
                 c++;
             }
             double[] tempArr = new double[designVector.ValueCount()]; 
+            c = 0;
 
             foreach (DataPoint currentVector in normalizedDesignVectors)
             {
@@ -37,7 +38,7 @@ using System.Collections.Generic;
                         if (moveGr.GetValue(i) > maximum)
                             maximum = moveGr.GetValue(i);
                     }
-                    normalized = (currentVector.GetValue(i) - minimum) / (maximum - minimum);
+                    normalized = maximum == minimum ? 0.0 : (currentVector.GetValue(i) - minimum) / (maximum - minimum);
                     minimum = double.MaxValue;
                     maximum = double.MinValue;
 

@@ -46,8 +46,8 @@ public class ZScoreNormalizer
                 sqrSum /= normalizedDesignVectors.Count();
                 standard = Math.Sqrt(sqrSum);
 
-                // value minus the column average, divided by the column standard deviation
-                normalized = (currentVector.GetValue(i) - average) / standard;
+                // value minus the column average, divided by the column standard deviation (0 in a constant column)
+                normalized = standard == 0 ? 0.0 : (currentVector.GetValue(i) - average) / standard;
 
                 tempArr[i] = Math.Round(normalized,2);
                 sum = 0.0;
