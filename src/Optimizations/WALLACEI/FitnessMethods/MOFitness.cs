@@ -95,7 +95,7 @@ public class KMeansClusterer
             {
                 continue;
             }
-            for (int i = 0; i < multiObjectiveGroup[0].GetPoint(0).ValueCount(); i++)
+            for (int i = 0; i < objDim.GetPoint(0).ValueCount(); i++)
             {
                 foreach (DataPoint design in objDim.GetPoints())
                     simtotal += design.GetValue(i);
