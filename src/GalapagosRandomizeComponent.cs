@@ -40,7 +40,7 @@ public class GalapagosRandomizeComponent : GH_Component
         }
         if (randomize)
         {
-            IEnumerator<IGH_DocumentObject> enumerator = ActiveCanvas.Document.Objects.GetEnumerator();
+            IEnumerator<IGH_DocumentObject> enumerator = OnPingDocument().Objects.GetEnumerator();
             List<IGH_DocumentObject> geneLists = new List<IGH_DocumentObject>();
             while (enumerator.MoveNext())
             {
@@ -63,7 +63,7 @@ public class GalapagosRandomizeComponent : GH_Component
                 geneList.Randomize(seed);
             }
             List<IGH_DocumentObject> sliders = new List<IGH_DocumentObject>();
-            enumerator = ActiveCanvas.Document.Objects.GetEnumerator();
+            enumerator = OnPingDocument().Objects.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 var item = enumerator.Current;
@@ -79,7 +79,7 @@ public class GalapagosRandomizeComponent : GH_Component
                     }
                 }
             }
-            var sliderRandom = new Random();
+            var sliderRandom = new Random(geneRandom.Next());
             foreach (GH_NumberSlider slider in sliders)
             {
                 var maximum = slider.Slider.Maximum;

@@ -110,7 +110,7 @@ public class GradientSliderComponent : GH_Component
                 Canvas.Document.ScheduleSolution(1, RunScheduledUpdate);
             }
         }
-        if (Params.Output.Count > 0)
+        if (Params.Output.Count == _FitnessNames.Count)
         {
             ApplyNickNames(_FitnessNames, _scoreStructure);
         }
@@ -278,6 +278,10 @@ public class GradientSliderComponent : GH_Component
         int _whichcount = a.Count;
         if (_checkin != _whichcount)
         {
+            while (Params.Output.Count > 0)
+            {
+                Params.UnregisterOutputParameter(Params.Output[0]);
+            }
             for (int c = 0; c < a.Count; c++)
             {
                 Param_ScriptVariable _outputPart = new Param_ScriptVariable();

@@ -81,15 +81,19 @@ public class GridLabelComponent : GH_Component
         foreach (IGH_GeometricGoo gGeometry in gGeometries) { minPoints.Add(gGeometry.Boundingbox.Min); maxPoints.Add(gGeometry.Boundingbox.Max); }
         foreach (IGH_GeometricGoo gMesh in gMeshes) { minPoints.Add(gMesh.Boundingbox.Min); maxPoints.Add(gMesh.Boundingbox.Max); }
 
-        List<Point3d> minXSorted = minPoints.OrderBy(pt => pt.X).ToList();
-        List<Point3d> minYSorted = minPoints.OrderBy(pt => pt.Y).ToList();
-        var FirstPt = new Point3d(minXSorted[0].X, minYSorted[0].Y, 0);
+        double DiagonalDistance = 1;
+        if (minPoints.Count > 0)
+        {
+            List<Point3d> minXSorted = minPoints.OrderBy(pt => pt.X).ToList();
+            List<Point3d> minYSorted = minPoints.OrderBy(pt => pt.Y).ToList();
+            var FirstPt = new Point3d(minXSorted[0].X, minYSorted[0].Y, 0);
 
-        List<Point3d> maxXSorted = maxPoints.OrderBy(pt => pt.X).ToList();
-        List<Point3d> maxYSorted = maxPoints.OrderBy(pt => pt.Y).ToList();
-        var LastPt = new Point3d(maxXSorted[maxPoints.Count - 1].X, maxYSorted[maxPoints.Count - 1].Y, 0);
+            List<Point3d> maxXSorted = maxPoints.OrderBy(pt => pt.X).ToList();
+            List<Point3d> maxYSorted = maxPoints.OrderBy(pt => pt.Y).ToList();
+            var LastPt = new Point3d(maxXSorted[maxPoints.Count - 1].X, maxYSorted[maxPoints.Count - 1].Y, 0);
 
-        double DiagonalDistance = FirstPt.DistanceTo(LastPt);
+            DiagonalDistance = FirstPt.DistanceTo(LastPt);
+        }
         double InputOverrideXDistance = 1;
         double InputOverrideYDistance = 1;
         var InputOverrideTextHeight = 1.0;
@@ -360,14 +364,14 @@ public class GridLabelComponent : GH_Component
             {
                 for (var k = 0; k < CrossRefAllOtherGeomsTV.get_Branch(paths).Count; k++)
                 {
-                    var CaseString = StringTable.Get(21577) + (k + 1) + StringTable.Get(21621) + CrossRefAllOtherGeomsTV.get_Branch(path)[k];
+                    var CaseString = StringTable.Get(21577) + (k + 1) + StringTable.Get(21621) + CrossRefAllOtherGeomsTV.get_Branch(paths)[k];
                     var plane3 = Plane.WorldXY;
                     pt2 = new Point3d(pt.X, pt.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
                     plane3.Origin = pt2;
                     var currentCase = new Text3d(CaseString, plane3, OverrideTextHeight / 1.75);
 
                     caseTags.Add(currentCase);
-                    OutTreeRandomPoints.Append(CrossRefAllOtherGeomsTV.get_Branch(path)[k], path);
+                    OutTreeRandomPoints.Append(CrossRefAllOtherGeomsTV.get_Branch(paths)[k], path);
                 }
                 hasSimulatedData = true;
             }
@@ -443,9 +447,9 @@ public class GridLabelComponent : GH_Component
     public override void BakeGeometry(RhinoDoc doc, List<Guid> obj_ids)
     {
         base.BakeGeometry(doc, obj_ids);
-        for (var i = 0; i < headerTags.Count; i++) { doc.Objects.AddText(headerTags[i]); }
-        for (var i = 0; i < caseTags.Count; i++) { doc.Objects.AddText(caseTags[i]); }
-        if ((outputMode == 0) | (outputMode == 3)) { for (var i = 0; i < seriesTags.Count; i++) { doc.Objects.AddText(seriesTags[i]); } }
+        for (var i = 0; i < headerTags.Count; i++) { obj_ids.Add(doc.Objects.AddText(headerTags[i])); }
+        for (var i = 0; i < caseTags.Count; i++) { obj_ids.Add(doc.Objects.AddText(caseTags[i])); }
+        if ((outputMode == 0) | (outputMode == 3)) { for (var i = 0; i < seriesTags.Count; i++) { obj_ids.Add(doc.Objects.AddText(seriesTags[i])); } }
     }
 
     protected override Bitmap Icon => Resources.Image1;

@@ -66,6 +66,22 @@ namespace Grasshopper.Kernel
             Output.Add(param);
             return true;
         }
+
+        // Removes the output and, as Grasshopper does, the wires from it to its recipients.
+        public bool UnregisterOutputParameter(IGH_Param param)
+        {
+            if (owner.Document != null)
+            {
+                foreach (IGH_DocumentObject obj in owner.Document.Objects)
+                {
+                    foreach (IGH_Param input in ((GH_DocumentObject)obj).InputParams())
+                    {
+                        input.Sources.Remove(param);
+                    }
+                }
+            }
+            return Output.Remove(param);
+        }
     }
 
     public abstract class GH_Component : GH_DocumentObject

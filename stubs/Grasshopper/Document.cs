@@ -73,6 +73,12 @@ namespace Grasshopper.Kernel
             Attributes = new GH_Attributes();
         }
 
+        // The document this object belongs to.
+        public GH_Document OnPingDocument()
+        {
+            return Document;
+        }
+
         public void ExpireSolution(bool recompute)
         {
             if (recompute && Document != null)

@@ -107,6 +107,14 @@ public class ComponentTests
         var entwine = doc.Objects.OfType<Component_Entwine>().Single();
         var greys = entwine.Params.Output[0].VolatileData.get_Branch(new GH_Path(0, 1)).Cast<GH_Colour>().Select(c => (int)c.Value.R);
         Assert.Equal(new[] { 204, 0, 102, 255 }, greys);
+
+        // A voting slider added later: one output per objective, in the new order.
+        Slider(doc, "Voting Objective: area");
+        Set(weights.Params.Input[0], new GH_Path(0), Numbers(3));
+        Set(weights.Params.Input[0], new GH_Path(1), Numbers(1));
+        doc.NewSolution(false);
+        Assert.Equal(new[] { "Voting Objective: area", "Voting Objective: cost", "pool" }, weights.Params.Output.Select(p => p.NickName));
+        Assert.Equal(new List<double> { 1, 0 }, Values(weights.Params.Output[1], new GH_Path(1)));
     }
 
     [Fact]
@@ -147,6 +155,24 @@ public class ComponentTests
         Assert.Contains("Cases: 4, value paths: 4", texts);
         Assert.Contains("Value 1: 10", texts);
         Assert.Contains("Series 1: 2", texts);
+
+        // Cases {a;b;c} holding only numbers, with their simulated data, laid out by the given distances.
+        doc = NewDocument();
+        label = new GridLabelComponent();
+        doc.AddObject(label, false);
+        foreach (int i in new[] { 0, 1 })
+        {
+            var items = new GH_Structure<IGH_Goo>();
+            items.Append(new GH_Number(i), new GH_Path(0));
+            Set<IGH_Goo>(label.Params.Input[2], new GH_Path(i, i, i), new GeometryTreeGoo(items, new List<int> { 1, 1 }));
+            Set<IGH_Goo>(label.Params.Input[1], new GH_Path(i, i, i), new GH_Number(5 + i));
+            Set(label.Params.Input[0], new GH_Path(i, i), Numbers(i));
+        }
+        Set(label.Params.Input[3], new GH_Path(0), Numbers(20));
+        Set(label.Params.Input[4], new GH_Path(0), Numbers(30));
+        doc.NewSolution(false);
+        Assert.Equal(new Point3d(20, 0, 0), label.Params.Output[5].VolatileData.AllData(false).Cast<GH_Point>().Last().Value);
+        Assert.Equal(new List<double> { 6 }, Values(label.Params.Output[1], new GH_Path(1, 1)));
     }
 
     [Fact]
@@ -161,6 +187,13 @@ public class ComponentTests
         Set(grid.Params.Input[0], new GH_Path(0, 1), Numbers(4, 5, 6));
         Color[] colours = Enumerable.Range(0, 6).Select(i => Color.FromArgb(40 * i, 0, 0)).ToArray();
         Set(grid.Params.Input[8], new GH_Path(0), colours.Select(c => new GH_Colour(c)).ToArray());
+        double[] settings = { 2, 1, 1, 3 }; // X and Y scale, fillet radius, slot factor
+        for (int i = 0; i < settings.Length; i++)
+        {
+            var input = (GH_Param<GH_Number>)grid.Params.Input[i + 1];
+            input.PersistentData.Clear();
+            input.PersistentData.Append(new GH_Number(settings[i]));
+        }
 
         doc.NewSolution(false);
 
@@ -174,6 +207,7 @@ public class ComponentTests
         Assert.Equal(new Point3d(3, -0.5, 0), curves[2].PointAtStart);
         Assert.Equal(new Point3d(5, -0.5, 0), curves[2].PointAtEnd);
         Assert.InRange(curves[2].GetLength(), 5.6, 5.99);
+        Assert.Equal(new Point3d(-4, 3.5, 0), curves[3].PointAtEnd);
         Assert.Equal(new List<double> { 1, 4 }, Values(grid.Params.Output[1], new GH_Path(0)));
         Assert.Equal(new List<double> { 2, 5, 3, 6 }, Values(grid.Params.Output[1], new GH_Path(1)));
         List<string> texts = BakedTexts(grid);

@@ -17,9 +17,11 @@ using Xunit;
 public class SolverSettingsTests
 {
     // Stands for the user's definition: f1 = the first gene, f2 = 1 - f1 + the sum of the others;
-    // f2 is missing when the first gene is above 0.8.
+    // f2 is missing when the first gene is above 0.8, and always once FailAndCancel is set, which it then cancels.
     private class Definition : GH_Component
     {
+        public BackgroundWorker FailAndCancel;
+
         public Definition() : base("Definition", "Def", "Two objectives", "Test", "Test")
         {
         }
@@ -41,7 +43,11 @@ public class SolverSettingsTests
             DA.GetDataTree(0, out genes);
             List<double> x = genes.AllData(true).Select(n => n.Value).ToList();
             DA.SetData(0, x[0]);
-            if (x[0] <= 0.8)
+            if (FailAndCancel != null)
+            {
+                FailAndCancel.CancelAsync();
+            }
+            else if (x[0] <= 0.8)
             {
                 DA.SetData(1, 1 - x[0] + x.Skip(1).Sum());
             }
@@ -92,8 +98,9 @@ public class SolverSettingsTests
         return wallacei;
     }
 
-    // Runs on a BackgroundWorker; cancels at the given report. Returns the generation reports.
-    private static int Run(SolverSettings wallacei, int cancelAt, out bool cancelled)
+    // Runs on a BackgroundWorker; cancels at the given report (or from then on fails every solution and
+    // cancels while solving). Returns the generation reports.
+    private static int Run(SolverSettings wallacei, int cancelAt, out bool cancelled, bool failing = false)
     {
         var worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
         var done = new ManualResetEvent(false);
@@ -105,7 +112,14 @@ public class SolverSettingsTests
         {
             if (Interlocked.Increment(ref reports) == cancelAt)
             {
-                worker.CancelAsync();
+                if (failing)
+                {
+                    Instances.ActiveCanvas.Document.Objects.OfType<Definition>().Single().FailAndCancel = worker;
+                }
+                else
+                {
+                    worker.CancelAsync();
+                }
             }
             if (e.UserState != null)
             {
@@ -144,6 +158,11 @@ public class SolverSettingsTests
             List<double> front = wallacei.AllResults[position[0] * 10 + position[1]];
             Assert.DoesNotContain(wallacei.AllResults, r => r[0] <= front[0] && r[1] <= front[1] && (r[0] < front[0] || r[1] < front[1]));
         }
+
+        // The same run with no worker.
+        SolverSettings alone = Document(10, 4);
+        alone.runWork(null, null);
+        Assert.Equal(wallacei.AllResults, alone.AllResults);
     }
 
     [Fact]
@@ -154,6 +173,13 @@ public class SolverSettingsTests
         Run(wallacei, 3, out cancelled);
         Assert.True(cancelled);
         Assert.True(wallacei.AllResults.Count < 40);
+
+        // An odd generation size, cancelled while every solution fails: in a pair (report 6) or the last one (report 9).
+        foreach (int report in new[] { 6, 9 })
+        {
+            Run(Document(5, 4), report, out cancelled, true);
+            Assert.True(cancelled);
+        }
     }
 
     [Fact]

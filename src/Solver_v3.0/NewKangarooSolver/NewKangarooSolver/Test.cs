@@ -128,13 +128,13 @@ public class GeneGridComponent : GH_Component
 
         GH_Structure<GH_Colour> colorpermutated = CloneColourStructure(C_T);
 
-        Mesh mesh = BuildColourGridMesh(Sol, filletR, slotF, colorpermutated, BasePlane);
+        Mesh mesh = BuildColourGridMesh(Sol, X, Y, colorpermutated, BasePlane);
 
         AddFaceLabels(Sol, mesh, Y);
 
         AddPathLabels(Sol, mesh, filletR, X);
 
-        List<Curve> Curves = BuildGeneCurves(NumberList, AllReferences, mesh, Sol.Branches[0].Count, stepF, scaleF, X);
+        List<Curve> Curves = BuildGeneCurves(NumberList, AllReferences, mesh, Sol.Branches[0].Count, stepF, slotF, scaleF);
 
         DataTree<GH_Number> Trans = ToNumberDataTree(Sol);
         DataTree<GH_Number> removeEmpty = RegroupTreeByCounts(Trans, NumberList);
@@ -153,7 +153,7 @@ public class GeneGridComponent : GH_Component
         galapagos = new List<IGH_DocumentObject>();
 
 
-        foreach (IGH_DocumentObject obj in ActiveCanvas.Document.Objects)
+        foreach (IGH_DocumentObject obj in OnPingDocument().Objects)
         {
 
             if (obj.NickName.Contains("#"))
@@ -416,7 +416,7 @@ public class GeneGridComponent : GH_Component
         for (int i = 0; i < sol.Paths.Count; i++)
         {
             GH_Path Row = new GH_Path(sol.Paths[i]);
-            Text3d number1 = new Text3d("R" + Row.Indices[0].ToString() + ":" + Row.Indices[1].ToString());
+            Text3d number1 = new Text3d("R" + Row.Indices[0].ToString() + (Row.Length > 1 ? ":" + Row.Indices[1].ToString() : ""));
             Numbers.Add(number1);
         }
 
@@ -588,16 +588,17 @@ public class GeneGridComponent : GH_Component
         for (int t = 0; t < NumbersP.Count; t++)
         {
             Guid numStr = doc.Objects.AddText(NumbersP[t]);
+            obj_ids.Add(numStr);
         }
 
         for (int t = 0; t < NumbersRows.Count; t++)
         {
-            doc.Objects.AddText(NumbersRows[t]);
+            obj_ids.Add(doc.Objects.AddText(NumbersRows[t]));
         }
 
         for (int t = 0; t < Generic.Count; t++)
         {
-            doc.Objects.AddText(Generic[t]);
+            obj_ids.Add(doc.Objects.AddText(Generic[t]));
         }
 
         base.BakeGeometry(doc, obj_ids);

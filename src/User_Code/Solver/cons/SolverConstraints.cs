@@ -26,7 +26,7 @@ public class NumberList
 
     public string ToText()
     {
-        return string.Join("_", Values.ToArray());
+        return string.Join("|", Values.ToArray());
     }
 
     public List<double> ValuesFromText()
@@ -36,7 +36,7 @@ public class NumberList
 
     private string convertToTable(List<double> L)
     {
-        return string.Join(";", L.ToArray());
+        return string.Join("|", L.ToArray());
     }
 
     private List<double> convertTo(string JSON)

@@ -44,6 +44,10 @@ public class SolverWorker : OptimizerBase
         Objective cloneExtractedSelection;
         Objective invokeSelection;
         RankingSorter thisSubSelection = new RankingSorter();
+        if (worker == null)
+        {
+            worker = new BackgroundWorker { WorkerReportsProgress = true };
+        }
         ConfigReader.ReadInt(this.Parameters, StringTable.Get(18753), ref totalSolutions);
         ConfigReader.ReadInt(this.Parameters, StringTable.Get(18770), ref atMax);
         ConfigReader.ReadExperiment(this.Parameters, StringTable.Get(18851), ref db1DataAccess);
@@ -251,6 +255,12 @@ public class SolverWorker : OptimizerBase
                             var SecondarySelectionisTrue = false;
                             while (!PrimarySelectionisTrue || !SecondarySelectionisTrue)
                             {
+                               if(worker.CancellationPending)
+                               {
+                                  eventArgs.Cancel = true;
+                                  this.settings.cft = false;
+                                  break;
+                               }
                                thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
                                 thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
                                 Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
@@ -321,6 +331,12 @@ public class SolverWorker : OptimizerBase
                         Individual[] thisSelectedComponentsClone = new Individual[2];
                         while (!PrimarySelectionisTrue)
                         {
+                            if(worker.CancellationPending)
+                            {
+                               eventArgs.Cancel = true;
+                               this.settings.cft = false;
+                               break;
+                            }
                             thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
 
 

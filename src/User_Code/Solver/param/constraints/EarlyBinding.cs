@@ -53,6 +53,13 @@ public class GeometryTree
                     continue;
                 }
 
+                GH_String s = o as GH_String;
+                if (s != null)
+                {
+                    Strings.Append(s, p);
+                    continue;
+                }
+
                 //caz in care avem o geometrie
                 if (o is IGH_GeometricGoo g)
                 {
@@ -157,7 +164,13 @@ public class GeometryTreeGoo : GeometryTree, IGH_Goo, GH_ISerializable
         {
             case null: return false;
 
-            case GH_Structure<IGH_Goo> _:
+            case GH_Structure<IGH_Goo> branches:
+                GeometryTreeGoo cast = new GeometryTreeGoo(branches, new List<int>());
+                Geometries = cast.Geometries;
+                Meshes = cast.Meshes;
+                Numbers = cast.Numbers;
+                Strings = cast.Strings;
+                Indices = cast.Indices;
                 return true;
 
             default: return false;
@@ -166,7 +179,7 @@ public class GeometryTreeGoo : GeometryTree, IGH_Goo, GH_ISerializable
 
     public bool CastTo<T>(out T target)
     {
-        if (typeof(T).IsAssignableFrom(new GH_Structure<GeometryTreeGoo>().GetType()))
+        if (typeof(T).IsAssignableFrom(typeof(GH_Structure<IGH_GeometricGoo>)))
         {
             object ptr = this.GeometryItems;
             target = (T)ptr;
@@ -191,6 +204,10 @@ public class GeometryTreeGoo : GeometryTree, IGH_Goo, GH_ISerializable
     public override string ToString()
 
     {
+        if (Indices == null || Indices.Count < 2)
+        {
+            return TypeName;
+        }
         return "Solver Early Binding with " + Indices[0].ToString() + " Conditions and " + Indices[1].ToString() + " Operations";
     }
 
