@@ -78,7 +78,7 @@ public class ExtendedEvolution : OptimizerBase
         double[] offsets = new double[maxima.Length];
         for (int i = 0; i < maxima.Length; i++)
         {
-          offsets[i] = reference / (maxima[i] - minima[i]);
+          offsets[i] = reference / (maxima[i] > minima[i] ? maxima[i] - minima[i] : 1);
         }
         double[][] complemented = shapley.ComplementPoints(normalized);
         for (int i = 0; i < complemented.Length; i++)

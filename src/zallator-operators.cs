@@ -46,7 +46,7 @@ public class BinaryCrossoverOperator : Objective
             offSprings[0].Genes[geneIndex] = p1s;
             offSprings[1].Genes[geneIndex] = p2s;
             //copy genes
-            for(int i = 0; i < geneIndex; i++){
+            for(int i = geneIndex + 1; i < p1.Genes.Length; i++){
               offSprings[0].Genes[i] = p2.Genes[i].Copy();
               offSprings[1].Genes[i] = p1.Genes[i].Copy();
             }

@@ -188,7 +188,7 @@ public class ShapleyCalculator
             double[] p = new double[set[i].Length];
             for (int j = 0; j < set[i].Length; j++)
             {
-                p[j] = (set[i][j] - xmin[j]) / (xmax[j] - xmin[j]);
+                p[j] = (set[i][j] - xmin[j]) / (xmax[j] > xmin[j] ? xmax[j] - xmin[j] : 1);
             }
             normalized[i] = p;
         }
@@ -341,6 +341,7 @@ public class ShapleyCalculator
         {
             Console.WriteLine("Error Reading DataSet from file " + filePath);
             Console.WriteLine(e.StackTrace);
+            throw;
         }
     }
 
@@ -452,7 +453,7 @@ public class ShapleyCalculator
 
         double[] shift = new double[xmax.Length];
         for (int i = 0; i < xmax.Length; i++)
-            shift[i] = offset / (xmax[i] - xmin[i]);
+            shift[i] = offset / (xmax[i] > xmin[i] ? xmax[i] - xmin[i] : 1);
 
         double[][][] flipped = new double[groups.Length + 1][][];
         for (int i = 0; i < flipped.Length; i++)
@@ -545,7 +546,7 @@ public class ShapleyCalculator
 
         double[] shift = new double[xmax.Length];
         for (int i = 0; i < xmax.Length; i++)
-            shift[i] = offset / (xmax[i] - xmin[i]);
+            shift[i] = offset / (xmax[i] > xmin[i] ? xmax[i] - xmin[i] : 1);
 
         double[][][] flipped = new double[groups.Length + 1][][];
         for (int i = 0; i < flipped.Length; i++)
@@ -582,7 +583,7 @@ public class ShapleyCalculator
                     restCount += flipped[k + 1].Length;
             }
 
-            if (total == front.GetCount())
+            if (total == groups[i].GetCount())
             {
                 values[i] = hyperComputer.Compute(flipped[0], flipped[0].Length, dim);
                 continue;

@@ -83,5 +83,9 @@ public class GenomeTests
         copy.DecodeValue();
         Assert.Equal(1022, copy.Value, 9);
         Assert.Equal(1023, gene.Value, 9);
+
+        var fine = new BinaryRealGene(BinaryRealGene.DefaultPrecision, 0, 1);
+        fine.EncodeValue(0.3);
+        Assert.Equal(0.3, fine.Value, 6);
     }
 }

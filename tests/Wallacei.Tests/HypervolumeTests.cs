@@ -76,6 +76,10 @@ public class HypervolumeTests
         double[] parts = shapley.PartitionContributions(all, new[] { Set(all.GetAt(0).Values), Set(all.GetAt(2).Values) });
         Assert.Equal(1.0 / 6, parts[0], 9);
         Assert.Equal(5.0 / 12, parts[1], 9);
+        double[] halves = shapley.PartitionContributions(all, new[] { first, second });
+        Assert.Equal(1.0 / 6, halves[0], 9);
+        Assert.Equal(1.0 / 12, halves[1], 9);
+        Assert.Equal(new[] { 1.0 }, shapley.ShapleyValues(new[] { Set(new[] { 2.0, 3 }) }));
     }
 
     [Fact]

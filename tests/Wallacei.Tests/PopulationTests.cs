@@ -51,6 +51,7 @@ public class PopulationTests
         Assert.Same(list.GetAt(1), list.FindMin(new ExclusionFlag(0, false)));
         Assert.Same(list.GetAt(2), list.FindMax(new ExclusionFlag(0, false)));
         Assert.Same(list.GetAt(2), list.FindMin(new ExclusionFlag(1, false)));
+        Assert.Null(new RecordList(1).FindMax(new ExclusionFlag(0, false)));
         Assert.Equal(new[] { new[] { 2.0, 7 }, new[] { 1.0, 9 }, new[] { 3.0, 4 } }, list.ToMatrix());
     }
 

@@ -19,10 +19,9 @@ public class MultiObjectiveBenchmark
         }
         else
         {
-            ds = new BenchmarkFunction(StringTable.Get(7035), 3);
+            ds = new ExpressionProblem(StringTable.Get(7035));
         }
 
-        ds = new ExpressionProblem(StringTable.Get(7035));
         MultiObjectiveRunner environment = new MultiObjectiveRunner(ds);
         environment.SetParameter(StringTable.Get(7038), 100);
         environment.SetParameter(StringTable.Get(6991), 150000);

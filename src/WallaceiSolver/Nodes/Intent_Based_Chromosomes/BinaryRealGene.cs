@@ -109,7 +109,7 @@ public class BinaryRealGene : BinaryChromosome
             throw new Exception("Lower range cannot be negative: " + Minimum);
         }
 
-        if (Length > 24)
+        if (Length > 30)
         {
             throw new Exception("Exceeded size of potential valued: " + Length + ". Please choose a smaller count.");
         }
@@ -131,13 +131,7 @@ public class BinaryRealGene : BinaryChromosome
             else
             {
                 tempGene.Clear();
-                int j = 0;
-                double rangedVal = Minimum;
-                while (rangedVal < value)
-                {
-                    rangedVal += range;
-                    j++;
-                }
+                int j = (int)Math.Ceiling((value - Minimum) / range);
 
                 int remainder = j;
 

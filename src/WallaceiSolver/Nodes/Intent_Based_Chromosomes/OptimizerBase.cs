@@ -93,7 +93,9 @@ public abstract class OptimizerBase
     {
         if (Tags != null)
         {
-            return Tags[name];
+            object value;
+            Tags.TryGetValue(name, out value);
+            return value;
         }
         return null;
     }

@@ -28,7 +28,7 @@ public class RecordList
         int x = this.Items.Count;
         int y = this.MaxCount;
 
-        if (x == y)
+        if (x >= y)
         {
             return false;
         }
@@ -115,7 +115,7 @@ public class RecordList
 
     public int FindMaxIndex(IComparer<Individual> cmp)
     {
-        int he = 0;
+        int he = -1;
 
         if (Items != null)
         {
@@ -178,6 +178,7 @@ public class RecordList
         catch (Exception ex)
         {
             Console.WriteLine(ex.StackTrace);
+            throw;
         }
 
     }
@@ -249,6 +250,7 @@ public class RecordList
         catch (Exception ex)
         {
             Console.WriteLine(ex.StackTrace);
+            throw;
         }
     }
 
@@ -271,6 +273,7 @@ public class RecordList
         catch (Exception ex)
         {
             Console.WriteLine(ex.StackTrace);
+            throw;
         }
     }
 
@@ -306,6 +309,7 @@ public class RecordList
         catch (Exception ex)
         {
             Console.Write(ex.StackTrace);
+            throw;
         }
 
     }

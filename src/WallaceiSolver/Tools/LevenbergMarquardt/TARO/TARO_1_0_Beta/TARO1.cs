@@ -16,7 +16,10 @@ public class WaveletFilterSparse : WaveletBase {
         }
 
         Subcurve_factor = new int[numberOfSubgroups - 1];
-        Subcurve_factor[0] = 1;
+        if (numberOfSubgroups > 1)
+        {
+            Subcurve_factor[0] = 1;
+        }
         for (int i = 1; i < numberOfSubgroups - 1; i++)
         {
             Subcurve_factor[i] = 0;
