@@ -25,7 +25,7 @@ public static class StringTable
         { 20325, "Image4" },
         { 20397, "Image8" },
         { 20403, "Image9" },
-        // step 2: GalapagosRandomizeComponent
+        // GalapagosRandomizeComponent
         { 11307, "R" },
         { 11308, "Set to True to give the marked genes new random values" },
         { 11429, "Random" },
@@ -37,7 +37,7 @@ public static class StringTable
         { 12250, "Randomize" },
         { 12277, "Main" },
         { 12286, "Wallacei" },
-        // step 2: GridLabelComponent
+        // GridLabelComponent
         { 20552, "X Distance" },
         { 20645, "Spacing of the grid along X (default: the diagonal of the first case's geometry)" },
         { 20652, "X" },
@@ -91,7 +91,7 @@ public static class StringTable
         { 22443, "S" },
         // window view: key of the BackgroundWorker resource in WallaceiWindow.xaml
         { 23495, "backgroundWorker" },
-        // step 4: operators, RandomAlgorithm and OperatorFactory (zallator-operators.cs)
+        // operators, RandomAlgorithm and OperatorFactory (zallator-operators.cs)
         { 3285, "Exception in " },
         { 3289, "probability" },
         { 3332, ".Operate(): the parents must be two binary or integer individuals" },
@@ -114,7 +114,7 @@ public static class StringTable
         { 12836, "mutation" },
         { 12846, "crossover" },
         { 12851, "selection" },
-        // step 4: the WFG problems (TARO1-7.cs)
+        // the WFG problems (TARO1-7.cs)
         { 16, "WFG5" },
         { 26, "WFG3" },
         { 29, "WFG4" },
@@ -122,7 +122,7 @@ public static class StringTable
         { 100, "WFG9" },
         { 107, "WFG6" },
         { 110, "WFG7" },
-        // step 4: solution types the callers give the problems
+        // solution types the callers give the problems
         { 4208, "Real" },
         { 4362, "Real" },
         { 4811, "Real" },
@@ -145,7 +145,7 @@ public static class StringTable
         { 20004, "BinaryReal" },
         { 20017, "Real" },
         { 20020, "ArrayReal" },
-        // step 4: operator names the callers give the factories
+        // operator names the callers give the factories
         { 4141, "DifferentialEvolutionSelection" },
         { 4245, "PolynomialMutation" },
         { 4250, "SBXCrossover" },
@@ -180,7 +180,7 @@ public static class StringTable
         { 20103, "PolynomialMutation" },
         { 20116, "BinaryTournament2" },
         { 20148, "SBXCrossover" },
-        // step 4: operator parameter names the callers set
+        // operator parameter names the callers set
         { 4276, "distributionIndex" },
         { 4280, "probability" },
         { 4437, "CR" },
@@ -217,14 +217,14 @@ public static class StringTable
         { 7125, "probability" },
         { 20134, "distributionIndex" },
         { 20138, "probability" },
-        // step 4: what ConstrainedSolveBenchmark gives RandomAlgorithm
+        // what ConstrainedSolveBenchmark gives RandomAlgorithm
         { 5580, "archiveSize" },
         { 5592, "maxEvaluations" },
         { 5619, "populationSize" },
         { 6735, "selection" },
         { 6768, "mutation" },
         { 6778, "crossover" },
-        // step 5: benchmark settings, outputs and messages, and what the optimisers read
+        // benchmark settings, outputs and messages, and what the optimisers read
         { 6836, "populationSize" },
         { 6789, "maxEvaluations" },
         { 6950, "crossover" },
@@ -306,7 +306,7 @@ public static class StringTable
         { 12993, "maxIterations" },
         { 13011, "indicators" },
         { 13096, "mutation" },
-        // step 9: the optimisation run: SolverWorker2 sets, SolverWorker reads (ws_input_eligo.cs, UnknownFile.cs)
+        // the optimisation run: SolverWorker2 sets, SolverWorker reads (SolverWorker.cs, GalapagosSolution.cs)
         { 18753, "maxEvaluations" },
         { 18770, "populationSize" },
         { 18829, "selection" },
@@ -325,7 +325,7 @@ public static class StringTable
         { 20168, "selection" },
         { 20209, "mutation" },
         { 20219, "crossover" },
-        // step 8: ReportWriter's rank test report (NimbusProcessDataProfiler.cs)
+        // ReportWriter's rank test report (NimbusProcessDataProfiler.cs)
         { 14678, "Reports" },
         { 14753, "_RankTest.txt" },
         { 14756, "Friedman rank test: every block ranks the average of each series, smallest first; tied averages share the mean of their ranks.\n" },
@@ -338,7 +338,7 @@ public static class StringTable
         { 16227, " degrees of freedom): " },
         { 16245, "\n" },
         { 16200, "A statistic above the chi-square critical value means the series do not perform alike.\n" },
-        // step 7: OptimizerBenchmarkA, B and C (Example.cs) and what their optimisers read
+        // OptimizerBenchmarkA, B and C (Example.cs) and what their optimisers read
         { 4814, "populationSize" },
         { 4831, "refSet1Size" },
         { 4907, "refSet2Size" },
@@ -369,7 +369,7 @@ public static class StringTable
         { 4392, "VAR" },
         { 4396, "Total execution time: " },
         { 4405, " ms" },
-        // step 6: MOEA/D, PAES and particle-swarm benchmarks: settings, outputs and messages
+        // MOEA/D, PAES and particle-swarm benchmarks: settings, outputs and messages
         { 4365, "populationSize" },
         { 4382, "maxEvaluations" },
         { 4463, "dataDirectory" },
@@ -420,7 +420,7 @@ public static class StringTable
         { 5235, "VAR" },
         { 5239, "Total execution time: " },
         { 5208, " ms" },
-        // step 10: the window (WallaceiWindow partial files) and TreeDiagramRenderer
+        // the window (WallaceiWindow partial files) and TreeDiagramRenderer
         { 20358, "Cluster " },
         { 20382, "There is no clustering to draw yet: run the clustering first" },
         { 22550, "https://www.wallacei.com/" },
