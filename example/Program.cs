@@ -163,7 +163,7 @@ public static class Program
         foreach (List<int> position in wallacei.paretoSolutions.OrderBy(p => wallacei.AllResults[p[0] * wallacei.GenerationSize + p[1]][0]))
         {
             int index = position[0] * wallacei.GenerationSize + position[1];
-            Console.WriteLine("  [" + position[0] + ", " + position[1] + "]: " + string.Join(" ", wallacei.cgq[index].Values.Select(v => v.ToString("0.000")))
+            Console.WriteLine("  [" + position[0] + ", " + position[1] + "]: " + string.Join(" ", wallacei.AllGenomes[index].Values.Select(v => v.ToString("0.000")))
                 + " -> " + string.Join(" ", wallacei.AllResults[index].Select(v => v.ToString("0.000"))));
         }
     }

@@ -25,18 +25,18 @@ public class SolverSettings : GH_Component
     public double MutationRate;
     public double MutationDistributionIndex = 20;
     public int RandomSeed;
-    public GH_Document cfi;
+    public GH_Document document;
 
     // State flags.
-    public bool cfn;
-    public bool cft;
+    public bool isReady;
+    public bool isRunning;
     public bool StopRequested;
     public bool windowOpen;
-    public bool tab_3_AP_win_visible; // the window's Autosave: the run saves the document after every generation
+    public bool autoSave; // the window's Autosave: the run saves the document after every generation
 
     // The genes, and the objectives and phenotype of the current solution.
-    public List<GH_NumberSlider> chf = new List<GH_NumberSlider>();
-    public List<GalapagosGeneListObject> che = new List<GalapagosGeneListObject>();
+    public List<GH_NumberSlider> Sliders = new List<GH_NumberSlider>();
+    public List<GalapagosGeneListObject> GenePools = new List<GalapagosGeneListObject>();
     public List<double> Objectives = new List<double>();
     public int objectiveCount;
     public List<string> outputNames = new List<string>();
@@ -46,9 +46,9 @@ public class SolverSettings : GH_Component
     // objective vectors, and the Pareto positions [generation, solution] of the last generation, of
     // each generation and of the whole run.
     public List<List<double>> AllResults = new List<List<double>>();
-    public List<NumberListGoo> cgq = new List<NumberListGoo>();
-    public List<NumberListGoo> cgr = new List<NumberListGoo>();
-    public List<List<double>> cgu = new List<List<double>>();
+    public List<NumberListGoo> AllGenomes = new List<NumberListGoo>();
+    public List<NumberListGoo> NullGenomes = new List<NumberListGoo>();
+    public List<List<double>> OffspringResults = new List<List<double>>();
     public List<List<int>> ResultPareto = new List<List<int>>();
     public List<List<int>> ResultMarkers = new List<List<int>>();
     public List<List<int>> paretoSolutions = new List<List<int>>();
@@ -61,7 +61,7 @@ public class SolverSettings : GH_Component
     public long totalSolvingTime;
     public long totalStoreTime;
     public long totalRunTime;
-    public long cfy;
+    public long timeLeft;
     public string estimateTime = "";
 
     public SolverSettings() : base("Wallacei X", "Wallacei", "Evolutionary multi-objective optimisation of the definition: the genes are the sliders and gene pools wired to it, the objectives are minimised", "Wallacei", "Main")
@@ -147,7 +147,7 @@ public class SolverSettings : GH_Component
     }
 
     // Hours, minutes and seconds of a time in milliseconds.
-    public string cja(long milliseconds)
+    public string FormatTime(long milliseconds)
     {
         TimeSpan time = TimeSpan.FromMilliseconds(milliseconds);
         return string.Format("{0}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);
@@ -157,10 +157,10 @@ public class SolverSettings : GH_Component
     // per gene of each gene pool, evaluated by solving the document.
     public void runWork(BackgroundWorker worker, DoWorkEventArgs e)
     {
-        cfi = Instances.ActiveCanvas.Document;
-        chf = new List<GH_NumberSlider>();
-        che = new List<GalapagosGeneListObject>();
-        CollectGenes(chf, che);
+        document = Instances.ActiveCanvas.Document;
+        Sliders = new List<GH_NumberSlider>();
+        GenePools = new List<GalapagosGeneListObject>();
+        CollectGenes(Sliders, GenePools);
         GalapagosSolution genome = new GalapagosSolution(StringTable.Get(20017), this, GenerationCount);
         SolverWorker2 run = new SolverWorker2(null, genome, null, this);
         run.Run(worker, e);
@@ -171,42 +171,42 @@ public class SolverSettings : GH_Component
     {
         ResultMarkers = new List<List<int>>();
         ResultPareto = new List<List<int>>();
-        cgr = new List<NumberListGoo>();
+        NullGenomes = new List<NumberListGoo>();
         nullObjCount = 0;
         Eras = new List<long>();
         _evaluationTime = 0;
         totalSolvingTime = 0;
         totalStoreTime = 0;
-        cfy = 0;
+        timeLeft = 0;
         estimateTime = "";
     }
 
     public void ClearResults()
     {
-        cgq = new List<NumberListGoo>();
-        cgu = new List<List<double>>();
+        AllGenomes = new List<NumberListGoo>();
+        OffspringResults = new List<List<double>>();
         ResultPareto = new List<List<int>>();
         paretoSolutions = new List<List<int>>();
     }
 
     public void resetThreadsToDefault()
     {
-        cft = false;
+        isRunning = false;
         StopRequested = false;
     }
 
     // Reinstates the chosen [generation, solution] pairs one after the other.
-    public async Task tab3_ParaAsync(List<List<int>> pairs, object window)
+    public async Task ReinstateAsync(List<List<int>> pairs, object window)
     {
         for (int i = 0; i < pairs.Count && !StopRequested; i++)
         {
-            Reinstate(cgq[pairs[i][0] * GenerationSize + pairs[i][1]].Values);
+            Reinstate(AllGenomes[pairs[i][0] * GenerationSize + pairs[i][1]].Values);
             await Task.Delay(1);
         }
     }
 
     // Reinstates the chosen null-pool solutions one after the other.
-    public async Task tab3_ParaRemapAsync(List<Solution> solutions, object window)
+    public async Task ReinstateNullPoolAsync(List<Solution> solutions, object window)
     {
         for (int i = 0; i < solutions.Count && !StopRequested; i++)
         {
@@ -220,13 +220,13 @@ public class SolverSettings : GH_Component
     private void Reinstate(List<double> genome)
     {
         int g = 0;
-        foreach (GH_NumberSlider slider in chf)
+        foreach (GH_NumberSlider slider in Sliders)
         {
             slider.SetSliderValue(Convert.ToDecimal(genome[g]));
             slider.ExpireSolution(false);
             g++;
         }
-        foreach (GalapagosGeneListObject pool in che)
+        foreach (GalapagosGeneListObject pool in GenePools)
         {
             for (int j = 0; j < pool.Count; j++)
             {

@@ -177,7 +177,7 @@ namespace WALLACEI
         private void ResetPoolView(object sender, RoutedEventArgs e)
         {
             nullPoolSolutions.Clear();
-            foreach (NumberListGoo genome in calibration.cgr)
+            foreach (NumberListGoo genome in calibration.NullGenomes)
             {
                 nullPoolSolutions.Add(new Solution(genome.Values));
             }

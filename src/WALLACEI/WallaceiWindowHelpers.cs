@@ -74,7 +74,7 @@ namespace WALLACEI
 
         private string FormatElapsedTime(long milliseconds)
         {
-            return calibration.cja(milliseconds);
+            return calibration.FormatTime(milliseconds);
         }
 
         // Saves the objective space view as a PNG file and tells on the command line where it went.

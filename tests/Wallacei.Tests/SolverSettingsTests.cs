@@ -148,10 +148,10 @@ public class SolverSettingsTests
         Assert.Equal(4, Run(wallacei, -1, out cancelled));
         Assert.False(cancelled);
         Assert.Equal(40, wallacei.AllResults.Count);
-        Assert.Equal(40, wallacei.cgq.Count);
-        Assert.Equal(5, wallacei.cgq[0].Values.Count);
+        Assert.Equal(40, wallacei.AllGenomes.Count);
+        Assert.Equal(5, wallacei.AllGenomes[0].Values.Count);
         Assert.True(wallacei.nullObjCount > 0);
-        Assert.Equal(wallacei.nullObjCount, wallacei.cgr.Count);
+        Assert.Equal(wallacei.nullObjCount, wallacei.NullGenomes.Count);
         Assert.NotEmpty(wallacei.paretoSolutions);
         foreach (List<int> position in wallacei.paretoSolutions)
         {
@@ -188,13 +188,13 @@ public class SolverSettingsTests
         SolverSettings wallacei = Document(4, 2);
         bool cancelled;
         Run(wallacei, -1, out cancelled);
-        await wallacei.tab3_ParaAsync(new List<List<int>> { new List<int> { 1, 2 } }, null);
-        List<double> genome = wallacei.cgq[6].Values;
-        Assert.Equal(genome.Take(3), wallacei.chf.Select(s => (double)s.Slider.Value));
+        await wallacei.ReinstateAsync(new List<List<int>> { new List<int> { 1, 2 } }, null);
+        List<double> genome = wallacei.AllGenomes[6].Values;
+        Assert.Equal(genome.Take(3), wallacei.Sliders.Select(s => (double)s.Slider.Value));
         Assert.Equal(genome.Skip(3), wallacei.Params.Output[0].VolatileData.AllData(true).Skip(3).Select(n => ((GH_Number)n).Value));
         Assert.Equal(wallacei.AllResults[6], wallacei.Params.Output[1].VolatileData.AllData(true).Select(n => ((GH_Number)n).Value));
 
-        await wallacei.tab3_ParaRemapAsync(new List<Solution> { new Solution(wallacei.cgr[0].Values) }, null);
+        await wallacei.ReinstateNullPoolAsync(new List<Solution> { new Solution(wallacei.NullGenomes[0].Values) }, null);
         Assert.Single(wallacei.Objectives);
     }
 
@@ -205,7 +205,7 @@ public class SolverSettingsTests
         SolverSettings wallacei = Document(4, 2);
         bool cancelled;
         Run(wallacei, -1, out cancelled);
-        await wallacei.tab3_ParaRemapAsync(new List<Solution> { new Solution(wallacei.cgr[0].Values) }, null);
+        await wallacei.ReinstateNullPoolAsync(new List<Solution> { new Solution(wallacei.NullGenomes[0].Values) }, null);
         Assert.Equal(2, Run(wallacei, -1, out cancelled));
         Assert.Equal(8, wallacei.AllResults.Count);
         Assert.All(wallacei.AllResults, r => Assert.Equal(2, r.Count));

@@ -20,7 +20,7 @@ namespace WALLACEI
                     calibration.StopRequested = false;
                     RhinoApp.RunScript("_ResetAnalysisEnvironment", false);
                     //Run one time the component
-                    await calibration.tab3_ParaAsync(randomList, this);
+                    await calibration.ReinstateAsync(randomList, this);
 
                 }
                 else if (nullPoolSolutions.Count > 0 && randomList.Count == 0)
@@ -30,7 +30,7 @@ namespace WALLACEI
                     RhinoApp.RunScript("_ResetAnalysisEnvironment", false);
 
                     //Remap the results in the remap component
-                    await calibration.tab3_ParaRemapAsync(nullPoolSolutions, this);
+                    await calibration.ReinstateNullPoolAsync(nullPoolSolutions, this);
                 }
                 else
                 {

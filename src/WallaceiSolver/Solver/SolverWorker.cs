@@ -23,7 +23,7 @@ public class SolverWorker : OptimizerBase
         this.settings = solverSettings;
       this.Descriptor = descriptor;
       this.Component = (GalapagosSolution) descriptor;
-      this.IsReady = solverSettings.cfn;
+      this.IsReady = solverSettings.isReady;
     }
 
     public override RecordList Solve(BackgroundWorker worker, DoWorkEventArgs eventArgs)
@@ -65,7 +65,7 @@ public class SolverWorker : OptimizerBase
         List<System.Collections.Generic.List<double>> thisSelectionGenomes = new List<List<double>>();
         List<System.Collections.Generic.List<double>> thisSelectionResultsSolutions = new List<List<double>>();
         var prevNoNewSols = 0;
-        this.settings.cft = true;
+        this.settings.isRunning = true;
         thisSelectionGenomesSortedByEco = new List<List<double>>();
         for (int i = 0; i < atMax; i++)
         {
@@ -75,7 +75,7 @@ public class SolverWorker : OptimizerBase
                 if(worker.CancellationPending)
                 {
                    eventArgs.Cancel = true;
-                   this.settings.cft = false;
+                   this.settings.isRunning = false;
                    break;
                 }
             }
@@ -89,7 +89,7 @@ public class SolverWorker : OptimizerBase
                         if(worker.CancellationPending)
                         {
                            eventArgs.Cancel = true;
-                           this.settings.cft = false;
+                           this.settings.isRunning = false;
                            break;
                         }
                         Individual rp1Result = new Individual(Descriptor);
@@ -110,16 +110,16 @@ public class SolverWorker : OptimizerBase
                             if (i < atMax - 1)
                             {
                                 thisSelectionGenomesSortedByEco.Add(context.trackedValues); 
-                                this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                 prog = (int) ((float) progCount/totalSolutions*100); 
                                 worker.ReportProgress(prog); 
                             }
                             else if (i == atMax - 1)
                             {
                                 thisSelectionGenomesSortedByEco.Add(context.trackedValues); 
-                                this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                 prog = (int) ((float) progCount/totalSolutions*100); 
                                 worker.ReportProgress(prog, thisSelectionGenomesSortedByEco); 
                             }
@@ -127,7 +127,7 @@ public class SolverWorker : OptimizerBase
 
                         if (!setAllComponentsFalse)
                         {
-                            this.settings.cgr.Add(context.currentResult);
+                            this.settings.NullGenomes.Add(context.currentResult);
                         }
 
                     }
@@ -143,19 +143,19 @@ public class SolverWorker : OptimizerBase
         {
             this.settings.ResultMarkers.Add(this.settings.ResultPareto[index]);
         }
-        this.settings.cgu = this.ExtractValues((RecordList) thisEvolutionResults);
+        this.settings.OffspringResults = this.ExtractValues((RecordList) thisEvolutionResults);
         this.settings.AllResults = context.altValueSets;
-        this.settings.cgq = context.altResults;
+        this.settings.AllGenomes = context.altResults;
 
         ////Start Auto-save Data to Grasshopper File
-        if (settings.tab_3_AP_win_visible)
+        if (settings.autoSave)
         {
-            this.settings.cfi.AutoSave(GH_AutoSaveTrigger.solution_expired);
+            this.settings.document.AutoSave(GH_AutoSaveTrigger.solution_expired);
         }
         prevNoNewSols++;
         ////End Auto-save Data to Grasshopper File
 
-        while (progCount < totalSolutions && this.settings.cft)
+        while (progCount < totalSolutions && this.settings.isRunning)
         {
             subSelectionResults = new RecordList(atMax);
             Individual[] thisSelectedComponents = new Individual[2];
@@ -172,7 +172,7 @@ public class SolverWorker : OptimizerBase
                          if(worker.CancellationPending)
                          {
                             eventArgs.Cancel = true;
-                            this.settings.cft = false;
+                            this.settings.isRunning = false;
                             break;
                          }
                          if (progCount < totalSolutions)
@@ -184,7 +184,7 @@ public class SolverWorker : OptimizerBase
                                if(worker.CancellationPending)
                                {
                                   eventArgs.Cancel = true;
-                                  this.settings.cft = false;
+                                  this.settings.isRunning = false;
                                   break;
                                }
                                thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
@@ -201,7 +201,7 @@ public class SolverWorker : OptimizerBase
                                 PrimarySelectionisTrue = context.IsInitialized;
                                 if (!PrimarySelectionisTrue)
                                 {
-                                    this.settings.cgr.Add(context.currentResult);
+                                    this.settings.NullGenomes.Add(context.currentResult);
                                 }
                                 context.Configure(thisSelectedComponentsClone[0]);
 
@@ -212,22 +212,22 @@ public class SolverWorker : OptimizerBase
                                 SecondarySelectionisTrue = context.IsInitialized;
                                 if (!SecondarySelectionisTrue)
                                 {
-                                    this.settings.cgr.Add(context.currentResult);
+                                    this.settings.NullGenomes.Add(context.currentResult);
                                 }
                                 if (PrimarySelectionisTrue && SecondarySelectionisTrue)
                                 {
                                     subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
                                     progCount++;
-                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                    this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100);
                                     worker.ReportProgress(prog);
                                     subSelectionResults.TryAdd(thisSelectedComponentsClone[1]);
                                     progCount++;
                                     if (iEvo < h2 - 1)
                                     {
-                                        this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                        this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                        this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                        this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                         prog = (int) ((float) progCount/totalSolutions*100);
                                         worker.ReportProgress(prog); 
                                     }
@@ -246,7 +246,7 @@ public class SolverWorker : OptimizerBase
                         if(worker.CancellationPending)
                         {
                            eventArgs.Cancel = true;
-                           this.settings.cft = false;
+                           this.settings.isRunning = false;
                            break;
                         }
                         if (progCount < totalSolutions)
@@ -258,7 +258,7 @@ public class SolverWorker : OptimizerBase
                                if(worker.CancellationPending)
                                {
                                   eventArgs.Cancel = true;
-                                  this.settings.cft = false;
+                                  this.settings.isRunning = false;
                                   break;
                                }
                                thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
@@ -283,7 +283,7 @@ public class SolverWorker : OptimizerBase
                                 PrimarySelectionisTrue = context.IsInitialized;
                                 if (!PrimarySelectionisTrue)
                                 {
-                                    this.settings.cgr.Add(context.currentResult);
+                                    this.settings.NullGenomes.Add(context.currentResult);
                                 }
                                 context.Configure(thisSelectedComponentsClone[0]);
 
@@ -298,20 +298,20 @@ public class SolverWorker : OptimizerBase
                                 SecondarySelectionisTrue = context.IsInitialized;
                                 if (!SecondarySelectionisTrue)
                                 {
-                                    this.settings.cgr.Add(context.currentResult);
+                                    this.settings.NullGenomes.Add(context.currentResult);
                                 }
                                 if (PrimarySelectionisTrue && SecondarySelectionisTrue)
                                 {
                                     subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
                                     progCount++;
-                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                    this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
                                     subSelectionResults.TryAdd(thisSelectedComponentsClone[1]);
                                     progCount++;
-                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                    this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
                                     context.Configure(thisSelectedComponentsClone[1]);
@@ -322,7 +322,7 @@ public class SolverWorker : OptimizerBase
                     if(worker.CancellationPending)
                     {
                        eventArgs.Cancel = true;
-                       this.settings.cft = false;
+                       this.settings.isRunning = false;
                        break;
                     }
                     if (progCount < totalSolutions)
@@ -334,7 +334,7 @@ public class SolverWorker : OptimizerBase
                             if(worker.CancellationPending)
                             {
                                eventArgs.Cancel = true;
-                               this.settings.cft = false;
+                               this.settings.isRunning = false;
                                break;
                             }
                             thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
@@ -350,7 +350,7 @@ public class SolverWorker : OptimizerBase
                             PrimarySelectionisTrue = context.IsInitialized;
                             if (!PrimarySelectionisTrue)
                             {
-                                this.settings.cgr.Add(context.currentResult);
+                                this.settings.NullGenomes.Add(context.currentResult);
                             }
                         }
                         if (PrimarySelectionisTrue)
@@ -361,7 +361,7 @@ public class SolverWorker : OptimizerBase
                         }
                     }
                    }
-                   this.settings.cgu = this.ExtractValues((RecordList) subSelectionResults);
+                   this.settings.OffspringResults = this.ExtractValues((RecordList) subSelectionResults);
                 }
            }
 
@@ -375,7 +375,7 @@ public class SolverWorker : OptimizerBase
                 if(worker.CancellationPending)
                 {
                    eventArgs.Cancel = true;
-                   this.settings.cft = false;
+                   this.settings.isRunning = false;
                 }
                 thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
                 for (int x = 0; x < thisSubSelection1.GetCount(); x++)
@@ -399,7 +399,7 @@ public class SolverWorker : OptimizerBase
                 if(worker.CancellationPending)
                 {
                    eventArgs.Cancel = true;
-                   this.settings.cft = false;
+                   this.settings.isRunning = false;
                 }
                 thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
                 thisSubSelection1.SortBy(new CrowdingDistanceComparer());
@@ -425,8 +425,8 @@ public class SolverWorker : OptimizerBase
             }
             thisSelectionGenomesSortedByEco = new List<List<double>>();
 
-            this.sliders = new List<Grasshopper.Kernel.Special.GH_NumberSlider>(this.settings.chf);
-            this.geneLists = new List<GalapagosComponents.GalapagosGeneListObject>(this.settings.che);
+            this.sliders = new List<Grasshopper.Kernel.Special.GH_NumberSlider>(this.settings.Sliders);
+            this.geneLists = new List<GalapagosComponents.GalapagosGeneListObject>(this.settings.GenePools);
             try
             {
                 for (var i = 0; i < atMax; i++)
@@ -495,8 +495,8 @@ public class SolverWorker : OptimizerBase
             }
 
 
-            this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-            this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+            this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+            this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
             prog = (int) ((float) progCount/totalSolutions*100);
             worker.ReportProgress(prog, thisSelectionGenomesSortedByEco);
 
@@ -506,12 +506,12 @@ public class SolverWorker : OptimizerBase
                 this.settings.ResultMarkers.Add(this.settings.ResultPareto[index]);
             }
             this.settings.AllResults = context.altValueSets;
-            this.settings.cgq = context.altResults;
+            this.settings.AllGenomes = context.altResults;
 
             ////Start Auto-save Data to Grasshopper File
-            if (settings.tab_3_AP_win_visible)
+            if (settings.autoSave)
             {
-                this.settings.cfi.AutoSave(GH_AutoSaveTrigger.solution_expired);
+                this.settings.document.AutoSave(GH_AutoSaveTrigger.solution_expired);
             }
             prevNoNewSols++; 
             ////End Auto-save Data to Grasshopper File

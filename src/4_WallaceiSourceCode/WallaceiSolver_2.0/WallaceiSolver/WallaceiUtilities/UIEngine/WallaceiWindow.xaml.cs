@@ -170,13 +170,13 @@ namespace WALLACEI {
   
         private void EnableViewState(object sender, RoutedEventArgs e) {
             if (calibration != null) {
-                calibration.tab_3_AP_win_visible = true;
+                calibration.autoSave = true;
             }
         }
 
         private void DisableViewState(object sender, RoutedEventArgs e) {
             if (calibration != null) {
-                calibration.tab_3_AP_win_visible = false;
+                calibration.autoSave = false;
             }
         }
         
