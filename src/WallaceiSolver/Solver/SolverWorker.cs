@@ -36,9 +36,9 @@ public class SolverWorker : OptimizerBase
         RecordList thisEvolutionResults;
         RecordList thisEvolutionHasMinCountResults;
         RecordList subSelectionResults;
-        Objective extractSelection;
-        Objective cloneExtractedSelection;
-        Objective invokeSelection;
+        Objective mutation;
+        Objective crossover;
+        Objective selection;
         RankingSorter thisSubSelection = new RankingSorter();
         if (worker == null)
         {
@@ -53,9 +53,9 @@ public class SolverWorker : OptimizerBase
         int prog = 0;
         thisEvolutionHasMinCountResults = new RecordList(totalSolutions);
         generatedCountByFitAt98Percent = 0;
-        extractSelection = this.Objectives[StringTable.Get(18872)];
-        cloneExtractedSelection = this.Objectives[StringTable.Get(18871)];
-        invokeSelection = this.Objectives[StringTable.Get(18829)];
+        mutation = this.Objectives[StringTable.Get(18872)];
+        crossover = this.Objectives[StringTable.Get(18871)];
+        selection = this.Objectives[StringTable.Get(18829)];
         RandomUtil.SetSeed(this.settings.RandomSeed);
         GalapagosSolution context = (GalapagosSolution) this.Descriptor;
         List<System.Collections.Generic.List<double>> thisSelectionGenomes = new List<List<double>>();
@@ -183,11 +183,11 @@ public class SolverWorker : OptimizerBase
                                   this.settings.isRunning = false;
                                   break;
                                }
-                               thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                               thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                               Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
-                                extractSelection.Operate(thisSelectedComponentsClone[0]);
-                                extractSelection.Operate(thisSelectedComponentsClone[1]);
+                               thisSelectedComponents[0] = (Individual) selection.Operate(thisEvolutionResults);
+                               thisSelectedComponents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                               Individual[] thisSelectedComponentsClone = (Individual[]) crossover.Operate(thisSelectedComponents);
+                                mutation.Operate(thisSelectedComponentsClone[0]);
+                                mutation.Operate(thisSelectedComponentsClone[1]);
                                 List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 var thisSelectionResultsSolutions1 = new List<NumberListGoo>();
                                 context.Decode(thisSelectedComponentsClone[0]);
@@ -257,11 +257,11 @@ public class SolverWorker : OptimizerBase
                                   this.settings.isRunning = false;
                                   break;
                                }
-                               thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                                thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                                Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
-                                extractSelection.Operate(thisSelectedComponentsClone[0]);
-                                extractSelection.Operate(thisSelectedComponentsClone[1]);
+                               thisSelectedComponents[0] = (Individual) selection.Operate(thisEvolutionResults);
+                                thisSelectedComponents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                                Individual[] thisSelectedComponentsClone = (Individual[]) crossover.Operate(thisSelectedComponents);
+                                mutation.Operate(thisSelectedComponentsClone[0]);
+                                mutation.Operate(thisSelectedComponentsClone[1]);
                                 List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 List<NumberListGoo> thisSelectionResultsSolutions1 =
                                   new List<NumberListGoo>();
@@ -333,13 +333,13 @@ public class SolverWorker : OptimizerBase
                                this.settings.isRunning = false;
                                break;
                             }
-                            thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
+                            thisSelectedComponents[0] = (Individual) selection.Operate(thisEvolutionResults);
 
 
-                            thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                            thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
+                            thisSelectedComponents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                            thisSelectedComponentsClone = (Individual[]) crossover.Operate(thisSelectedComponents);
                             
-                            extractSelection.Operate(thisSelectedComponentsClone[0]); 
+                            mutation.Operate(thisSelectedComponentsClone[0]); 
 
                             context.Decode(thisSelectedComponentsClone[0]);
                             thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
