@@ -24,7 +24,7 @@ public class SolverWorker : OptimizerBase
 
     public override RecordList Solve(BackgroundWorker worker, DoWorkEventArgs eventArgs)
     {
-        List<System.Collections.Generic.List<double>> thisSelectionGenomesSortedByEco = new List<List<double>>();
+        List<System.Collections.Generic.List<double>> generationResults = new List<List<double>>();
         var thisSelectionResultsSolutionsSortedByEco = new List<List<double>>();
         var atMax = -1;
         var totalSolutions = -1;
@@ -62,7 +62,7 @@ public class SolverWorker : OptimizerBase
         List<System.Collections.Generic.List<double>> thisSelectionResultsSolutions = new List<List<double>>();
         var prevNoNewSols = 0;
         this.settings.isRunning = true;
-        thisSelectionGenomesSortedByEco = new List<List<double>>();
+        generationResults = new List<List<double>>();
         for (int i = 0; i < atMax; i++)
         {
             new List<List<double>>();
@@ -79,8 +79,8 @@ public class SolverWorker : OptimizerBase
             {
                 if (worker.WorkerReportsProgress)
                 {
-                    var setAllComponentsFalse = false;
-                    while (!setAllComponentsFalse)
+                    var evaluated = false;
+                    while (!evaluated)
                     {
                         if(worker.CancellationPending)
                         {
@@ -88,24 +88,24 @@ public class SolverWorker : OptimizerBase
                            this.settings.isRunning = false;
                            break;
                         }
-                        Individual rp1Result = new Individual(Descriptor);
-                        context.Decode(rp1Result);
-                        rp1Result.Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
-                        setAllComponentsFalse = context.IsInitialized;
-                        if (setAllComponentsFalse)
+                        Individual individual = new Individual(Descriptor);
+                        context.Decode(individual);
+                        individual.Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                        evaluated = context.IsInitialized;
+                        if (evaluated)
                         {
-                            context.Configure(rp1Result);
+                            context.Configure(individual);
                             totCount++; //Increment Genome Idx Count
                             progCount++;
                             context.altValueSets.Add(context.trackedValues);
                             context.altResults.Add(context.currentResult);
                             context.altDataStructures.Add(context.outputData);
-                            thisEvolutionHasMinCountResults.TryAdd(rp1Result);
+                            thisEvolutionHasMinCountResults.TryAdd(individual);
 
-                            thisEvolutionResults.TryAdd(rp1Result); 
+                            thisEvolutionResults.TryAdd(individual); 
                             if (i < atMax - 1)
                             {
-                                thisSelectionGenomesSortedByEco.Add(context.trackedValues); 
+                                generationResults.Add(context.trackedValues); 
                                 this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
                                 this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                 prog = (int) ((float) progCount/totalSolutions*100); 
@@ -113,15 +113,15 @@ public class SolverWorker : OptimizerBase
                             }
                             else if (i == atMax - 1)
                             {
-                                thisSelectionGenomesSortedByEco.Add(context.trackedValues); 
+                                generationResults.Add(context.trackedValues); 
                                 this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
                                 this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                 prog = (int) ((float) progCount/totalSolutions*100); 
-                                worker.ReportProgress(prog, thisSelectionGenomesSortedByEco); 
+                                worker.ReportProgress(prog, generationResults); 
                             }
                         }
 
-                        if (!setAllComponentsFalse)
+                        if (!evaluated)
                         {
                             this.settings.NullGenomes.Add(context.currentResult);
                         }
@@ -154,7 +154,7 @@ public class SolverWorker : OptimizerBase
         while (progCount < totalSolutions && this.settings.isRunning)
         {
             subSelectionResults = new RecordList(atMax);
-            Individual[] thisSelectedComponents = new Individual[2];
+            Individual[] parents = new Individual[2];
             if (worker != null)
             {
                 if (worker.WorkerReportsProgress)
@@ -183,15 +183,15 @@ public class SolverWorker : OptimizerBase
                                   this.settings.isRunning = false;
                                   break;
                                }
-                               thisSelectedComponents[0] = (Individual) selection.Operate(thisEvolutionResults);
-                               thisSelectedComponents[1] = (Individual) selection.Operate(thisEvolutionResults);
-                               Individual[] thisSelectedComponentsClone = (Individual[]) crossover.Operate(thisSelectedComponents);
-                                mutation.Operate(thisSelectedComponentsClone[0]);
-                                mutation.Operate(thisSelectedComponentsClone[1]);
+                               parents[0] = (Individual) selection.Operate(thisEvolutionResults);
+                               parents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                               Individual[] offspring = (Individual[]) crossover.Operate(parents);
+                                mutation.Operate(offspring[0]);
+                                mutation.Operate(offspring[1]);
                                 List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 var thisSelectionResultsSolutions1 = new List<NumberListGoo>();
-                                context.Decode(thisSelectedComponentsClone[0]);
-                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                                context.Decode(offspring[0]);
+                                offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 PrimarySelectionisTrue = context.IsInitialized;
@@ -199,10 +199,10 @@ public class SolverWorker : OptimizerBase
                                 {
                                     this.settings.NullGenomes.Add(context.currentResult);
                                 }
-                                context.Configure(thisSelectedComponentsClone[0]);
+                                context.Configure(offspring[0]);
 
-                                context.Decode(thisSelectedComponentsClone[1]);
-                                thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                                context.Decode(offspring[1]);
+                                offspring[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 SecondarySelectionisTrue = context.IsInitialized;
@@ -212,13 +212,13 @@ public class SolverWorker : OptimizerBase
                                 }
                                 if (PrimarySelectionisTrue && SecondarySelectionisTrue)
                                 {
-                                    subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
+                                    subSelectionResults.TryAdd(offspring[0]);
                                     progCount++;
                                     this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
                                     this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100);
                                     worker.ReportProgress(prog);
-                                    subSelectionResults.TryAdd(thisSelectedComponentsClone[1]);
+                                    subSelectionResults.TryAdd(offspring[1]);
                                     progCount++;
                                     if (iEvo < h2 - 1)
                                     {
@@ -227,7 +227,7 @@ public class SolverWorker : OptimizerBase
                                         prog = (int) ((float) progCount/totalSolutions*100);
                                         worker.ReportProgress(prog); 
                                     }
-                                    context.Configure(thisSelectedComponentsClone[1]);
+                                    context.Configure(offspring[1]);
                                 }
                             }
                          }
@@ -257,19 +257,19 @@ public class SolverWorker : OptimizerBase
                                   this.settings.isRunning = false;
                                   break;
                                }
-                               thisSelectedComponents[0] = (Individual) selection.Operate(thisEvolutionResults);
-                                thisSelectedComponents[1] = (Individual) selection.Operate(thisEvolutionResults);
-                                Individual[] thisSelectedComponentsClone = (Individual[]) crossover.Operate(thisSelectedComponents);
-                                mutation.Operate(thisSelectedComponentsClone[0]);
-                                mutation.Operate(thisSelectedComponentsClone[1]);
+                               parents[0] = (Individual) selection.Operate(thisEvolutionResults);
+                                parents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                                Individual[] offspring = (Individual[]) crossover.Operate(parents);
+                                mutation.Operate(offspring[0]);
+                                mutation.Operate(offspring[1]);
                                 List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 List<NumberListGoo> thisSelectionResultsSolutions1 =
                                   new List<NumberListGoo>();
                                 List<GH_Structure<IGH_Goo>> thisSelectionSolutionObj = new List<GH_Structure<IGH_Goo>>();
 
-                                context.Decode(thisSelectedComponentsClone[0]);
-                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
-                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(context.outputData, false);
+                                context.Decode(offspring[0]);
+                                offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                                offspring[0].Output = new GH_Structure<IGH_Goo>(context.outputData, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 if (settings.geometry.DataCount > 0)
@@ -281,10 +281,10 @@ public class SolverWorker : OptimizerBase
                                 {
                                     this.settings.NullGenomes.Add(context.currentResult);
                                 }
-                                context.Configure(thisSelectedComponentsClone[0]);
+                                context.Configure(offspring[0]);
 
-                                context.Decode(thisSelectedComponentsClone[1]);
-                                thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                                context.Decode(offspring[1]);
+                                offspring[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 if (settings.geometry.DataCount > 0)
@@ -298,19 +298,19 @@ public class SolverWorker : OptimizerBase
                                 }
                                 if (PrimarySelectionisTrue && SecondarySelectionisTrue)
                                 {
-                                    subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
+                                    subSelectionResults.TryAdd(offspring[0]);
                                     progCount++;
                                     this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
                                     this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
-                                    subSelectionResults.TryAdd(thisSelectedComponentsClone[1]);
+                                    subSelectionResults.TryAdd(offspring[1]);
                                     progCount++;
                                     this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
                                     this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
-                                    context.Configure(thisSelectedComponentsClone[1]);
+                                    context.Configure(offspring[1]);
                                 }
                             }
                         }
@@ -324,7 +324,7 @@ public class SolverWorker : OptimizerBase
                     if (progCount < totalSolutions)
                     {
                         var PrimarySelectionisTrue = false;
-                        Individual[] thisSelectedComponentsClone = new Individual[2];
+                        Individual[] offspring = new Individual[2];
                         while (!PrimarySelectionisTrue)
                         {
                             if(worker.CancellationPending)
@@ -333,16 +333,16 @@ public class SolverWorker : OptimizerBase
                                this.settings.isRunning = false;
                                break;
                             }
-                            thisSelectedComponents[0] = (Individual) selection.Operate(thisEvolutionResults);
+                            parents[0] = (Individual) selection.Operate(thisEvolutionResults);
 
 
-                            thisSelectedComponents[1] = (Individual) selection.Operate(thisEvolutionResults);
-                            thisSelectedComponentsClone = (Individual[]) crossover.Operate(thisSelectedComponents);
+                            parents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                            offspring = (Individual[]) crossover.Operate(parents);
                             
-                            mutation.Operate(thisSelectedComponentsClone[0]); 
+                            mutation.Operate(offspring[0]); 
 
-                            context.Decode(thisSelectedComponentsClone[0]);
-                            thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                            context.Decode(offspring[0]);
+                            offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                             PrimarySelectionisTrue = context.IsInitialized;
                             if (!PrimarySelectionisTrue)
                             {
@@ -352,8 +352,8 @@ public class SolverWorker : OptimizerBase
                         if (PrimarySelectionisTrue)
                         {
                             progCount++;
-                            subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
-                            context.Configure(thisSelectedComponentsClone[0]);
+                            subSelectionResults.TryAdd(offspring[0]);
+                            context.Configure(offspring[0]);
                         }
                     }
                    }
@@ -376,8 +376,8 @@ public class SolverWorker : OptimizerBase
                 thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
                 for (int x = 0; x < thisSubSelection1.GetCount(); x++)
                 {
-                    Individual thisComponent1 = thisSubSelection1.GetAt(x);
-                    thisEvolutionResults.TryAdd(thisComponent1);
+                    Individual individual = thisSubSelection1.GetAt(x);
+                    thisEvolutionResults.TryAdd(individual);
                     totCount++;
                 }
 
@@ -401,8 +401,8 @@ public class SolverWorker : OptimizerBase
                 thisSubSelection1.SortBy(new CrowdingDistanceComparer());
                 for (int x = 0; x < subResultsCount; x++)
                 {
-                    Individual thisComponent1 = thisSubSelection1.GetAt(x);
-                    thisEvolutionResults.TryAdd(thisComponent1);
+                    Individual individual = thisSubSelection1.GetAt(x);
+                    thisEvolutionResults.TryAdd(individual);
                     totCount++;
                 }
                 subResultsCount = 0;
@@ -419,7 +419,7 @@ public class SolverWorker : OptimizerBase
                     }
                 }
             }
-            thisSelectionGenomesSortedByEco = new List<List<double>>();
+            generationResults = new List<List<double>>();
 
             this.sliders = new List<Grasshopper.Kernel.Special.GH_NumberSlider>(this.settings.Sliders);
             this.geneLists = new List<GalapagosComponents.GalapagosGeneListObject>(this.settings.GenePools);
@@ -427,8 +427,8 @@ public class SolverWorker : OptimizerBase
             {
                 for (var i = 0; i < atMax; i++)
                 {
-                    Individual iEvoComponent = thisEvolutionResults.GetAt(i);
-                    GeneValueReader iEvoSolutionList = new GeneValueReader(iEvoComponent);
+                    Individual individual = thisEvolutionResults.GetAt(i);
+                    GeneValueReader reader = new GeneValueReader(individual);
                     List<double> thisGenome = new List<double>();
                     List<int> theseDecimals = new List<int>();
                     List<List<int>> theseIndex = new List<List<int>>();
@@ -445,7 +445,7 @@ public class SolverWorker : OptimizerBase
                     }
 
                     var numSliders = sliders.Count;
-                    for (int j = 0; j < iEvoSolutionList.GetCount(); j++)
+                    for (int j = 0; j < reader.GetCount(); j++)
                     {
                         double rounded;
                         if (j < numSliders)
@@ -453,28 +453,28 @@ public class SolverWorker : OptimizerBase
                             if (sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Integer || sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Even ||
                                 sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Odd)
                             {
-                                rounded = Math.Round(iEvoSolutionList.GetValue(j));
+                                rounded = Math.Round(reader.GetValue(j));
                             }
                             else
                             {
-                                rounded = Math.Round(iEvoSolutionList.GetValue(j), sliders[j].Slider.DecimalPlaces);
+                                rounded = Math.Round(reader.GetValue(j), sliders[j].Slider.DecimalPlaces);
                             }
                         }
                         else
                         {
                             int geneIndex = j - numSliders;
-                            rounded = Math.Round(iEvoSolutionList.GetValue(j), theseDecimals[geneIndex]);
+                            rounded = Math.Round(reader.GetValue(j), theseDecimals[geneIndex]);
                         }
                         thisGenome.Add(rounded);
                     }
 
                     context.altResults.Add(new NumberListGoo(thisGenome));
-                    thisSelectionGenomesSortedByEco.Add(iEvoComponent.Values.ToList());
-                    context.altValueSets.Add(iEvoComponent.Values.ToList());
-                    thisEvolutionHasMinCountResults.TryAdd(iEvoComponent);
+                    generationResults.Add(individual.Values.ToList());
+                    context.altValueSets.Add(individual.Values.ToList());
+                    thisEvolutionHasMinCountResults.TryAdd(individual);
                     try
                     {
-                        var thisComponentProperties = iEvoComponent.Output;
+                        var thisComponentProperties = individual.Output;
                         context.altDataStructures.Add(thisComponentProperties);
                     }
                     catch (Exception exception2)
@@ -494,7 +494,7 @@ public class SolverWorker : OptimizerBase
             this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
             this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
             prog = (int) ((float) progCount/totalSolutions*100);
-            worker.ReportProgress(prog, thisSelectionGenomesSortedByEco);
+            worker.ReportProgress(prog, generationResults);
 
             this.settings.ResultPareto = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
             for (var index = 0; index < this.settings.ResultPareto.Count(); index++)
@@ -573,7 +573,7 @@ public class SolverWorker : OptimizerBase
 
     public List<List<int>> ToGridCoordinatesFor(RecordList results, int generation)
     {
-        var thisSelectionResultsSolutionsSortedByEco =
+        var allItems =
             results.Items;
         var thisSelectionResultsSolutions = new List<List<double>>();
         FrontSplitter splitter = new FrontSplitter(results);
@@ -582,7 +582,7 @@ public class SolverWorker : OptimizerBase
         var allThisRsltsCounter = new List<int>();
         for (int e = 0; e < firstFront.Count(); e++)
         {
-            allThisRsltsCounter.Add(thisSelectionResultsSolutionsSortedByEco.IndexOf(firstFront[e]));
+            allThisRsltsCounter.Add(allItems.IndexOf(firstFront[e]));
         }
         var filteredVals = allThisRsltsCounter.Distinct().ToList();
         for (int f = 0; f < filteredVals.Count(); f++)
