@@ -89,7 +89,7 @@ public class GalapagosSolution : GenomeDescriptor
 
     public override void Decode(Individual individual)
     {
-        int timeMark2 = Environment.TickCount;
+        int decodeStart = Environment.TickCount;
 
         this.outputObjects = new List<object>();
         this.currentResult = new NumberListGoo();
@@ -167,13 +167,13 @@ public class GalapagosSolution : GenomeDescriptor
         catch { }
         this.currentResult = new NumberListGoo(rounded_realParameters.ToList<double>());
         // Calculate the solution.
-        long timeMark3 = Environment.TickCount;
+        long solveStart = Environment.TickCount;
 
         Instances.ActiveCanvas.Document.NewSolution(false);
 
-        settings.totalSolvingTime += Environment.TickCount - timeMark3;
+        settings.totalSolvingTime += Environment.TickCount - solveStart;
 
-        long timeMark4 = Environment.TickCount;
+        long storeStart = Environment.TickCount;
 
         if (settings.Objectives.Count == settings.objectiveCount && settings.outputNames.Contains(null) == false)
         {
@@ -207,10 +207,10 @@ public class GalapagosSolution : GenomeDescriptor
         }
 
         // Count the execution time of grabbing data from WALLACEi.
-        settings.totalStoreTime += Environment.TickCount - timeMark4;
+        settings.totalStoreTime += Environment.TickCount - storeStart;
 
         // Measure the time in milliseconds of this simulation
-        settings.era = Environment.TickCount - timeMark2;
+        settings.era = Environment.TickCount - decodeStart;
         settings.Eras.Add(settings.era);
 
         settings._evaluationTime = Convert.ToInt64(settings.Eras.Average());
@@ -234,25 +234,25 @@ public class SolverWorker2
     private SolverSettings settings;
     public SolverWorker solver;
     public bool isEnabled;
-    private double stubbornness;
+    private double mutationRate;
     public long lastDuration;
-    double fitness = 0.9;
-    double birds = 20.0;
-    double pX = 20.0;
+    double crossoverRate = 0.9;
+    double crossoverDistributionIndex = 20.0;
+    double mutationDistributionIndex = 20.0;
     public string label = "";
 
     public SolverWorker2(string[] geneScheme, GenomeDescriptor givenGenome, string opti_name, SolverSettings givenSettings)
     {
         GenomeDescriptor myGenome = givenGenome;
         settings = givenSettings;
-        fitness = givenSettings.CrossoverRate;
-        birds = givenSettings.CrossoverDistributionIndex;
+        crossoverRate = givenSettings.CrossoverRate;
+        crossoverDistributionIndex = givenSettings.CrossoverDistributionIndex;
 
         if (givenSettings.MutationRate != 0.0)
         {
-            stubbornness = givenSettings.MutationRate;
+            mutationRate = givenSettings.MutationRate;
         }
-        pX = givenSettings.MutationDistributionIndex;
+        mutationDistributionIndex = givenSettings.MutationDistributionIndex;
 
         Objective crossover;
         Objective mutation;
@@ -265,13 +265,13 @@ public class SolverWorker2
         solver.SetParameter(StringTable.Get(20057), givenSettings.PopulationSize);
 
         options = new Dictionary<string, object>();
-        options.Add(StringTable.Get(20138), fitness);
-        options.Add(StringTable.Get(20134), birds);
+        options.Add(StringTable.Get(20138), crossoverRate);
+        options.Add(StringTable.Get(20134), crossoverDistributionIndex);
         crossover = BarrierTerm.Create(StringTable.Get(20148), options);
 
         options = new Dictionary<string, object>();
-        options.Add(StringTable.Get(20138), stubbornness);
-        options.Add(StringTable.Get(20134), pX);
+        options.Add(StringTable.Get(20138), mutationRate);
+        options.Add(StringTable.Get(20134), mutationDistributionIndex);
         mutation = MutationFactory.Create(StringTable.Get(20103), options);
 
         options = null;
