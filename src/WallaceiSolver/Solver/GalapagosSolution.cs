@@ -183,8 +183,7 @@ public class GalapagosSolution : GenomeDescriptor
                 for (int j = 0; j < settings.Objectives.Count; j++)
                 {
                     individual.Values[j] = settings.Objectives[j];
-                    double lis1 = settings.Objectives[j];
-                    trackedValues.Add(lis1);
+                    trackedValues.Add(settings.Objectives[j]);
                 }
                 if (settings.geometry.DataCount > 0)
                     outputData = new GH_Structure<IGH_Goo>(settings.geometry, false);

@@ -24,8 +24,7 @@ public class SolverWorker : OptimizerBase
 
     public override RecordList Solve(BackgroundWorker worker, DoWorkEventArgs eventArgs)
     {
-        List<System.Collections.Generic.List<double>> generationResults = new List<List<double>>();
-        var thisSelectionResultsSolutionsSortedByEco = new List<List<double>>();
+        List<List<double>> generationResults = new List<List<double>>();
         var atMax = -1;
         var totalSolutions = -1;
         new GalapagosSolution();
@@ -58,8 +57,8 @@ public class SolverWorker : OptimizerBase
         selection = this.Objectives[StringTable.Get(18829)];
         RandomUtil.SetSeed(this.settings.RandomSeed);
         GalapagosSolution context = (GalapagosSolution) this.Descriptor;
-        List<System.Collections.Generic.List<double>> thisSelectionGenomes = new List<List<double>>();
-        List<System.Collections.Generic.List<double>> thisSelectionResultsSolutions = new List<List<double>>();
+        List<List<double>> thisSelectionGenomes = new List<List<double>>();
+        List<List<double>> thisSelectionResultsSolutions = new List<List<double>>();
         var prevNoNewSols = 0;
         this.settings.isRunning = true;
         generationResults = new List<List<double>>();
@@ -134,12 +133,12 @@ public class SolverWorker : OptimizerBase
 
         }
 
-        this.settings.ResultPareto = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
+        this.settings.ResultPareto = this.FindPositionIndices(thisEvolutionResults, prevNoNewSols);
         for (var index = 0; index < this.settings.ResultPareto.Count(); index++)
         {
             this.settings.ResultMarkers.Add(this.settings.ResultPareto[index]);
         }
-        this.settings.OffspringResults = this.ExtractValues((RecordList) thisEvolutionResults);
+        this.settings.OffspringResults = this.ExtractValues(thisEvolutionResults);
         this.settings.AllResults = context.altValueSets;
         this.settings.AllGenomes = context.altResults;
 
@@ -188,7 +187,7 @@ public class SolverWorker : OptimizerBase
                                Individual[] offspring = (Individual[]) crossover.Operate(parents);
                                 mutation.Operate(offspring[0]);
                                 mutation.Operate(offspring[1]);
-                                List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
+                                List<List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 var thisSelectionResultsSolutions1 = new List<NumberListGoo>();
                                 context.Decode(offspring[0]);
                                 offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
@@ -262,7 +261,7 @@ public class SolverWorker : OptimizerBase
                                 Individual[] offspring = (Individual[]) crossover.Operate(parents);
                                 mutation.Operate(offspring[0]);
                                 mutation.Operate(offspring[1]);
-                                List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
+                                List<List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 List<NumberListGoo> thisSelectionResultsSolutions1 =
                                   new List<NumberListGoo>();
                                 List<GH_Structure<IGH_Goo>> thisSelectionSolutionObj = new List<GH_Structure<IGH_Goo>>();
@@ -357,7 +356,7 @@ public class SolverWorker : OptimizerBase
                         }
                     }
                    }
-                   this.settings.OffspringResults = this.ExtractValues((RecordList) subSelectionResults);
+                   this.settings.OffspringResults = this.ExtractValues(subSelectionResults);
                 }
            }
 
@@ -474,8 +473,7 @@ public class SolverWorker : OptimizerBase
                     thisEvolutionHasMinCountResults.TryAdd(individual);
                     try
                     {
-                        var thisComponentProperties = individual.Output;
-                        context.altDataStructures.Add(thisComponentProperties);
+                        context.altDataStructures.Add(individual.Output);
                     }
                     catch (Exception exception2)
                     {
@@ -496,7 +494,7 @@ public class SolverWorker : OptimizerBase
             prog = (int) ((float) progCount/totalSolutions*100);
             worker.ReportProgress(prog, generationResults);
 
-            this.settings.ResultPareto = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
+            this.settings.ResultPareto = this.FindPositionIndices(thisEvolutionResults, prevNoNewSols);
             for (var index = 0; index < this.settings.ResultPareto.Count(); index++)
             {
                 this.settings.ResultMarkers.Add(this.settings.ResultPareto[index]);
@@ -522,7 +520,6 @@ public class SolverWorker : OptimizerBase
 
     public List<List<int>> FindPositionIndices(RecordList results, int generation)
     {
-        var thisSelectionResultsSolutionsSortedByEco = new Individual[results.GetCount()];
         List<List<int>> thisResultOrderedShift = new List<List<int>>();
         var thisSelectionResultsSolutions = new List<List<double>>();
         FrontSplitter subSelectionResults1 = new FrontSplitter(results);
@@ -531,7 +528,6 @@ public class SolverWorker : OptimizerBase
         for (int s = 0; s < thisSubSelection.GetCount(); s++)
         {
             Individual iEvo = thisSubSelection.GetAt(s);
-            List<int> temp = new List<int>();
             for (int j = 0; j < results.GetCount(); j++)
             {
                 if (ReferenceEquals(iEvo, results.GetAt(j)))
@@ -539,8 +535,7 @@ public class SolverWorker : OptimizerBase
                     List<int> resultsOutput = new List<int>();
                     resultsOutput.Add(generation);
                     resultsOutput.Add(j);
-                    temp = resultsOutput;
-                    thisResultOrderedShift.Add(temp);
+                    thisResultOrderedShift.Add(resultsOutput);
                 }
             }
         }
@@ -600,10 +595,7 @@ public class SolverWorker : OptimizerBase
         var thisComponentGenome = new List<List<double>>();
         for (int i = 0; i < results.GetCount(); i++)
         {
-            List<double> temp = new List<double>();
-            var val = results.GetAt(i).Values.ToList();
-            temp = val;
-            thisComponentGenome.Add(temp);
+            thisComponentGenome.Add(results.GetAt(i).Values.ToList());
         }
         return thisComponentGenome;
     }
@@ -650,7 +642,7 @@ public class SolverWorker : OptimizerBase
 
     private double Interpolate(double sourceMin, double sourceMax, double targetStart, double targetEnd, double value)
     {
-        return (double) (targetStart + (targetEnd - targetStart)*((value - sourceMin)/(sourceMax - sourceMin)));
+        return (targetStart + (targetEnd - targetStart)*((value - sourceMin)/(sourceMax - sourceMin)));
     }
 
     private List<double> CreateZeros(List<double> values)
