@@ -54,18 +54,18 @@ public class GridLabelComponent : GH_Component
     {
         if (DA.Iteration == 0){ headerTags.Clear(); caseTags.Clear(); seriesTags.Clear();}
 
-        var CrossRefAllValsTV = new GH_Structure<IGH_Goo>();
-        var CrossRefAllOtherGeomsTV = new GH_Structure<IGH_Goo>();
-        var CrossRefNumberChannelsFinalTV = new GH_Structure<GH_Number>();
+        var geometryTrees = new GH_Structure<IGH_Goo>();
+        var caseData = new GH_Structure<IGH_Goo>();
+        var caseValues = new GH_Structure<GH_Number>();
 
-        if (!DA.GetDataTree(0, out CrossRefNumberChannelsFinalTV)) { return; }
-        if (!DA.GetDataTree(1, out CrossRefAllOtherGeomsTV)) { return; }
-        if (!DA.GetDataTree(2, out CrossRefAllValsTV)) { return; }
+        if (!DA.GetDataTree(0, out caseValues)) { return; }
+        if (!DA.GetDataTree(1, out caseData)) { return; }
+        if (!DA.GetDataTree(2, out geometryTrees)) { return; }
         
-        var LXB = Math.Ceiling(Math.Sqrt(CrossRefAllValsTV.PathCount));
-        var OutAllDefPoints = new List<Point3d>((int)(LXB * LXB));
+        var gridSize = Math.Ceiling(Math.Sqrt(geometryTrees.PathCount));
+        var OutAllDefPoints = new List<Point3d>((int)(gridSize * gridSize));
 
-        var firstItem = (GeometryTreeGoo)CrossRefAllValsTV.get_FirstItem(true);
+        var firstItem = (GeometryTreeGoo)geometryTrees.get_FirstItem(true);
         var geometries = firstItem.GeometryItems.AllData(true).ToList();
         var meshes = firstItem.MeshItems.AllData(true).ToList();
         
@@ -116,9 +116,9 @@ public class GridLabelComponent : GH_Component
         else
             { OverrideTextHeight = DiagonalDistance / 40; }
             
-        for (var i = 0; i < LXB; i++)
+        for (var i = 0; i < gridSize; i++)
         {
-            for (var j = 0; j < LXB; j++)
+            for (var j = 0; j < gridSize; j++)
             {
                 var InitialPoiInt = new Point3d(j * OverrideXDistance, i * OverrideYDistance, 0);
                 OutAllDefPoints.Add(InitialPoiInt);
@@ -135,14 +135,14 @@ public class GridLabelComponent : GH_Component
 
         var OutTreeCaseStr = new GH_Structure<GH_Number>();
 
-        for (var i = 0; i < CrossRefAllValsTV.PathCount; i++)
+        for (var i = 0; i < geometryTrees.PathCount; i++)
         {
-            var paths = CrossRefAllValsTV.get_Path(i);
+            var paths = geometryTrees.get_Path(i);
             var indices = paths.Indices;
             var TextX = new GH_Point(OutAllDefPoints[i]);
             OutTreeAllPoints.Append(TextX, paths);
 
-            var TextString = StringTable.Get(21515) + CrossRefAllValsTV.get_Path(i).get_Dimension(0) + StringTable.Get(21517) + CrossRefAllValsTV.get_Path(i).get_Dimension(1);
+            var TextString = StringTable.Get(21515) + geometryTrees.get_Path(i).get_Dimension(0) + StringTable.Get(21517) + geometryTrees.get_Path(i).get_Dimension(1);
             var plane = Plane.WorldXY;
 
             var originT = new Point3d(OutAllDefPoints[i].X, OutAllDefPoints[i].Y - OverrideTextHeight * 2, 0);
@@ -152,9 +152,9 @@ public class GridLabelComponent : GH_Component
             var textTag = new Text3d(TextString, plane, OverrideTextHeight);
             headerTags.Add(textTag);
 
-            if (i == CrossRefAllValsTV.PathCount - 1)
+            if (i == geometryTrees.PathCount - 1)
             {
-                var finalRangeString = StringTable.Get(21531) + CrossRefAllValsTV.PathCount + StringTable.Get(21627) + CrossRefNumberChannelsFinalTV.PathCount;
+                var finalRangeString = StringTable.Get(21531) + geometryTrees.PathCount + StringTable.Get(21627) + caseValues.PathCount;
                 var finalRangePlane = Plane.WorldXY;
                 var finalRangeOrigin = new Point3d(OutAllDefPoints[0].X, OutAllDefPoints[0].Y - OverrideTextHeight * 15, 0);
                 finalRangePlane.Origin = finalRangeOrigin;
@@ -165,7 +165,7 @@ public class GridLabelComponent : GH_Component
             }
 
             var path = new GH_Path(new[] { paths.get_Dimension(0), paths.get_Dimension(1) });
-            var CrossRefOtherGeomsTV = (GeometryTreeGoo)CrossRefAllValsTV.get_DataItem(paths, 0);
+            var geometryTree = (GeometryTreeGoo)geometryTrees.get_DataItem(paths, 0);
 
             var RefGeometries = new GH_Structure<IGH_GeometricGoo>();
             var RefMesh = new GH_Structure<GH_Mesh>();
@@ -187,10 +187,10 @@ public class GridLabelComponent : GH_Component
             var geomPaths = new List<GH_Path>();
             var meshPaths = new List<GH_Path>();
 
-            if (CrossRefOtherGeomsTV.GeometryItems.Count() > 0)
+            if (geometryTree.GeometryItems.Count() > 0)
             {
                 hasGeoms = true;
-                RefGeometries = CrossRefOtherGeomsTV.GeometryItems;
+                RefGeometries = geometryTree.GeometryItems;
 
                 for (var k = 0; k < RefGeometries.PathCount; k++)
                 {
@@ -213,10 +213,10 @@ public class GridLabelComponent : GH_Component
                     }
                 }
             }
-            if (CrossRefOtherGeomsTV.MeshItems.Count() > 0)
+            if (geometryTree.MeshItems.Count() > 0)
             {
                 hasMeshes = true;
-                RefMesh = CrossRefOtherGeomsTV.MeshItems;
+                RefMesh = geometryTree.MeshItems;
 
                 for (var k = 0; k < RefMesh.PathCount; k++)
                 {
@@ -314,10 +314,10 @@ public class GridLabelComponent : GH_Component
                 }
             }
 
-            if (CrossRefOtherGeomsTV.NumberItems.Count() > 0)
+            if (geometryTree.NumberItems.Count() > 0)
             {
                 hasSerie = true;
-                RefSerie = CrossRefOtherGeomsTV.NumberItems;
+                RefSerie = geometryTree.NumberItems;
 
                 for (var k = 0; k < RefSerie.PathCount; k++)
                 {
@@ -343,35 +343,35 @@ public class GridLabelComponent : GH_Component
 
             Point3d pt = default(Point3d);
 
-            for (var k = 0; k < CrossRefNumberChannelsFinalTV.get_Branch(path).Count; k++)
+            for (var k = 0; k < caseValues.get_Branch(path).Count; k++)
             {
-                var CaseString = StringTable.Get(21618) + (k + 1) + StringTable.Get(21621) + CrossRefNumberChannelsFinalTV.get_Branch(path)[k];
+                var CaseString = StringTable.Get(21618) + (k + 1) + StringTable.Get(21621) + caseValues.get_Branch(path)[k];
                 var plane3 = Plane.WorldXY;
                 pt = new Point3d(originT.X, originT.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
                 plane3.Origin = pt;
                 var currentCase = new Text3d(CaseString, plane3, OverrideTextHeight / 1.5);
 
                 caseTags.Add(currentCase);
-                OutTreeCaseStr.Append(CrossRefNumberChannelsFinalTV.get_Branch(path)[k], path);
+                OutTreeCaseStr.Append(caseValues.get_Branch(path)[k], path);
             }
 
             Point3d pt2 = default(Point3d);
             var hasSimulatedData = false;
 
-            CrossRefAllOtherGeomsTV.Simplify(GH_SimplificationMode.CollapseAllOverlaps);
+            caseData.Simplify(GH_SimplificationMode.CollapseAllOverlaps);
             
-            if (CrossRefAllOtherGeomsTV.get_Branch(paths) != null)
+            if (caseData.get_Branch(paths) != null)
             {
-                for (var k = 0; k < CrossRefAllOtherGeomsTV.get_Branch(paths).Count; k++)
+                for (var k = 0; k < caseData.get_Branch(paths).Count; k++)
                 {
-                    var CaseString = StringTable.Get(21577) + (k + 1) + StringTable.Get(21621) + CrossRefAllOtherGeomsTV.get_Branch(paths)[k];
+                    var CaseString = StringTable.Get(21577) + (k + 1) + StringTable.Get(21621) + caseData.get_Branch(paths)[k];
                     var plane3 = Plane.WorldXY;
                     pt2 = new Point3d(pt.X, pt.Y - OverrideTextHeight * 1.25 * (k + 1), 0);
                     plane3.Origin = pt2;
                     var currentCase = new Text3d(CaseString, plane3, OverrideTextHeight / 1.75);
 
                     caseTags.Add(currentCase);
-                    OutTreeRandomPoints.Append(CrossRefAllOtherGeomsTV.get_Branch(paths)[k], path);
+                    OutTreeRandomPoints.Append(caseData.get_Branch(paths)[k], path);
                 }
                 hasSimulatedData = true;
             }
