@@ -116,7 +116,7 @@ public class GradientSliderComponent : GH_Component
         }
     }
 
-    public void SplitDocumentObjects(out List<IGH_DocumentObject> a, out List<IGH_DocumentObject> b) //Part 1 - Sound Checkup!
+    public void SplitDocumentObjects(out List<IGH_DocumentObject> a, out List<IGH_DocumentObject> b)
     {
         a = new List<IGH_DocumentObject>();
         b = new List<IGH_DocumentObject>();
@@ -137,7 +137,7 @@ public class GradientSliderComponent : GH_Component
         }
     }
 
-    public void SortBothLists(List<IGH_DocumentObject> a, List<IGH_DocumentObject> b, out List<IGH_DocumentObject> c, out List<IGH_DocumentObject> d) //Part 2 - Sorting out
+    public void SortBothLists(List<IGH_DocumentObject> a, List<IGH_DocumentObject> b, out List<IGH_DocumentObject> c, out List<IGH_DocumentObject> d)
     {
         List<IGH_DocumentObject> sortedSliders = a.OrderBy(obj => obj.NickName).ToList();
         List<IGH_DocumentObject> sliders = sortedSliders;
@@ -147,7 +147,7 @@ public class GradientSliderComponent : GH_Component
         d = lists;
     }
 
-    public List<string> CollectNickNames(List<IGH_DocumentObject> a, List<IGH_DocumentObject> b) //Part 3 - Nicknames
+    public List<string> CollectNickNames(List<IGH_DocumentObject> a, List<IGH_DocumentObject> b) //Nicknames
     {
         List<string> _nicknames = new List<string>();
         foreach (IGH_DocumentObject _fairOne in a)
@@ -249,7 +249,7 @@ public class GradientSliderComponent : GH_Component
         return _score;
     }
 
-    public void ApplyNickNames(List<string> a, GH_Structure<GH_Number> b)  //Part 4 - make output and give gradients
+    public void ApplyNickNames(List<string> a, GH_Structure<GH_Number> b)  //make output and give gradients
     {
         GH_Structure<GH_Number> _score = b;
         _score.Simplify(GH_SimplificationMode.CollapseAllOverlaps);
