@@ -128,7 +128,7 @@ public class GridLabelComponent : GH_Component
         var OutTreeAllPoints = new GH_Structure<GH_Point>();
         var OutTreeSerie = new GH_Structure<GH_Number>();
 
-        var OutTreeRandomPoints = new GH_Structure<IGH_Goo>();
+        var OutTreeData = new GH_Structure<IGH_Goo>();
 
         var OutTreeAllGeoms = new GH_Structure<IGH_Goo>();
         var OutTreeAllMeshes = new GH_Structure<IGH_GeometricGoo>();
@@ -172,9 +172,9 @@ public class GridLabelComponent : GH_Component
 
             var RefSerie = new GH_Structure<GH_Number>();
 
-            var TempGeomRandomPoints = new List<IGH_GeometricGoo>();
-            var TempMeshRandomPoints = new List<IGH_GeometricGoo>();
-            var TempSerieRandomPoints = new List<GH_Number>();
+            var caseGeometries = new List<IGH_GeometricGoo>();
+            var caseMeshes = new List<IGH_GeometricGoo>();
+            var caseSeries = new List<GH_Number>();
 
             var hasSerie = false;
 
@@ -208,7 +208,7 @@ public class GridLabelComponent : GH_Component
                     {
                         var geoitem = RefGeometries.get_DataItem(path_k, l);
                         
-                        TempGeomRandomPoints.Add(geoitem);
+                        caseGeometries.Add(geoitem);
                         geomPaths.Add(newPath);
                     }
                 }
@@ -234,7 +234,7 @@ public class GridLabelComponent : GH_Component
                     {
                         var meshitem = RefMesh.get_DataItem(path_k, l);
 
-                        TempMeshRandomPoints.Add(meshitem);
+                        caseMeshes.Add(meshitem);
                         meshPaths.Add(newPath);
                     }
                 }
@@ -242,17 +242,17 @@ public class GridLabelComponent : GH_Component
 
             if (hasGeoms & hasMeshes)
             {
-                for (var k = 0; k < TempGeomRandomPoints.Count; k++)
+                for (var k = 0; k < caseGeometries.Count; k++)
                 {
-                    geoms_mins.Add(TempGeomRandomPoints[k].Boundingbox.Min);
+                    geoms_mins.Add(caseGeometries[k].Boundingbox.Min);
                 }
                 
                 var geoms_x_min = geoms_mins.OrderBy(p => p.X).ToList()[0].X;
                 var geoms_y_min = geoms_mins.OrderBy(p => p.Y).ToList()[0].Y;
 
-                for (var k = 0; k < TempMeshRandomPoints.Count; k++)
+                for (var k = 0; k < caseMeshes.Count; k++)
                 {
-                    geoms_mins.Add(TempMeshRandomPoints[k].Boundingbox.Min);
+                    geoms_mins.Add(caseMeshes[k].Boundingbox.Min);
                 }
 
                 var meshes_x_min = geoms_mins.OrderBy(p => p.X).ToList()[0].X;
@@ -263,42 +263,42 @@ public class GridLabelComponent : GH_Component
 
                 translation = Transform.Translation(new Vector3d(OutAllDefPoints[i].X - new_x_min, OutAllDefPoints[i].Y - new_y_min, 0));
 
-                for (var k = 0; k < TempGeomRandomPoints.Count; k++)
+                for (var k = 0; k < caseGeometries.Count; k++)
                 {
-                    var newBrep = TempGeomRandomPoints[k].DuplicateGeometry();
-                    newBrep.Transform(translation);
-                    OutTreeAllGeoms.Append(newBrep, geomPaths[k]);
+                    var moved = caseGeometries[k].DuplicateGeometry();
+                    moved.Transform(translation);
+                    OutTreeAllGeoms.Append(moved, geomPaths[k]);
                 }
-                for (var k = 0; k < TempMeshRandomPoints.Count; k++)
+                for (var k = 0; k < caseMeshes.Count; k++)
                 {
-                    var newBrep = TempMeshRandomPoints[k].DuplicateGeometry();
-                    newBrep.Transform(translation);
-                    OutTreeAllMeshes.Append(newBrep, meshPaths[k]);
+                    var moved = caseMeshes[k].DuplicateGeometry();
+                    moved.Transform(translation);
+                    OutTreeAllMeshes.Append(moved, meshPaths[k]);
                 }
             }
             else if (hasGeoms & !hasMeshes)
             {
-                for (var k = 0; k < TempGeomRandomPoints.Count; k++)
+                for (var k = 0; k < caseGeometries.Count; k++)
                 {
-                    geoms_mins.Add(TempGeomRandomPoints[k].Boundingbox.Min);
+                    geoms_mins.Add(caseGeometries[k].Boundingbox.Min);
                 }
                 
                 var geoms_x_min = geoms_mins.OrderBy(p => p.X).ToList()[0].X;
                 var geoms_y_min = geoms_mins.OrderBy(p => p.Y).ToList()[0].Y;
 
                 translation = Transform.Translation(new Vector3d(OutAllDefPoints[i].X - geoms_x_min, OutAllDefPoints[i].Y - geoms_y_min, 0));
-                for (var k = 0; k < TempGeomRandomPoints.Count; k++)
+                for (var k = 0; k < caseGeometries.Count; k++)
                 {
-                    var newBrep = TempGeomRandomPoints[k].DuplicateGeometry();
-                    newBrep.Transform(translation);
-                    OutTreeAllGeoms.Append(newBrep, geomPaths[k]);
+                    var moved = caseGeometries[k].DuplicateGeometry();
+                    moved.Transform(translation);
+                    OutTreeAllGeoms.Append(moved, geomPaths[k]);
                 }
             }
             else if (hasMeshes & !hasGeoms)
             {
-                for (var k = 0; k < TempMeshRandomPoints.Count; k++)
+                for (var k = 0; k < caseMeshes.Count; k++)
                 {
-                    geoms_mins.Add(TempMeshRandomPoints[k].Boundingbox.Min);
+                    geoms_mins.Add(caseMeshes[k].Boundingbox.Min);
                 }
                 
                 var meshes_x_min = geoms_mins.OrderBy(p => p.X).ToList()[0].X;
@@ -306,11 +306,11 @@ public class GridLabelComponent : GH_Component
 
                 translation = Transform.Translation(new Vector3d(OutAllDefPoints[i].X - meshes_x_min, OutAllDefPoints[i].Y - meshes_y_min, 0));
 
-                for (var k = 0; k < TempMeshRandomPoints.Count; k++)
+                for (var k = 0; k < caseMeshes.Count; k++)
                 {
-                    var newBrep = TempMeshRandomPoints[k].DuplicateGeometry();
-                    newBrep.Transform(translation);
-                    OutTreeAllMeshes.Append(newBrep, meshPaths[k]);
+                    var moved = caseMeshes[k].DuplicateGeometry();
+                    moved.Transform(translation);
+                    OutTreeAllMeshes.Append(moved, meshPaths[k]);
                 }
             }
 
@@ -335,7 +335,7 @@ public class GridLabelComponent : GH_Component
                     {
                         var serieitem = RefSerie.get_DataItem(path_k, l);
                         
-                        TempSerieRandomPoints.Add(serieitem);
+                        caseSeries.Add(serieitem);
                         OutTreeSerie.Append(serieitem, newPath);
                     }
                 }
@@ -371,7 +371,7 @@ public class GridLabelComponent : GH_Component
                     var currentCase = new Text3d(CaseString, plane3, OverrideTextHeight / 1.75);
 
                     caseTags.Add(currentCase);
-                    OutTreeRandomPoints.Append(caseData.get_Branch(paths)[k], path);
+                    OutTreeData.Append(caseData.get_Branch(paths)[k], path);
                 }
                 hasSimulatedData = true;
             }
@@ -379,9 +379,9 @@ public class GridLabelComponent : GH_Component
             Point3d pt3 = default(Point3d);
             if (hasSerie)
             {
-                for (var k = 0; k < TempSerieRandomPoints.Count; k++)
+                for (var k = 0; k < caseSeries.Count; k++)
                 {
-                    var CaseString = StringTable.Get(21573) + (k + 1) + StringTable.Get(21621) + TempSerieRandomPoints[k];
+                    var CaseString = StringTable.Get(21573) + (k + 1) + StringTable.Get(21621) + caseSeries[k];
                     var plane3 = Plane.WorldXY;
                     if (hasSimulatedData)
                     {
@@ -405,7 +405,7 @@ public class GridLabelComponent : GH_Component
         if (outputMode == 0)
         {
             DA.SetDataTree(0, OutTreeCaseStr);
-            DA.SetDataTree(1, OutTreeRandomPoints);
+            DA.SetDataTree(1, OutTreeData);
             DA.SetDataTree(2, OutTreeAllGeoms);
             DA.SetDataTree(3, OutTreeAllMeshes);
             DA.SetDataTree(4, OutTreeSerie);
@@ -414,7 +414,7 @@ public class GridLabelComponent : GH_Component
         else if (outputMode == 1)
         {
             DA.SetDataTree(0, OutTreeCaseStr);
-            DA.SetDataTree(1, OutTreeRandomPoints);
+            DA.SetDataTree(1, OutTreeData);
             DA.SetDataTree(2, OutTreeAllGeoms);
             DA.SetDataTree(4, OutTreeSerie);
             DA.SetDataTree(5, OutTreeAllPoints);
@@ -422,7 +422,7 @@ public class GridLabelComponent : GH_Component
         else if (outputMode == 2)
         {
             DA.SetDataTree(0, OutTreeCaseStr);
-            DA.SetDataTree(1, OutTreeRandomPoints);
+            DA.SetDataTree(1, OutTreeData);
             DA.SetDataTree(3, OutTreeAllMeshes);
             DA.SetDataTree(4, OutTreeSerie);
             DA.SetDataTree(5, OutTreeAllPoints);
@@ -430,7 +430,7 @@ public class GridLabelComponent : GH_Component
         else if (outputMode == 3)
         {
             DA.SetDataTree(0, OutTreeCaseStr);
-            DA.SetDataTree(1, OutTreeRandomPoints);
+            DA.SetDataTree(1, OutTreeData);
             DA.SetDataTree(4, OutTreeSerie);
             DA.SetDataTree(5, OutTreeAllPoints);
         }
