@@ -406,7 +406,7 @@ public class GeneGridComponent : GH_Component
         return;
     } //Numbers for the topology of the mesh
 
-    public void AddPathLabels(GH_Structure<GH_Number> sol, Mesh mesh, double X, double filletR)
+    public void AddPathLabels(GH_Structure<GH_Number> sol, Mesh mesh, double labelOffset, double labelHeight)
     {
 
         List<Text3d> Numbers = new List<Text3d>();
@@ -422,7 +422,7 @@ public class GeneGridComponent : GH_Component
 
         for (int i = 0; i < mesh.Faces.Count; i += sol.Branches[0].Count)
         {
-            Point3d midpoint = mesh.Faces.GetFaceCenter(i) + new Point3d(-X, 0, 0);
+            Point3d midpoint = mesh.Faces.GetFaceCenter(i) + new Point3d(-labelOffset, 0, 0);
 
 
             Vector3d xaxis = new Vector3d(1, 0, 0);
@@ -434,7 +434,7 @@ public class GeneGridComponent : GH_Component
         for (int i = 0; i < Numbers.Count; i++)
         {
             Numbers[i].TextPlane = Planes[i];
-            Numbers[i].Height = filletR;
+            Numbers[i].Height = labelHeight;
             Numbers[i].HorizontalAlignment = TextHorizontalAlignment.Right;
             Numbers[i].VerticalAlignment = TextVerticalAlignment.Middle;
 
@@ -445,7 +445,7 @@ public class GeneGridComponent : GH_Component
         return;
     } //Numbers of the rows on the left of the mesh based on the row
 
-    public List<Curve> BuildGeneCurves(List<int> branchlist, List<string> gene, Mesh mesh, int solLength, double stepF, double slotF, double filletR)
+    public List<Curve> BuildGeneCurves(List<int> branchlist, List<string> gene, Mesh mesh, int solLength, double stepF, double slotF, double labelHeight)
     {
 
         List<Point3d> Midpoints = new List<Point3d>();
@@ -502,7 +502,7 @@ public class GeneGridComponent : GH_Component
             Plane gene1 = new Plane(p4 + new Point3d(0, 0.25, 0), Vector3d.ZAxis);
 
             geneS.TextPlane = gene1;
-            geneS.Height = filletR;
+            geneS.Height = labelHeight;
             geneS.HorizontalAlignment = TextHorizontalAlignment.Left;
             geneS.VerticalAlignment = TextVerticalAlignment.Bottom;
             Generic.Add(geneS);
