@@ -137,14 +137,10 @@ public class GradientSliderComponent : GH_Component
         }
     }
 
-    public void SortBothLists(List<IGH_DocumentObject> a, List<IGH_DocumentObject> b, out List<IGH_DocumentObject> c, out List<IGH_DocumentObject> d)
+    public void SortBothLists(List<IGH_DocumentObject> sliders, List<IGH_DocumentObject> geneLists, out List<IGH_DocumentObject> sortedSliders, out List<IGH_DocumentObject> sortedGeneLists)
     {
-        List<IGH_DocumentObject> sortedSliders = a.OrderBy(obj => obj.NickName).ToList();
-        List<IGH_DocumentObject> sliders = sortedSliders;
-        List<IGH_DocumentObject> sortedLists = b.OrderBy(obj => obj.NickName).ToList();
-        List<IGH_DocumentObject> lists = sortedLists;
-        c = sliders;
-        d = lists;
+        sortedSliders = sliders.OrderBy(obj => obj.NickName).ToList();
+        sortedGeneLists = geneLists.OrderBy(obj => obj.NickName).ToList();
     }
 
     public List<string> CollectNickNames(List<IGH_DocumentObject> a, List<IGH_DocumentObject> b) //Nicknames
