@@ -49,7 +49,7 @@ public class GalapagosRandomizeComponent : GH_Component
                 {
                     if (current is GalapagosGeneListObject)
                     {
-                        if (((GalapagosGeneListObject)current).NickName.Split('_')[0] == StringTable.Get(11429))
+                        if (current.NickName.Split('_')[0] == StringTable.Get(11429))
                         {
                             geneLists.Add(current);
                         }
@@ -71,9 +71,9 @@ public class GalapagosRandomizeComponent : GH_Component
                 {
                     if (item is GH_NumberSlider)
                     {
-                        if (((GH_NumberSlider)item).NickName.Contains(StringTable.Get(11449)))
+                        if (item.NickName.Contains(StringTable.Get(11449)))
                         {
-                            if (((GH_NumberSlider)item).NickName.Split('_')[0] == StringTable.Get(11429))
+                            if (item.NickName.Split('_')[0] == StringTable.Get(11429))
                                 sliders.Add(item);
                         }
                     }
