@@ -1,5 +1,3 @@
-#region
-
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,8 +5,6 @@ using System.Linq;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
-
-#endregion
 
 public class SolverWorker : OptimizerBase
 {
@@ -23,13 +19,12 @@ public class SolverWorker : OptimizerBase
         this.settings = solverSettings;
       this.Descriptor = descriptor;
       this.Component = (GalapagosSolution) descriptor;
-      this.IsReady = solverSettings.cfn;
+      this.IsReady = solverSettings.isReady;
     }
 
     public override RecordList Solve(BackgroundWorker worker, DoWorkEventArgs eventArgs)
     {
-        List<System.Collections.Generic.List<double>> thisSelectionGenomesSortedByEco = new List<List<double>>();
-        var thisSelectionResultsSolutionsSortedByEco = new List<List<double>>();
+        List<List<double>> generationResults = new List<List<double>>();
         var atMax = -1;
         var totalSolutions = -1;
         new GalapagosSolution();
@@ -40,9 +35,9 @@ public class SolverWorker : OptimizerBase
         RecordList thisEvolutionResults;
         RecordList thisEvolutionHasMinCountResults;
         RecordList subSelectionResults;
-        Objective extractSelection;
-        Objective cloneExtractedSelection;
-        Objective invokeSelection;
+        Objective mutation;
+        Objective crossover;
+        Objective selection;
         RankingSorter thisSubSelection = new RankingSorter();
         if (worker == null)
         {
@@ -57,16 +52,16 @@ public class SolverWorker : OptimizerBase
         int prog = 0;
         thisEvolutionHasMinCountResults = new RecordList(totalSolutions);
         generatedCountByFitAt98Percent = 0;
-        extractSelection = this.Objectives[StringTable.Get(18872)];
-        cloneExtractedSelection = this.Objectives[StringTable.Get(18871)];
-        invokeSelection = this.Objectives[StringTable.Get(18829)];
+        mutation = this.Objectives[StringTable.Get(18872)];
+        crossover = this.Objectives[StringTable.Get(18871)];
+        selection = this.Objectives[StringTable.Get(18829)];
         RandomUtil.SetSeed(this.settings.RandomSeed);
         GalapagosSolution context = (GalapagosSolution) this.Descriptor;
-        List<System.Collections.Generic.List<double>> thisSelectionGenomes = new List<List<double>>();
-        List<System.Collections.Generic.List<double>> thisSelectionResultsSolutions = new List<List<double>>();
+        List<List<double>> thisSelectionGenomes = new List<List<double>>();
+        List<List<double>> thisSelectionResultsSolutions = new List<List<double>>();
         var prevNoNewSols = 0;
-        this.settings.cft = true;
-        thisSelectionGenomesSortedByEco = new List<List<double>>();
+        this.settings.isRunning = true;
+        generationResults = new List<List<double>>();
         for (int i = 0; i < atMax; i++)
         {
             new List<List<double>>();
@@ -75,7 +70,7 @@ public class SolverWorker : OptimizerBase
                 if(worker.CancellationPending)
                 {
                    eventArgs.Cancel = true;
-                   this.settings.cft = false;
+                   this.settings.isRunning = false;
                    break;
                 }
             }
@@ -83,51 +78,51 @@ public class SolverWorker : OptimizerBase
             {
                 if (worker.WorkerReportsProgress)
                 {
-                    var setAllComponentsFalse = false;
-                    while (!setAllComponentsFalse)
+                    var evaluated = false;
+                    while (!evaluated)
                     {
                         if(worker.CancellationPending)
                         {
                            eventArgs.Cancel = true;
-                           this.settings.cft = false;
+                           this.settings.isRunning = false;
                            break;
                         }
-                        Individual rp1Result = new Individual(Descriptor);
-                        context.Decode(rp1Result);
-                        rp1Result.Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
-                        setAllComponentsFalse = context.IsInitialized;
-                        if (setAllComponentsFalse)
+                        Individual individual = new Individual(Descriptor);
+                        context.Decode(individual);
+                        individual.Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                        evaluated = context.IsInitialized;
+                        if (evaluated)
                         {
-                            context.Configure(rp1Result);
+                            context.Configure(individual);
                             totCount++; //Increment Genome Idx Count
                             progCount++;
                             context.altValueSets.Add(context.trackedValues);
                             context.altResults.Add(context.currentResult);
                             context.altDataStructures.Add(context.outputData);
-                            thisEvolutionHasMinCountResults.TryAdd(rp1Result);
+                            thisEvolutionHasMinCountResults.TryAdd(individual);
 
-                            thisEvolutionResults.TryAdd(rp1Result); 
+                            thisEvolutionResults.TryAdd(individual); 
                             if (i < atMax - 1)
                             {
-                                thisSelectionGenomesSortedByEco.Add(context.trackedValues); 
-                                this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                generationResults.Add(context.trackedValues); 
+                                this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                 prog = (int) ((float) progCount/totalSolutions*100); 
                                 worker.ReportProgress(prog); 
                             }
                             else if (i == atMax - 1)
                             {
-                                thisSelectionGenomesSortedByEco.Add(context.trackedValues); 
-                                this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                generationResults.Add(context.trackedValues); 
+                                this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                 prog = (int) ((float) progCount/totalSolutions*100); 
-                                worker.ReportProgress(prog, thisSelectionGenomesSortedByEco); 
+                                worker.ReportProgress(prog, generationResults); 
                             }
                         }
 
-                        if (!setAllComponentsFalse)
+                        if (!evaluated)
                         {
-                            this.settings.cgr.Add(context.currentResult);
+                            this.settings.NullGenomes.Add(context.currentResult);
                         }
 
                     }
@@ -138,27 +133,27 @@ public class SolverWorker : OptimizerBase
 
         }
 
-        this.settings.ResultPareto = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
+        this.settings.ResultPareto = this.FindPositionIndices(thisEvolutionResults, prevNoNewSols);
         for (var index = 0; index < this.settings.ResultPareto.Count(); index++)
         {
             this.settings.ResultMarkers.Add(this.settings.ResultPareto[index]);
         }
-        this.settings.cgu = this.ExtractValues((RecordList) thisEvolutionResults);
+        this.settings.OffspringResults = this.ExtractValues(thisEvolutionResults);
         this.settings.AllResults = context.altValueSets;
-        this.settings.cgq = context.altResults;
+        this.settings.AllGenomes = context.altResults;
 
         ////Start Auto-save Data to Grasshopper File
-        if (settings.tab_3_AP_win_visible)
+        if (settings.autoSave)
         {
-            this.settings.cfi.AutoSave(GH_AutoSaveTrigger.solution_expired);
+            this.settings.document.AutoSave(GH_AutoSaveTrigger.solution_expired);
         }
         prevNoNewSols++;
         ////End Auto-save Data to Grasshopper File
 
-        while (progCount < totalSolutions && this.settings.cft)
+        while (progCount < totalSolutions && this.settings.isRunning)
         {
             subSelectionResults = new RecordList(atMax);
-            Individual[] thisSelectedComponents = new Individual[2];
+            Individual[] parents = new Individual[2];
             if (worker != null)
             {
                 if (worker.WorkerReportsProgress)
@@ -172,7 +167,7 @@ public class SolverWorker : OptimizerBase
                          if(worker.CancellationPending)
                          {
                             eventArgs.Cancel = true;
-                            this.settings.cft = false;
+                            this.settings.isRunning = false;
                             break;
                          }
                          if (progCount < totalSolutions)
@@ -184,54 +179,54 @@ public class SolverWorker : OptimizerBase
                                if(worker.CancellationPending)
                                {
                                   eventArgs.Cancel = true;
-                                  this.settings.cft = false;
+                                  this.settings.isRunning = false;
                                   break;
                                }
-                               thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                               thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                               Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
-                                extractSelection.Operate(thisSelectedComponentsClone[0]);
-                                extractSelection.Operate(thisSelectedComponentsClone[1]);
-                                List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
+                               parents[0] = (Individual) selection.Operate(thisEvolutionResults);
+                               parents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                               Individual[] offspring = (Individual[]) crossover.Operate(parents);
+                                mutation.Operate(offspring[0]);
+                                mutation.Operate(offspring[1]);
+                                List<List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 var thisSelectionResultsSolutions1 = new List<NumberListGoo>();
-                                context.Decode(thisSelectedComponentsClone[0]);
-                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                                context.Decode(offspring[0]);
+                                offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 PrimarySelectionisTrue = context.IsInitialized;
                                 if (!PrimarySelectionisTrue)
                                 {
-                                    this.settings.cgr.Add(context.currentResult);
+                                    this.settings.NullGenomes.Add(context.currentResult);
                                 }
-                                context.Configure(thisSelectedComponentsClone[0]);
+                                context.Configure(offspring[0]);
 
-                                context.Decode(thisSelectedComponentsClone[1]);
-                                thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                                context.Decode(offspring[1]);
+                                offspring[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 SecondarySelectionisTrue = context.IsInitialized;
                                 if (!SecondarySelectionisTrue)
                                 {
-                                    this.settings.cgr.Add(context.currentResult);
+                                    this.settings.NullGenomes.Add(context.currentResult);
                                 }
                                 if (PrimarySelectionisTrue && SecondarySelectionisTrue)
                                 {
-                                    subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
+                                    subSelectionResults.TryAdd(offspring[0]);
                                     progCount++;
-                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                    this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100);
                                     worker.ReportProgress(prog);
-                                    subSelectionResults.TryAdd(thisSelectedComponentsClone[1]);
+                                    subSelectionResults.TryAdd(offspring[1]);
                                     progCount++;
                                     if (iEvo < h2 - 1)
                                     {
-                                        this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                        this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                        this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                        this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                         prog = (int) ((float) progCount/totalSolutions*100);
                                         worker.ReportProgress(prog); 
                                     }
-                                    context.Configure(thisSelectedComponentsClone[1]);
+                                    context.Configure(offspring[1]);
                                 }
                             }
                          }
@@ -246,7 +241,7 @@ public class SolverWorker : OptimizerBase
                         if(worker.CancellationPending)
                         {
                            eventArgs.Cancel = true;
-                           this.settings.cft = false;
+                           this.settings.isRunning = false;
                            break;
                         }
                         if (progCount < totalSolutions)
@@ -258,22 +253,22 @@ public class SolverWorker : OptimizerBase
                                if(worker.CancellationPending)
                                {
                                   eventArgs.Cancel = true;
-                                  this.settings.cft = false;
+                                  this.settings.isRunning = false;
                                   break;
                                }
-                               thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                                thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                                Individual[] thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
-                                extractSelection.Operate(thisSelectedComponentsClone[0]);
-                                extractSelection.Operate(thisSelectedComponentsClone[1]);
-                                List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
+                               parents[0] = (Individual) selection.Operate(thisEvolutionResults);
+                                parents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                                Individual[] offspring = (Individual[]) crossover.Operate(parents);
+                                mutation.Operate(offspring[0]);
+                                mutation.Operate(offspring[1]);
+                                List<List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 List<NumberListGoo> thisSelectionResultsSolutions1 =
                                   new List<NumberListGoo>();
                                 List<GH_Structure<IGH_Goo>> thisSelectionSolutionObj = new List<GH_Structure<IGH_Goo>>();
 
-                                context.Decode(thisSelectedComponentsClone[0]);
-                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
-                                thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(context.outputData, false);
+                                context.Decode(offspring[0]);
+                                offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                                offspring[0].Output = new GH_Structure<IGH_Goo>(context.outputData, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 if (settings.geometry.DataCount > 0)
@@ -283,12 +278,12 @@ public class SolverWorker : OptimizerBase
                                 PrimarySelectionisTrue = context.IsInitialized;
                                 if (!PrimarySelectionisTrue)
                                 {
-                                    this.settings.cgr.Add(context.currentResult);
+                                    this.settings.NullGenomes.Add(context.currentResult);
                                 }
-                                context.Configure(thisSelectedComponentsClone[0]);
+                                context.Configure(offspring[0]);
 
-                                context.Decode(thisSelectedComponentsClone[1]);
-                                thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                                context.Decode(offspring[1]);
+                                offspring[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
                                 if (settings.geometry.DataCount > 0)
@@ -298,23 +293,23 @@ public class SolverWorker : OptimizerBase
                                 SecondarySelectionisTrue = context.IsInitialized;
                                 if (!SecondarySelectionisTrue)
                                 {
-                                    this.settings.cgr.Add(context.currentResult);
+                                    this.settings.NullGenomes.Add(context.currentResult);
                                 }
                                 if (PrimarySelectionisTrue && SecondarySelectionisTrue)
                                 {
-                                    subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
+                                    subSelectionResults.TryAdd(offspring[0]);
                                     progCount++;
-                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                    this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
-                                    subSelectionResults.TryAdd(thisSelectedComponentsClone[1]);
+                                    subSelectionResults.TryAdd(offspring[1]);
                                     progCount++;
-                                    this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-                                    this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+                                    this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+                                    this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
-                                    context.Configure(thisSelectedComponentsClone[1]);
+                                    context.Configure(offspring[1]);
                                 }
                             }
                         }
@@ -322,46 +317,46 @@ public class SolverWorker : OptimizerBase
                     if(worker.CancellationPending)
                     {
                        eventArgs.Cancel = true;
-                       this.settings.cft = false;
+                       this.settings.isRunning = false;
                        break;
                     }
                     if (progCount < totalSolutions)
                     {
                         var PrimarySelectionisTrue = false;
-                        Individual[] thisSelectedComponentsClone = new Individual[2];
+                        Individual[] offspring = new Individual[2];
                         while (!PrimarySelectionisTrue)
                         {
                             if(worker.CancellationPending)
                             {
                                eventArgs.Cancel = true;
-                               this.settings.cft = false;
+                               this.settings.isRunning = false;
                                break;
                             }
-                            thisSelectedComponents[0] = (Individual) invokeSelection.Operate(thisEvolutionResults);
+                            parents[0] = (Individual) selection.Operate(thisEvolutionResults);
 
 
-                            thisSelectedComponents[1] = (Individual) invokeSelection.Operate(thisEvolutionResults);
-                            thisSelectedComponentsClone = (Individual[]) cloneExtractedSelection.Operate(thisSelectedComponents);
+                            parents[1] = (Individual) selection.Operate(thisEvolutionResults);
+                            offspring = (Individual[]) crossover.Operate(parents);
                             
-                            extractSelection.Operate(thisSelectedComponentsClone[0]); 
+                            mutation.Operate(offspring[0]); 
 
-                            context.Decode(thisSelectedComponentsClone[0]);
-                            thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
+                            context.Decode(offspring[0]);
+                            offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                             PrimarySelectionisTrue = context.IsInitialized;
                             if (!PrimarySelectionisTrue)
                             {
-                                this.settings.cgr.Add(context.currentResult);
+                                this.settings.NullGenomes.Add(context.currentResult);
                             }
                         }
                         if (PrimarySelectionisTrue)
                         {
                             progCount++;
-                            subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
-                            context.Configure(thisSelectedComponentsClone[0]);
+                            subSelectionResults.TryAdd(offspring[0]);
+                            context.Configure(offspring[0]);
                         }
                     }
                    }
-                   this.settings.cgu = this.ExtractValues((RecordList) subSelectionResults);
+                   this.settings.OffspringResults = this.ExtractValues(subSelectionResults);
                 }
            }
 
@@ -375,13 +370,13 @@ public class SolverWorker : OptimizerBase
                 if(worker.CancellationPending)
                 {
                    eventArgs.Cancel = true;
-                   this.settings.cft = false;
+                   this.settings.isRunning = false;
                 }
                 thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
                 for (int x = 0; x < thisSubSelection1.GetCount(); x++)
                 {
-                    Individual thisComponent1 = thisSubSelection1.GetAt(x);
-                    thisEvolutionResults.TryAdd(thisComponent1);
+                    Individual individual = thisSubSelection1.GetAt(x);
+                    thisEvolutionResults.TryAdd(individual);
                     totCount++;
                 }
 
@@ -399,14 +394,14 @@ public class SolverWorker : OptimizerBase
                 if(worker.CancellationPending)
                 {
                    eventArgs.Cancel = true;
-                   this.settings.cft = false;
+                   this.settings.isRunning = false;
                 }
                 thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
                 thisSubSelection1.SortBy(new CrowdingDistanceComparer());
                 for (int x = 0; x < subResultsCount; x++)
                 {
-                    Individual thisComponent1 = thisSubSelection1.GetAt(x);
-                    thisEvolutionResults.TryAdd(thisComponent1);
+                    Individual individual = thisSubSelection1.GetAt(x);
+                    thisEvolutionResults.TryAdd(individual);
                     totCount++;
                 }
                 subResultsCount = 0;
@@ -423,16 +418,16 @@ public class SolverWorker : OptimizerBase
                     }
                 }
             }
-            thisSelectionGenomesSortedByEco = new List<List<double>>();
+            generationResults = new List<List<double>>();
 
-            this.sliders = new List<Grasshopper.Kernel.Special.GH_NumberSlider>(this.settings.chf);
-            this.geneLists = new List<GalapagosComponents.GalapagosGeneListObject>(this.settings.che);
+            this.sliders = new List<Grasshopper.Kernel.Special.GH_NumberSlider>(this.settings.Sliders);
+            this.geneLists = new List<GalapagosComponents.GalapagosGeneListObject>(this.settings.GenePools);
             try
             {
                 for (var i = 0; i < atMax; i++)
                 {
-                    Individual iEvoComponent = thisEvolutionResults.GetAt(i);
-                    GeneValueReader iEvoSolutionList = new GeneValueReader(iEvoComponent);
+                    Individual individual = thisEvolutionResults.GetAt(i);
+                    GeneValueReader reader = new GeneValueReader(individual);
                     List<double> thisGenome = new List<double>();
                     List<int> theseDecimals = new List<int>();
                     List<List<int>> theseIndex = new List<List<int>>();
@@ -449,7 +444,7 @@ public class SolverWorker : OptimizerBase
                     }
 
                     var numSliders = sliders.Count;
-                    for (int j = 0; j < iEvoSolutionList.GetCount(); j++)
+                    for (int j = 0; j < reader.GetCount(); j++)
                     {
                         double rounded;
                         if (j < numSliders)
@@ -457,29 +452,28 @@ public class SolverWorker : OptimizerBase
                             if (sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Integer || sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Even ||
                                 sliders[j].Slider.Type == Grasshopper.GUI.Base.GH_SliderAccuracy.Odd)
                             {
-                                rounded = Math.Round(iEvoSolutionList.GetValue(j));
+                                rounded = Math.Round(reader.GetValue(j));
                             }
                             else
                             {
-                                rounded = Math.Round(iEvoSolutionList.GetValue(j), sliders[j].Slider.DecimalPlaces);
+                                rounded = Math.Round(reader.GetValue(j), sliders[j].Slider.DecimalPlaces);
                             }
                         }
                         else
                         {
                             int geneIndex = j - numSliders;
-                            rounded = Math.Round(iEvoSolutionList.GetValue(j), theseDecimals[geneIndex]);
+                            rounded = Math.Round(reader.GetValue(j), theseDecimals[geneIndex]);
                         }
                         thisGenome.Add(rounded);
                     }
 
                     context.altResults.Add(new NumberListGoo(thisGenome));
-                    thisSelectionGenomesSortedByEco.Add(iEvoComponent.Values.ToList());
-                    context.altValueSets.Add(iEvoComponent.Values.ToList());
-                    thisEvolutionHasMinCountResults.TryAdd(iEvoComponent);
+                    generationResults.Add(individual.Values.ToList());
+                    context.altValueSets.Add(individual.Values.ToList());
+                    thisEvolutionHasMinCountResults.TryAdd(individual);
                     try
                     {
-                        var thisComponentProperties = iEvoComponent.Output;
-                        context.altDataStructures.Add(thisComponentProperties);
+                        context.altDataStructures.Add(individual.Output);
                     }
                     catch (Exception exception2)
                     {
@@ -495,23 +489,23 @@ public class SolverWorker : OptimizerBase
             }
 
 
-            this.settings.cfy = this.settings._evaluationTime*(totalSolutions - progCount);
-            this.settings.estimateTime = this.settings.cja(this.settings.cfy);
+            this.settings.timeLeft = this.settings._evaluationTime*(totalSolutions - progCount);
+            this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
             prog = (int) ((float) progCount/totalSolutions*100);
-            worker.ReportProgress(prog, thisSelectionGenomesSortedByEco);
+            worker.ReportProgress(prog, generationResults);
 
-            this.settings.ResultPareto = this.FindPositionIndices((RecordList)thisEvolutionResults, prevNoNewSols);
+            this.settings.ResultPareto = this.FindPositionIndices(thisEvolutionResults, prevNoNewSols);
             for (var index = 0; index < this.settings.ResultPareto.Count(); index++)
             {
                 this.settings.ResultMarkers.Add(this.settings.ResultPareto[index]);
             }
             this.settings.AllResults = context.altValueSets;
-            this.settings.cgq = context.altResults;
+            this.settings.AllGenomes = context.altResults;
 
             ////Start Auto-save Data to Grasshopper File
-            if (settings.tab_3_AP_win_visible)
+            if (settings.autoSave)
             {
-                this.settings.cfi.AutoSave(GH_AutoSaveTrigger.solution_expired);
+                this.settings.document.AutoSave(GH_AutoSaveTrigger.solution_expired);
             }
             prevNoNewSols++; 
             ////End Auto-save Data to Grasshopper File
@@ -526,7 +520,6 @@ public class SolverWorker : OptimizerBase
 
     public List<List<int>> FindPositionIndices(RecordList results, int generation)
     {
-        var thisSelectionResultsSolutionsSortedByEco = new Individual[results.GetCount()];
         List<List<int>> thisResultOrderedShift = new List<List<int>>();
         var thisSelectionResultsSolutions = new List<List<double>>();
         FrontSplitter subSelectionResults1 = new FrontSplitter(results);
@@ -535,7 +528,6 @@ public class SolverWorker : OptimizerBase
         for (int s = 0; s < thisSubSelection.GetCount(); s++)
         {
             Individual iEvo = thisSubSelection.GetAt(s);
-            List<int> temp = new List<int>();
             for (int j = 0; j < results.GetCount(); j++)
             {
                 if (ReferenceEquals(iEvo, results.GetAt(j)))
@@ -543,8 +535,7 @@ public class SolverWorker : OptimizerBase
                     List<int> resultsOutput = new List<int>();
                     resultsOutput.Add(generation);
                     resultsOutput.Add(j);
-                    temp = resultsOutput;
-                    thisResultOrderedShift.Add(temp);
+                    thisResultOrderedShift.Add(resultsOutput);
                 }
             }
         }
@@ -577,7 +568,7 @@ public class SolverWorker : OptimizerBase
 
     public List<List<int>> ToGridCoordinatesFor(RecordList results, int generation)
     {
-        var thisSelectionResultsSolutionsSortedByEco =
+        var allItems =
             results.Items;
         var thisSelectionResultsSolutions = new List<List<double>>();
         FrontSplitter splitter = new FrontSplitter(results);
@@ -586,7 +577,7 @@ public class SolverWorker : OptimizerBase
         var allThisRsltsCounter = new List<int>();
         for (int e = 0; e < firstFront.Count(); e++)
         {
-            allThisRsltsCounter.Add(thisSelectionResultsSolutionsSortedByEco.IndexOf(firstFront[e]));
+            allThisRsltsCounter.Add(allItems.IndexOf(firstFront[e]));
         }
         var filteredVals = allThisRsltsCounter.Distinct().ToList();
         for (int f = 0; f < filteredVals.Count(); f++)
@@ -604,10 +595,7 @@ public class SolverWorker : OptimizerBase
         var thisComponentGenome = new List<List<double>>();
         for (int i = 0; i < results.GetCount(); i++)
         {
-            List<double> temp = new List<double>();
-            var val = results.GetAt(i).Values.ToList();
-            temp = val;
-            thisComponentGenome.Add(temp);
+            thisComponentGenome.Add(results.GetAt(i).Values.ToList());
         }
         return thisComponentGenome;
     }
@@ -654,7 +642,7 @@ public class SolverWorker : OptimizerBase
 
     private double Interpolate(double sourceMin, double sourceMax, double targetStart, double targetEnd, double value)
     {
-        return (double) (targetStart + (targetEnd - targetStart)*((value - sourceMin)/(sourceMax - sourceMin)));
+        return (targetStart + (targetEnd - targetStart)*((value - sourceMin)/(sourceMax - sourceMin)));
     }
 
     private List<double> CreateZeros(List<double> values)
