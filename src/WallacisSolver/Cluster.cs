@@ -8,7 +8,7 @@ public class Cluster
     private List<Cluster> children;
     private List<DataPoint> leafPoints;
     private int level;
-    private DataPoint parent;
+    private DataPoint centre;
     public int Size;
 
     public int Id { get { return id; } set { id = value; } }
@@ -19,10 +19,10 @@ public class Cluster
         set { level = value; }
     }
 
-    public DataPoint Parent
+    public DataPoint Centre
     {
-        get { return parent; }
-        set { parent = value; }
+        get { return centre; }
+        set { centre = value; }
     }
 
     public Cluster()

@@ -85,7 +85,7 @@ public class KMeansClusterer
     {
         double simtotal = 0.0;
         double average = 0.0;
-        double[] averages = new double[multiObjectiveGroup[0].Parent.ValueCount()];
+        double[] averages = new double[multiObjectiveGroup[0].Centre.ValueCount()];
         update = false;
 
         for (int g = 0; g < multiObjectiveGroup.Count(); g++)
@@ -107,10 +107,10 @@ public class KMeansClusterer
             DataPoint averagedDesignVector = new DataPoint();
             averagedDesignVector.AddValues(averages);
             averagedDesignVector.Index = g;
-            if (!(objDim.Parent.ToArray().SequenceEqual(averagedDesignVector.ToArray())))
+            if (!(objDim.Centre.ToArray().SequenceEqual(averagedDesignVector.ToArray())))
             {
                 update = true; 
-                objDim.Parent = averagedDesignVector;
+                objDim.Centre = averagedDesignVector;
             }
             
         }
@@ -139,7 +139,7 @@ public class KMeansClusterer
         {
             multiObjectiveGroup[i] = new Cluster();
             multiObjectiveGroup[i].Id = i; 
-            multiObjectiveGroup[i].Parent = normalizedDesignVectors.GetPoint(solutionAssignment.ElementAt(i).Value);
+            multiObjectiveGroup[i].Centre = normalizedDesignVectors.GetPoint(solutionAssignment.ElementAt(i).Value);
         }
 
     }
@@ -154,8 +154,8 @@ public class KMeansClusterer
         {
             foreach (var currObjMulti in multiObjectiveGroup)
             {          
-                double wineg = Distances.Distance(individual, currObjMulti.Parent);
-                abc.Add(currObjMulti.Parent, wineg);
+                double wineg = Distances.Distance(individual, currObjMulti.Centre);
+                abc.Add(currObjMulti.Centre, wineg);
             }
             maxDesign = abc.Min(x => x.Value);
             var select = abc.FirstOrDefault(x => x.Value == maxDesign).Key;
@@ -163,7 +163,7 @@ public class KMeansClusterer
             // add the design vector to the cluster whose centre is nearest
             for (int i = 0; i < multiObjectiveGroup.Count(); i++)
             {
-                if(multiObjectiveGroup[i].Parent == select)
+                if(multiObjectiveGroup[i].Centre == select)
                 {
                     multiObjectiveGroup[i].AddPoint(individual);
                 }
