@@ -21,10 +21,10 @@ public class KMeansClusterer
         }
     }
 
-    public KMeansClusterer(List<double[]> features, bool recast)
+    public KMeansClusterer(List<double[]> features, bool labelled)
     {
         normalizedDesignVectors = new DataPointCollection();
-        if (!recast)
+        if (!labelled)
         { 
             foreach (double[] item in features)
             {
@@ -53,119 +53,119 @@ public class KMeansClusterer
     }
 
     // Groups the design vectors into the given number of clusters
-    public Cluster[] ClusterPoints(int populationSize)
+    public Cluster[] ClusterPoints(int clusterCount)
     {
-        Cluster[] multiObjectiveGroup = new Cluster[populationSize];
-        SolutionApproachSelectionOptimization(populationSize, multiObjectiveGroup);
+        Cluster[] clusters = new Cluster[clusterCount];
+        PickStartingCentres(clusterCount, clusters);
         DataPoint[] solutions = normalizedDesignVectors.ToArray();
-        ClassifyByFittest(multiObjectiveGroup, solutions);
+        AssignToNearestCentre(clusters, solutions);
         bool update;
-        DesignNormalize(multiObjectiveGroup, out update);   
+        MoveCentres(clusters, out update);   
         while (update)
         {
-            ClassifyByFittest(multiObjectiveGroup, solutions);
-            DesignNormalize(multiObjectiveGroup, out update);
+            AssignToNearestCentre(clusters, solutions);
+            MoveCentres(clusters, out update);
         }
 
-        return multiObjectiveGroup;
+        return clusters;
     }
 
     // Empties every cluster before the points are assigned again
-    private void WIGShuffle(Cluster[] mogroup)
+    private void ClearClusters(Cluster[] clusters)
     {
-        foreach(Cluster WIG in mogroup)
+        foreach(Cluster cluster in clusters)
         {
-            WIG.ClearPoints();
+            cluster.ClearPoints();
 
         }
     }
 
     // Moves each cluster centre to the average of its points
-    void DesignNormalize(Cluster[] multiObjectiveGroup, out bool update)
+    void MoveCentres(Cluster[] clusters, out bool update)
     {
         double simtotal = 0.0;
         double average = 0.0;
-        double[] averages = new double[multiObjectiveGroup[0].Centre.ValueCount()];
+        double[] averages = new double[clusters[0].Centre.ValueCount()];
         update = false;
 
-        for (int g = 0; g < multiObjectiveGroup.Count(); g++)
+        for (int g = 0; g < clusters.Count(); g++)
         {
-            Cluster objDim = multiObjectiveGroup[g];
-            if (objDim.GetPointCount() == 0)
+            Cluster cluster = clusters[g];
+            if (cluster.GetPointCount() == 0)
             {
                 continue;
             }
-            for (int i = 0; i < objDim.GetPoint(0).ValueCount(); i++)
+            for (int i = 0; i < cluster.GetPoint(0).ValueCount(); i++)
             {
-                foreach (DataPoint design in objDim.GetPoints())
+                foreach (DataPoint design in cluster.GetPoints())
                     simtotal += design.GetValue(i);
 
-                average = simtotal / objDim.GetPointCount();
+                average = simtotal / cluster.GetPointCount();
                 averages[i] = average;
                 simtotal = 0.0;
             }
             DataPoint averagedDesignVector = new DataPoint();
             averagedDesignVector.AddValues(averages);
             averagedDesignVector.Index = g;
-            if (!(objDim.Centre.ToArray().SequenceEqual(averagedDesignVector.ToArray())))
+            if (!(cluster.Centre.ToArray().SequenceEqual(averagedDesignVector.ToArray())))
             {
                 update = true; 
-                objDim.Centre = averagedDesignVector;
+                cluster.Centre = averagedDesignVector;
             }
             
         }
     }
 
     // Picks random design vectors as the first cluster centres
-    void SolutionApproachSelectionOptimization(int wigPopulation, Cluster[] multiObjectiveGroup)
+    void PickStartingCentres(int clusterCount, Cluster[] clusters)
     {
-        Dictionary<int, int> solutionAssignment = new Dictionary<int, int>();
-        int onetime = -1; 
+        Dictionary<int, int> chosenIndices = new Dictionary<int, int>();
+        int candidate = -1; 
         int attempts = 0;
         
         System.Random rnd = new System.Random();
 
-        while (solutionAssignment.Count < wigPopulation)
+        while (chosenIndices.Count < clusterCount)
         {
-            onetime = rnd.Next(0, normalizedDesignVectors.Count());
-            if (!solutionAssignment.ContainsKey(onetime))
-                solutionAssignment.Add(onetime, onetime);
+            candidate = rnd.Next(0, normalizedDesignVectors.Count());
+            if (!chosenIndices.ContainsKey(candidate))
+                chosenIndices.Add(candidate, candidate);
             attempts++;
-            if (attempts > 200 * wigPopulation)
+            if (attempts > 200 * clusterCount)
                 break;
         }
     
-        for (int i = 0; i < wigPopulation; i++)
+        for (int i = 0; i < clusterCount; i++)
         {
-            multiObjectiveGroup[i] = new Cluster();
-            multiObjectiveGroup[i].Id = i; 
-            multiObjectiveGroup[i].Centre = normalizedDesignVectors.GetPoint(solutionAssignment.ElementAt(i).Value);
+            clusters[i] = new Cluster();
+            clusters[i].Id = i; 
+            clusters[i].Centre = normalizedDesignVectors.GetPoint(chosenIndices.ElementAt(i).Value);
         }
 
     }
 
     // Assigns every design vector to the cluster with the nearest centre
-    void ClassifyByFittest(Cluster[] multiObjectiveGroup, DataPoint[] solutions)
+    void AssignToNearestCentre(Cluster[] clusters, DataPoint[] solutions)
     {
-        var maxDesign = 0.0;
-        Dictionary<DataPoint, double> abc = new Dictionary<DataPoint, double>();
-        WIGShuffle(multiObjectiveGroup);
+        var minDistance = 0.0;
+        Dictionary<DataPoint, double> distances = new Dictionary<DataPoint, double>();
+        ClearClusters(clusters);
         foreach (var individual in solutions)
         {
-            foreach (var currObjMulti in multiObjectiveGroup)
+            foreach (var cluster in clusters)
             {          
-                double wineg = Distances.Distance(individual, currObjMulti.Centre);
-                abc.Add(currObjMulti.Centre, wineg);
+                double distance = Distances.Distance(individual, cluster.Centre);
+                distances.Add(cluster.Centre, distance);
             }
-            maxDesign = abc.Min(x => x.Value);
-            var select = abc.FirstOrDefault(x => x.Value == maxDesign).Key;
-            abc.Clear();
+            minDistance = distances.Min(x => x.Value);
+            var nearestCentre = distances.FirstOrDefault(x => x.Value == minDistance).Key;
+            distances.Clear();
             // add the design vector to the cluster whose centre is nearest
-            for (int i = 0; i < multiObjectiveGroup.Count(); i++)
+            for (int i = 0; i < clusters.Count(); i++)
             {
-                if(multiObjectiveGroup[i].Centre == select)
+                if(clusters[i].Centre == nearestCentre)
                 {
-                    multiObjectiveGroup[i].AddPoint(individual);
+                    clusters[i].AddPoint(individual);
                 }
             }
         }
