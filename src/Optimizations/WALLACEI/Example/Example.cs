@@ -14,7 +14,7 @@ public class OptimizerBenchmarkA
     {
         Experiment experiment = null;
         GenomeDescriptor problem;
-        Objective barrier, mutation, stopCondition;
+        Objective crossover, mutation, improvement;
         Dictionary<string, object> parameters;
         long initTime, elapsedTime;
 
@@ -44,7 +44,7 @@ public class OptimizerBenchmarkA
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4876), 0.9);
         parameters.Add(StringTable.Get(4888), 20.0);
-        barrier = BarrierTerm.Create(StringTable.Get(4974), parameters);
+        crossover = BarrierTerm.Create(StringTable.Get(4974), parameters);
 
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4876), 1.0 / problem.GeneCount);
@@ -55,10 +55,10 @@ public class OptimizerBenchmarkA
         parameters.Add(StringTable.Get(4942), 1);
         parameters.Add(StringTable.Get(4956), problem);
         parameters.Add(StringTable.Get(4948), mutation);
-        stopCondition = new StopCondition(parameters);
+        improvement = new StopCondition(parameters);
 
-        optimizer.SetObjective(StringTable.Get(5027), barrier);
-        optimizer.SetObjective(StringTable.Get(5049), stopCondition);
+        optimizer.SetObjective(StringTable.Get(5027), crossover);
+        optimizer.SetObjective(StringTable.Get(5049), improvement);
 
         initTime = Environment.TickCount;
         RecordList results = optimizer.Solve();
@@ -85,7 +85,7 @@ public class OptimizerBenchmarkB
     {
         Experiment experiment = null;
         GenomeDescriptor problem;
-        Objective constraint, barrier;
+        Objective selection, crossover;
         Dictionary<string, object> parameters;
         long initTime, elapsedTime;
 
@@ -112,13 +112,13 @@ public class OptimizerBenchmarkB
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(5065), 0.5);
         parameters.Add(StringTable.Get(5070), 0.5);
-        barrier = BarrierTerm.Create(StringTable.Get(5068), parameters);
+        crossover = BarrierTerm.Create(StringTable.Get(5068), parameters);
 
         parameters = null;
-        constraint = ConstraintFactory.Create(StringTable.Get(4141), parameters);
+        selection = ConstraintFactory.Create(StringTable.Get(4141), parameters);
 
-        optimizer.SetObjective(StringTable.Get(4110), barrier);
-        optimizer.SetObjective(StringTable.Get(4100), constraint);
+        optimizer.SetObjective(StringTable.Get(4110), crossover);
+        optimizer.SetObjective(StringTable.Get(4100), selection);
 
         initTime = Environment.TickCount;
         RecordList results = optimizer.Solve();
@@ -145,7 +145,7 @@ public class OptimizerBenchmarkC
     {
         Experiment experiment = null;
         GenomeDescriptor problem;
-        Objective barrier, mutation, constraint;
+        Objective crossover, mutation, selection;
         Dictionary<string, object> parameters;
         long initTime, elapsedTime;
 
@@ -174,7 +174,7 @@ public class OptimizerBenchmarkC
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4280), 0.9);
         parameters.Add(StringTable.Get(4276), 20.0);
-        barrier = BarrierTerm.Create(StringTable.Get(4250), parameters);
+        crossover = BarrierTerm.Create(StringTable.Get(4250), parameters);
 
         parameters = new Dictionary<string, object>();
         parameters.Add(StringTable.Get(4280), 1.0 / problem.GeneCount);
@@ -182,11 +182,11 @@ public class OptimizerBenchmarkC
         mutation = MutationFactory.Create(StringTable.Get(4245), parameters);
 
         parameters = null;
-        constraint = ConstraintFactory.Create(StringTable.Get(4346), parameters);
+        selection = ConstraintFactory.Create(StringTable.Get(4346), parameters);
 
-        optimizer.SetObjective(StringTable.Get(4297), barrier);
+        optimizer.SetObjective(StringTable.Get(4297), crossover);
         optimizer.SetObjective(StringTable.Get(4295), mutation);
-        optimizer.SetObjective(StringTable.Get(4318), constraint);
+        optimizer.SetObjective(StringTable.Get(4318), selection);
 
         initTime = Environment.TickCount;
         RecordList results = optimizer.Solve();
