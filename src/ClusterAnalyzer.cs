@@ -105,7 +105,7 @@ internal class ClusterAnalyzer
         while (nodes.Count() < clusterCount)
         {
             List<Cluster> list4 = new List<Cluster>();
-            List<int> list5 = nodes.Select((Cluster node) => node.Size).ToList();
+            List<int> list5 = nodes.Select((Cluster node) => node.Height).ToList();
             int num = list5.IndexOf(list5.Max());
             for (int i = 0; i < nodes.Count(); i++)
             {
@@ -179,7 +179,7 @@ internal class ClusterAnalyzer
         while (nodes.Count() < clusterCount)
         {
             List<Cluster> list3 = new List<Cluster>();
-            List<int> list4 = nodes.Select((Cluster node) => node.Size).ToList();
+            List<int> list4 = nodes.Select((Cluster node) => node.Height).ToList();
             int num = list4.IndexOf(list4.Max());
             for (int i = 0; i < nodes.Count(); i++)
             {

@@ -9,7 +9,7 @@ public class Cluster
     private List<DataPoint> leafPoints;
     private int level;
     private DataPoint centre;
-    public int Size;
+    public int Height;
 
     public int Id { get { return id; } set { id = value; } }
 

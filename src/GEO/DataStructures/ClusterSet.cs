@@ -53,7 +53,7 @@ public class ClusterSet : IEnumerable
             cluster.AddPoint(point);
             cluster.Level = 1;
             clusterList.Add(cluster);
-            cluster.Size = 1;
+            cluster.Height = 1;
             id++;
         }
     }

@@ -116,7 +116,7 @@ public class HierarchicalClusterer
         Cluster mergedCluster = new Cluster();
         mergedCluster.AddChild(mergeRow.First);
         mergedCluster.AddChild(mergeRow.Second);
-        mergedCluster.Size = Math.Max(mergeRow.First.Size, mergeRow.Second.Size) + 1;
+        mergedCluster.Height = Math.Max(mergeRow.First.Height, mergeRow.Second.Height) + 1;
         mergedCluster.Id = clusterId;
         mergedCluster.ComputeLevel();
         clusters.RemovePair(mergeRow);
