@@ -13,7 +13,7 @@ public static class ClusterDistance
     }
 
     // Distance of 2 clusters holding a single DataPoint each
-    public static double ClusterDistance2(Cluster clusterA, Cluster clusterB)
+    public static double PointDistance(Cluster clusterA, Cluster clusterB)
     {
         double distance = 0;
 

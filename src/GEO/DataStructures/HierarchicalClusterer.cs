@@ -66,7 +66,7 @@ public class HierarchicalClusterer
 
         Parallel.ForEach(DistinctSingleComb(), thisData =>
             {
-                double dist = ClusterDistance.ClusterDistance2(thisData.First, thisData.Second);
+                double dist = ClusterDistance.PointDistance(thisData.First, thisData.Second);
                 clusterConnections.AddDistance(thisData, dist);
             }
          );
@@ -182,7 +182,7 @@ public class HierarchicalClusterer
                 ClusterPair pair = new ClusterPair();
                 pair.First = clusters.GetCluster(lp);
                 pair.Second = clusters.GetCluster(ls);
-                double dist = ClusterDistance.ClusterDistance2(pair.First, pair.Second);
+                double dist = ClusterDistance.PointDistance(pair.First, pair.Second);
                 if (dist == 0)
                 {
                     diagonalReached = true;
