@@ -7,25 +7,25 @@ public static class DunnIndexCalculator
     // Dunn index: smallest distance between two clusters over the largest cluster diameter
     public static double Compute(Cluster[] clusters)
     {
-        return Math.Round(MinimumClusterDistance(clusters) / PreferenceAggregation(clusters), 2);
+        return Math.Round(MinimumClusterDistance(clusters) / LargestDiameter(clusters), 2);
     }
 
     // Largest diameter among all clusters
-    private static double PreferenceAggregation(Cluster[] sol)
+    private static double LargestDiameter(Cluster[] sol)
     {
         Dictionary<Cluster, double> dictionary = new Dictionary<Cluster, double>();
 
         // fill the dictionary
         foreach (var ind in sol)
         {
-            dictionary.Add(ind, LargestDistanceFromPV(ind));
+            dictionary.Add(ind, Diameter(ind));
         }
 
         return dictionary.Max(kvp => kvp.Value);
     }
 
     // Largest distance between two points of a cluster
-    private static double LargestDistanceFromPV(Cluster ind)
+    private static double Diameter(Cluster ind)
     {
         double maxDistance = double.MinValue;
 
