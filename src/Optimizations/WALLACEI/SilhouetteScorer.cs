@@ -43,7 +43,7 @@ public class SilhouetteScorer
 
     double CalculateB(double[] currentfeatures, int currInd)
     {
-        double max = double.PositiveInfinity;
+        double min = double.PositiveInfinity;
         double sum = 0.0;
         int counter = 0;
         for (int i = 0; i < predClassMap.Count; i++)
@@ -60,14 +60,14 @@ public class SilhouetteScorer
                 }
                 sum /= (double)counter;
 
-                if (sum < max)
-                    max = sum;
+                if (sum < min)
+                    min = sum;
 
                 sum = 0.0;
                 counter = 0; 
             }
         }
-        return max;
+        return min;
     }
 
     double CalculateA(string currKey, Dictionary<string, double[]> cmap)
