@@ -14,29 +14,29 @@ using System.Collections.Generic;
             double minimum = double.MaxValue;
             double maximum = double.MinValue;
             double normalized = 0.0;
-            DataPointCollection normalizedDesignVectors = new DataPointCollection();
-            DataPointCollection normalDesignVVector = new DataPointCollection();
+            DataPointCollection designVectors = new DataPointCollection();
+            DataPointCollection normalizedVectors = new DataPointCollection();
             DataPoint tempMove;
             foreach (double[] item in features)
             {
                 designVector = new DataPoint() { Index = c };
                 designVector.AddValues(item);
-                normalizedDesignVectors.AddPoint(designVector);
+                designVectors.AddPoint(designVector);
                 c++;
             }
             double[] tempArr = new double[designVector.ValueCount()]; 
             c = 0;
 
-            foreach (DataPoint currentVector in normalizedDesignVectors)
+            foreach (DataPoint currentVector in designVectors)
             {
                 for (int i = 0; i < currentVector.ValueCount(); i++)
                 {
-                    foreach (DataPoint moveGr in normalizedDesignVectors)
+                    foreach (DataPoint vector in designVectors)
                     {
-                        if(moveGr.GetValue(i) < minimum)
-                            minimum = moveGr.GetValue(i);
-                        if (moveGr.GetValue(i) > maximum)
-                            maximum = moveGr.GetValue(i);
+                        if(vector.GetValue(i) < minimum)
+                            minimum = vector.GetValue(i);
+                        if (vector.GetValue(i) > maximum)
+                            maximum = vector.GetValue(i);
                     }
                     normalized = maximum == minimum ? 0.0 : (currentVector.GetValue(i) - minimum) / (maximum - minimum);
                     minimum = double.MaxValue;
@@ -47,9 +47,9 @@ using System.Collections.Generic;
                 tempMove = new DataPoint();
                 tempMove.AddValues(tempArr);
                 tempMove.Index = c;
-                normalDesignVVector.AddPoint(tempMove);
+                normalizedVectors.AddPoint(tempMove);
                 c++;
             }
-            return normalDesignVVector;
+            return normalizedVectors;
         }
     }

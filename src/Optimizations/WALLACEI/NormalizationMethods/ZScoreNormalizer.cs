@@ -8,13 +8,13 @@ public class ZScoreNormalizer
     {
         DataPoint designVector = new DataPoint();
         int c = 0;
-        DataPointCollection normalizedDesignVectors = new DataPointCollection();
-        DataPointCollection normalDesignVVector = new DataPointCollection();
+        DataPointCollection designVectors = new DataPointCollection();
+        DataPointCollection normalizedVectors = new DataPointCollection();
         foreach (double[] item in features)
         {
             designVector = new DataPoint() { Index = c };
             designVector.AddValues(item);
-            normalizedDesignVectors.AddPoint(designVector);
+            designVectors.AddPoint(designVector);
             c++;
         }
         c = 0;
@@ -27,23 +27,23 @@ public class ZScoreNormalizer
         DataPoint tempMove;
 
 
-        foreach (DataPoint currentVector in normalizedDesignVectors)
+        foreach (DataPoint currentVector in designVectors)
         {
             for (int i = 0; i < currentVector.ValueCount(); i++)
             {
                 // AVERAGE
-                foreach (DataPoint moveGr in normalizedDesignVectors)
+                foreach (DataPoint vector in designVectors)
                 {
-                    sum += moveGr.GetValue(i);
+                    sum += vector.GetValue(i);
                 }
-                average = sum / normalizedDesignVectors.Count();
+                average = sum / designVectors.Count();
                 sum = 0.0;
                 // Find Standard Deviation
-                foreach (DataPoint moveGr in normalizedDesignVectors)  
+                foreach (DataPoint vector in designVectors)  
                 {     
-                    sqrSum += Math.Pow(moveGr.GetValue(i) - average, 2);
+                    sqrSum += Math.Pow(vector.GetValue(i) - average, 2);
                 }
-                sqrSum /= normalizedDesignVectors.Count();
+                sqrSum /= designVectors.Count();
                 standard = Math.Sqrt(sqrSum);
 
                 // value minus the column average, divided by the column standard deviation (0 in a constant column)
@@ -58,9 +58,9 @@ public class ZScoreNormalizer
             tempMove = new DataPoint();
             tempMove.AddValues(tempArr);
             tempMove.Index = c;
-            normalDesignVVector.AddPoint(tempMove);
+            normalizedVectors.AddPoint(tempMove);
             c++;
         }
-        return normalDesignVVector;
+        return normalizedVectors;
     }
 }
