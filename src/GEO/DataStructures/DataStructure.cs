@@ -55,20 +55,20 @@ public class ClusterPair
     public ClusterPair()
     { }
 
-    public ClusterPair(Cluster dataPointA, Cluster dataPointB)
+    public ClusterPair(Cluster clusterA, Cluster clusterB)
     {
-        if (dataPointA == null)
+        if (clusterA == null)
         {
-            throw new ArgumentNullException(nameof(dataPointA));
+            throw new ArgumentNullException(nameof(clusterA));
         }
 
-        if (dataPointB == null)
+        if (clusterB == null)
         {
-            throw new ArgumentNullException(nameof(dataPointB));
+            throw new ArgumentNullException(nameof(clusterB));
         }
 
-        this.First = dataPointA;
-        this.Second = dataPointB;
+        this.First = clusterA;
+        this.Second = clusterB;
     }
 
     private Cluster first;
