@@ -30,11 +30,11 @@ public class HierarchicalClusterer
         }
     }
 
-    public HierarchicalClusterer(List<double[]> rawData, bool cat)
+    public HierarchicalClusterer(List<double[]> rawData, bool labelled)
     {
         clusters = new ClusterSet();
         data = new DataPointCollection();
-        if(cat)
+        if(labelled)
         {
             foreach (var singleData in rawData)
             {
