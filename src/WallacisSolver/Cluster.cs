@@ -7,16 +7,16 @@ public class Cluster
     private List<DataPoint> points;
     private List<Cluster> children;
     private List<DataPoint> leafPoints;
-    private int level;
+    private int leafCount;
     private DataPoint centre;
     public int Height;
 
     public int Id { get { return id; } set { id = value; } }
 
-    public int Level
+    public int LeafCount
     {
-        get { return level; }
-        set { level = value; }
+        get { return leafCount; }
+        set { leafCount = value; }
     }
 
     public DataPoint Centre
@@ -71,17 +71,17 @@ public class Cluster
         return children.ElementAt(index);
     }
 
-    public int ComputeLevel()
+    public int ComputeLeafCount()
     {
         if (GetChildren().Count() > 0)
         {
-            level = 0;
+            leafCount = 0;
             foreach (Cluster child in GetChildren())
             {
-                level += child.ComputeLevel();
+                leafCount += child.ComputeLeafCount();
             }
         }
-        return level;
+        return leafCount;
     }
 
     public void ClearPoints()

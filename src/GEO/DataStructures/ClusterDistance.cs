@@ -44,7 +44,7 @@ public static class ClusterDistance
                 distance = (resultA + resultB) / 2;
                 break;
             case Linkage.Weighted:
-                distance = mergedCluster.GetChild(0).Level * resultA / mergedCluster.Level + mergedCluster.GetChild(1).Level * resultB / mergedCluster.Level;
+                distance = mergedCluster.GetChild(0).LeafCount * resultA / mergedCluster.LeafCount + mergedCluster.GetChild(1).LeafCount * resultB / mergedCluster.LeafCount;
                 break;
             default:
                 break;

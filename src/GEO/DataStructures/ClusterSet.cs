@@ -51,7 +51,7 @@ public class ClusterSet : IEnumerable
             cluster = new Cluster();
             cluster.Id = id;
             cluster.AddPoint(point);
-            cluster.Level = 1;
+            cluster.LeafCount = 1;
             clusterList.Add(cluster);
             cluster.Height = 1;
             id++;

@@ -118,7 +118,7 @@ public class HierarchicalClusterer
         mergedCluster.AddChild(mergeRow.Second);
         mergedCluster.Height = Math.Max(mergeRow.First.Height, mergeRow.Second.Height) + 1;
         mergedCluster.Id = clusterId;
-        mergedCluster.ComputeLevel();
+        mergedCluster.ComputeLeafCount();
         clusters.RemovePair(mergeRow);
         UpdateConnections(mergedCluster, clusterType);
         clusters.Add(mergedCluster);
