@@ -54,7 +54,7 @@ public class JaccardMetric
 
         }
         double denom = a + b + c;
-        return (double)a / denom;
+        return a / denom;
     }
 }
 
@@ -112,6 +112,6 @@ public class RandIndexMetric
 
         }
         double denom = a + b + c + d;
-        return (double)(a + d) / denom;
+        return (a + d) / denom;
     }
 }

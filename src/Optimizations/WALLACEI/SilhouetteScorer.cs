@@ -84,7 +84,7 @@ public class SilhouetteScorer
         }
         if (counter == 0)
             return 0.0;
-        return (double)sum / (double)counter;
+        return sum / (double)counter;
     }
 
     double euclDistance(double[] v1, double[] v2)
