@@ -99,8 +99,7 @@ internal class ClusterAnalyzer
         List<List<List<int>>> list2 = new List<List<List<int>>>();
         List<List<int>> list3 = BuildIndexPairs(generation);
         sortedOrders = new List<List<int>>();
-        ClusterSet clusterSet = this.RunClustering(normalizedData, 1, linkage);
-        clusters = clusterSet;
+        clusters = this.RunClustering(normalizedData, 1, linkage);
         nodes = clusters.ToArray();
         while (nodes.Count() < clusterCount)
         {
@@ -173,8 +172,7 @@ internal class ClusterAnalyzer
         List<List<List<int>>> list2 = new List<List<List<int>>>();
         List<List<int>> groups = new List<List<int>>(pairs);
         sortedOrders = new List<List<int>>();
-        ClusterSet clusterSet = this.RunClustering(normalizedData, 1, linkage);
-        clusters = clusterSet;
+        clusters = this.RunClustering(normalizedData, 1, linkage);
         nodes = clusters.ToArray();
         while (nodes.Count() < clusterCount)
         {

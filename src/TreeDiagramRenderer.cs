@@ -160,8 +160,7 @@ public class TreeDiagramRenderer
         viewport.Children.Add(firstBox);
         viewport.Children.Add(secondBox);
 
-        int offset = columnWidth;
-        double branchX = Math.Min(firstPoint.X - offset, secondPoint.X - offset);
+        double branchX = Math.Min(firstPoint.X - columnWidth, secondPoint.X - columnWidth);
 
         LinesVisual3D firstLine = new LinesVisual3D();
         firstLine.Points.Add(new Point3D(branchX, firstPoint.Y, 0.0));
