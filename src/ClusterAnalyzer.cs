@@ -99,13 +99,12 @@ internal class ClusterAnalyzer
         List<List<List<int>>> list2 = new List<List<List<int>>>();
         List<List<int>> list3 = BuildIndexPairs(generation);
         sortedOrders = new List<List<int>>();
-        ClusterSet clusterSet = this.RunClustering(normalizedData, 1, linkage);
-        clusters = clusterSet;
+        clusters = this.RunClustering(normalizedData, 1, linkage);
         nodes = clusters.ToArray();
         while (nodes.Count() < clusterCount)
         {
             List<Cluster> list4 = new List<Cluster>();
-            List<int> list5 = nodes.Select((Cluster node) => node.Size).ToList();
+            List<int> list5 = nodes.Select((Cluster node) => node.Height).ToList();
             int num = list5.IndexOf(list5.Max());
             for (int i = 0; i < nodes.Count(); i++)
             {
@@ -173,13 +172,12 @@ internal class ClusterAnalyzer
         List<List<List<int>>> list2 = new List<List<List<int>>>();
         List<List<int>> groups = new List<List<int>>(pairs);
         sortedOrders = new List<List<int>>();
-        ClusterSet clusterSet = this.RunClustering(normalizedData, 1, linkage);
-        clusters = clusterSet;
+        clusters = this.RunClustering(normalizedData, 1, linkage);
         nodes = clusters.ToArray();
         while (nodes.Count() < clusterCount)
         {
             List<Cluster> list3 = new List<Cluster>();
-            List<int> list4 = nodes.Select((Cluster node) => node.Size).ToList();
+            List<int> list4 = nodes.Select((Cluster node) => node.Height).ToList();
             int num = list4.IndexOf(list4.Max());
             for (int i = 0; i < nodes.Count(); i++)
             {

@@ -51,9 +51,9 @@ public class ClusterSet : IEnumerable
             cluster = new Cluster();
             cluster.Id = id;
             cluster.AddPoint(point);
-            cluster.Level = 1;
+            cluster.LeafCount = 1;
             clusterList.Add(cluster);
-            cluster.Size = 1;
+            cluster.Height = 1;
             id++;
         }
     }

@@ -30,11 +30,11 @@ public class HierarchicalClusterer
         }
     }
 
-    public HierarchicalClusterer(List<double[]> rawData, bool cat)
+    public HierarchicalClusterer(List<double[]> rawData, bool labelled)
     {
         clusters = new ClusterSet();
         data = new DataPointCollection();
-        if(cat)
+        if(labelled)
         {
             foreach (var singleData in rawData)
             {
@@ -66,7 +66,7 @@ public class HierarchicalClusterer
 
         Parallel.ForEach(DistinctSingleComb(), thisData =>
             {
-                double dist = ClusterDistance.ClusterDistance2(thisData.First, thisData.Second);
+                double dist = ClusterDistance.PointDistance(thisData.First, thisData.Second);
                 clusterConnections.AddDistance(thisData, dist);
             }
          );
@@ -116,9 +116,9 @@ public class HierarchicalClusterer
         Cluster mergedCluster = new Cluster();
         mergedCluster.AddChild(mergeRow.First);
         mergedCluster.AddChild(mergeRow.Second);
-        mergedCluster.Size = Math.Max(mergeRow.First.Size, mergeRow.Second.Size) + 1;
+        mergedCluster.Height = Math.Max(mergeRow.First.Height, mergeRow.Second.Height) + 1;
         mergedCluster.Id = clusterId;
-        mergedCluster.ComputeLevel();
+        mergedCluster.ComputeLeafCount();
         clusters.RemovePair(mergeRow);
         UpdateConnections(mergedCluster, clusterType);
         clusters.Add(mergedCluster);
@@ -182,7 +182,7 @@ public class HierarchicalClusterer
                 ClusterPair pair = new ClusterPair();
                 pair.First = clusters.GetCluster(lp);
                 pair.Second = clusters.GetCluster(ls);
-                double dist = ClusterDistance.ClusterDistance2(pair.First, pair.Second);
+                double dist = ClusterDistance.PointDistance(pair.First, pair.Second);
                 if (dist == 0)
                 {
                     diagonalReached = true;
