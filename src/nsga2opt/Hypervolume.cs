@@ -74,12 +74,12 @@ public class ContributionCalculator
         this.reference = reference;
     }
 
-    public double aic(ContributionContext context)
+    public double Compute(ContributionContext context)
     {
-        return aib(context, reference);
+        return Compute(context, reference);
     }
 
-    public double aib(ContributionContext context, Individual point)
+    public double Compute(ContributionContext context, Individual point)
     {
         double[][] distances = new double[context.Points.Length][];
         for (int i = 0; i < distances.Length; i++)

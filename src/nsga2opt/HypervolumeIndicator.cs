@@ -50,7 +50,7 @@ public class HypervolumeIndicator
                 default:
                     FindWorstPoint(set);
                     var context = new ContributionContext(set.GetCount(), dim, set);
-                    hyper = new ContributionCalculator(dim, set.GetCount(), worstPoint).aic(context);
+                    hyper = new ContributionCalculator(dim, set.GetCount(), worstPoint).Compute(context);
                     break;
             }
         }
@@ -66,7 +66,7 @@ public class HypervolumeIndicator
     /// <param name="set"> Given set of solutions</param>
     /// <param name="p">Worst point of the dataset</param>
     /// <returns></returns>
-    public double ContributionOf(RecordList set, Individual p)
+    public double Evaluate(RecordList set, Individual p)
     {
         double hyper = 0;
         int n = set.GetCount();
@@ -84,7 +84,7 @@ public class HypervolumeIndicator
             {
                 var calculator = new ContributionCalculator(dim, set.GetCount());
                 var context = new ContributionContext(set.GetCount(), dim, set);
-                hyper = calculator.aib(context, p);
+                hyper = calculator.Compute(context, p);
             }
         }
 
@@ -134,7 +134,7 @@ public class HypervolumeIndicator
             else
             {
                 var context = new ContributionContext(set.GetCount(), dim, set);
-                double partial = new ContributionCalculator(dim, set.GetCount(), worstPoint).aic(context);
+                double partial = new ContributionCalculator(dim, set.GetCount(), worstPoint).Compute(context);
                 contributions[i] = total - partial;
             }
             set.TryInsert(i, removed);
