@@ -229,8 +229,8 @@ public class RandomAlgorithm : OptimizerBase
     for (int i = 0; i < populationSize; i++)
     {
       Individual individual = new Individual(Descriptor);
-      Descriptor.Decode(individual);
-      Descriptor.Configure(individual);
+      Descriptor.Evaluate(individual);
+      Descriptor.EvaluateConstraints(individual);
       evaluations++;
       population.TryAdd(individual);
     }
@@ -257,8 +257,8 @@ public class RandomAlgorithm : OptimizerBase
         } while (repeat < SelectionRepeats);
         Individual[] children = (Individual[])crossover.Operate(parents);
         mutation.Operate(children[0]);
-        Descriptor.Decode(children[0]);
-        Descriptor.Configure(children[0]);
+        Descriptor.Evaluate(children[0]);
+        Descriptor.EvaluateConstraints(children[0]);
         offspring.TryAdd(children[0]);
         evaluations++;
       }

@@ -32,8 +32,8 @@ public class ExtendedEvolution : OptimizerBase
     for (int i = 0; i < populationSize; i++)
     {
       Individual individual = new Individual(Descriptor);
-      Descriptor.Decode(individual);
-      Descriptor.Configure(individual);
+      Descriptor.Evaluate(individual);
+      Descriptor.EvaluateConstraints(individual);
       evaluations++;
       population.TryAdd(individual);
     }
@@ -57,8 +57,8 @@ public class ExtendedEvolution : OptimizerBase
       Individual[] selected = parents.ToArray();
       Individual[] children = (Individual[])crossover.Operate(selected);
       mutation.Operate(children[0]);
-      Descriptor.Decode(children[0]);
-      Descriptor.Configure(children[0]);
+      Descriptor.Evaluate(children[0]);
+      Descriptor.EvaluateConstraints(children[0]);
       offspring.TryAdd(children[0]);
       evaluations++;
       RecordList combined = population.Combine(offspring);
@@ -71,9 +71,9 @@ public class ExtendedEvolution : OptimizerBase
       if (lastFront.GetCount() > 1)
       {
         double[][] points = lastFront.ToMatrix();
-        int variableCount = Descriptor.VariableCount;
-        double[] maxima = shapley.ColumnMaxima(combined.ToMatrix(), variableCount);
-        double[] minima = shapley.ColumnMinima(combined.ToMatrix(), variableCount);
+        int objectiveCount = Descriptor.ObjectiveCount;
+        double[] maxima = shapley.ColumnMaxima(combined.ToMatrix(), objectiveCount);
+        double[] minima = shapley.ColumnMinima(combined.ToMatrix(), objectiveCount);
         double[][] normalized = shapley.NormalizePoints(points, maxima, minima);
         double[] offsets = new double[maxima.Length];
         for (int i = 0; i < maxima.Length; i++)
@@ -122,18 +122,18 @@ public class ExtendedEvolution : OptimizerBase
 
   private double[] ComputeContributions (double[][] points)
   {
-    int variableCount = Descriptor.VariableCount;
+    int objectiveCount = Descriptor.ObjectiveCount;
     double[] contributions = new double[points.Length];
     List<double[]> remaining = new List<double[]>();
     remaining.AddRange(points);
     double[][] all = remaining.ToArray();
-    double total = hypervolume.Compute(all, all.Length, variableCount);
+    double total = hypervolume.Compute(all, all.Length, objectiveCount);
     for (int i = 0; i < points.Length; i++)
     {
       double[] removed = remaining[i];
       remaining.RemoveAt(i);
       double[][] others = remaining.ToArray();
-      double without = hypervolume.Compute(others, others.Length, variableCount);
+      double without = hypervolume.Compute(others, others.Length, objectiveCount);
       contributions[i] = total - without;
       remaining.Insert(i, removed);
     }

@@ -33,8 +33,8 @@ public class StandardEvolution : OptimizerBase
     for (int i = 0; i < populationSize; i++)
     {
       Individual individual = new Individual(Descriptor);
-      Descriptor.Decode(individual);
-      Descriptor.Configure(individual);
+      Descriptor.Evaluate(individual);
+      Descriptor.EvaluateConstraints(individual);
       evaluations++;
       population.TryAdd(individual);
     }
@@ -58,8 +58,8 @@ public class StandardEvolution : OptimizerBase
       Individual[] selected = parents.ToArray();
       Individual[] children = (Individual[])crossover.Operate(selected);
       mutation.Operate(children[0]);
-      Descriptor.Decode(children[0]);
-      Descriptor.Configure(children[0]);
+      Descriptor.Evaluate(children[0]);
+      Descriptor.EvaluateConstraints(children[0]);
       offspring.TryAdd(children[0]);
       evaluations++;
       FrontSplitter splitter = new FrontSplitter(population.Combine(offspring));

@@ -67,7 +67,7 @@ public class SwarmOptimiser : OptimizerBase
     this.iteration = 1;
     this.swarm = new RecordList(this.swarmSize);
     this.bestPositions = new Individual[this.swarmSize];
-    this.Archive = CreateArchive(this.archiveSize, base.Descriptor.VariableCount);
+    this.Archive = CreateArchive(this.archiveSize, base.Descriptor.ObjectiveCount);
     this.crowdingComparer = new CrowdingDistanceComparer2();
     this.dominanceComparer = new DominanceComparer();
     this.sorter = new RankingSorter();
@@ -92,7 +92,7 @@ public class SwarmOptimiser : OptimizerBase
 
   protected virtual void RankLeaders (ArchiveBase leaders)
   {
-    this.sorter.Sort(leaders, base.Descriptor.VariableCount);
+    this.sorter.Sort(leaders, base.Descriptor.ObjectiveCount);
   }
 
   private double InertiaWeight (int iter, int miter, double wma, double wmin)

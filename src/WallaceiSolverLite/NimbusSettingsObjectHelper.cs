@@ -58,7 +58,7 @@ public class NimbusSettingsObjectHelper
                     double[][] all = problemPoints[problem.Name].ToArray();
                     foreach (RecordList front in (List<RecordList>)optimiser.GetTag(NimbusProcessAggregator.RunsTag))
                     {
-                        blocks[problem.Name][series.Key].Add(Measure(front.ToMatrix(), all, problem.VariableCount));
+                        blocks[problem.Name][series.Key].Add(Measure(front.ToMatrix(), all, problem.ObjectiveCount));
                     }
                 }
             }

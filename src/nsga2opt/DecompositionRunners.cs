@@ -40,7 +40,7 @@ public class SolverRunner : OptimizerBase
         ConfigReader.ReadDouble(Parameters, "delta", ref delta);
         Objective crossover = Objectives["crossover"];
         Objective mutation = Objectives["mutation"];
-        int objectives = Descriptor.VariableCount;
+        int objectives = Descriptor.ObjectiveCount;
         InitWeights(objectives, (string)GetParameter("dataDirectory"));
         InitNeighbourhood(t);
         evaluator.Setup(Descriptor);

@@ -32,13 +32,13 @@ public class DifferentialEvolution : OptimizerBase
         Objective mutation = Objectives["mutation"];
         Objective selection = Objectives["selection"];
         IComparer<Individual> dominance = new CrowdingDistanceComparer2();
-        ArchiveSet archive = new ArchiveSet(archiveSize, Descriptor.VariableCount);
+        ArchiveSet archive = new ArchiveSet(archiveSize, Descriptor.ObjectiveCount);
         RecordList population = new RecordList(populationSize);
         for (int i = 0; i < populationSize; i++)
         {
             Individual individual = new Individual(Descriptor);
-            Descriptor.Decode(individual);
-            Descriptor.Configure(individual);
+            Descriptor.Evaluate(individual);
+            Descriptor.EvaluateConstraints(individual);
             population.TryAdd(individual);
         }
         int evaluations = populationSize;
@@ -67,8 +67,8 @@ public class DifferentialEvolution : OptimizerBase
                 parents[1] = (Individual)selection.Operate(archive.GetCount() > 0 ? archive : neighbours);
                 Individual child = ((Individual[])crossover.Operate(parents))[0];
                 mutation.Operate(child);
-                Descriptor.Decode(child);
-                Descriptor.Configure(child);
+                Descriptor.Evaluate(child);
+                Descriptor.EvaluateConstraints(child);
                 evaluations++;
                 int flag = dominance.Compare(population.GetAt(i), child);
                 if (flag == 1)
@@ -78,7 +78,7 @@ public class DifferentialEvolution : OptimizerBase
                 else if (flag == 0)
                 {
                     neighbours.TryAdd(child);
-                    RecordList kept = IterativeSolverRunner.Survivors(neighbours, neighbours.GetCount() - 1, Descriptor.VariableCount);
+                    RecordList kept = IterativeSolverRunner.Survivors(neighbours, neighbours.GetCount() - 1, Descriptor.ObjectiveCount);
                     for (int j = 0; j < cells.Count; j++)
                     {
                         if (!kept.Items.Contains(population.GetAt(cells[j])))

@@ -24,17 +24,17 @@ public class DirectSolverRunner : OptimizerBase
         ConfigReader.ReadInt(Parameters, "maxEvaluations", ref maxEvaluations);
         Objective mutation = Objectives["mutation"];
         IComparer<Individual> dominance = new CrowdingDistanceComparer2();
-        GridArchive archive = new GridArchive(archiveSize, biSections, Descriptor.VariableCount);
+        GridArchive archive = new GridArchive(archiveSize, biSections, Descriptor.ObjectiveCount);
         Individual current = new Individual(Descriptor);
-        Descriptor.Decode(current);
-        Descriptor.Configure(current);
+        Descriptor.Evaluate(current);
+        Descriptor.EvaluateConstraints(current);
         archive.TryAdd(new Individual(current));
         for (int evaluations = 1; evaluations < maxEvaluations; evaluations++)
         {
             Individual mutant = new Individual(current);
             mutation.Operate(mutant);
-            Descriptor.Decode(mutant);
-            Descriptor.Configure(mutant);
+            Descriptor.Evaluate(mutant);
+            Descriptor.EvaluateConstraints(mutant);
             int flag = dominance.Compare(current, mutant);
             if (flag == 1)
             {

@@ -26,8 +26,8 @@ public class GeneticOptimizer : OptimizerBase
         for (int i = 0; i < populationSize; i++)
         {
             Individual individual = new Individual(Descriptor);
-            Descriptor.Decode(individual);
-            Descriptor.Configure(individual);
+            Descriptor.Evaluate(individual);
+            Descriptor.EvaluateConstraints(individual);
             population.TryAdd(individual);
         }
         for (int iteration = 0; iteration < maxIterations; iteration++)
@@ -38,8 +38,8 @@ public class GeneticOptimizer : OptimizerBase
                 Individual parent = population.GetAt(i);
                 object parents = selection.Operate(new object[] { population, i });
                 Individual trial = (Individual)crossover.Operate(new object[] { parent, parents });
-                Descriptor.Decode(trial);
-                Descriptor.Configure(trial);
+                Descriptor.Evaluate(trial);
+                Descriptor.EvaluateConstraints(trial);
                 int flag = dominance.Compare(parent, trial);
                 if (flag != 1)
                 {
@@ -50,7 +50,7 @@ public class GeneticOptimizer : OptimizerBase
                     next.TryAdd(trial);
                 }
             }
-            population = IterativeSolverRunner.Survivors(next, populationSize, Descriptor.VariableCount);
+            population = IterativeSolverRunner.Survivors(next, populationSize, Descriptor.ObjectiveCount);
         }
         Result = new FrontSplitter(population).GetFront(0);
         return Result;

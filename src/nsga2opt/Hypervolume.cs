@@ -121,7 +121,7 @@ public class Experiment
     private double Measure(double[][] points)
     {
         ShapleyCalculator shapley = new ShapleyCalculator();
-        int dim = problem.VariableCount;
+        int dim = problem.ObjectiveCount;
         double[] maxima = shapley.ColumnMaxima(front, dim);
         double[] minima = shapley.ColumnMinima(front, dim);
         double[][] complemented = shapley.ComplementPoints(shapley.NormalizePoints(points, maxima, minima));

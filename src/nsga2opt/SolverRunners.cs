@@ -36,7 +36,7 @@ public class IterativeSolverRunner : OptimizerBase
             RecordList offspring = Breed(population);
             Evaluate(offspring);
             evaluations += offspring.GetCount();
-            population = Survivors(population.Combine(offspring), populationSize, Descriptor.VariableCount);
+            population = Survivors(population.Combine(offspring), populationSize, Descriptor.ObjectiveCount);
             if (experiment != null && convergence == 0 && experiment.Measure(population) >= 0.98 * experiment.Target)
             {
                 convergence = evaluations;
@@ -75,8 +75,8 @@ public class IterativeSolverRunner : OptimizerBase
     {
         for (int i = 0; i < set.GetCount(); i++)
         {
-            Descriptor.Decode(set.GetAt(i));
-            Descriptor.Configure(set.GetAt(i));
+            Descriptor.Evaluate(set.GetAt(i));
+            Descriptor.EvaluateConstraints(set.GetAt(i));
         }
     }
 

@@ -40,7 +40,7 @@ public class SwarmOptimizer : OptimizerBase
         Objective crossover = Objectives["crossover"];
         improvement = Objectives["improvement"];
         rounds = Convert.ToInt32(improvement.GetParameter("improvementRounds"));
-        archive = new ArchiveSet(archiveSize, Descriptor.VariableCount);
+        archive = new ArchiveSet(archiveSize, Descriptor.ObjectiveCount);
         evaluations = 0;
         RecordList population = new RecordList(populationSize);
         while (evaluations < maxEvaluations)
@@ -85,8 +85,8 @@ public class SwarmOptimizer : OptimizerBase
     /// </summary>
     private Individual Improve(Individual individual)
     {
-        Descriptor.Decode(individual);
-        Descriptor.Configure(individual);
+        Descriptor.Evaluate(individual);
+        Descriptor.EvaluateConstraints(individual);
         Individual improved = (Individual)improvement.Operate(individual);
         improved.Unflag();
         evaluations += 1 + rounds;
@@ -96,9 +96,9 @@ public class SwarmOptimizer : OptimizerBase
 
     private void BuildReferenceSets(RecordList population)
     {
-        refSet1 = new ArchiveSet(refSet1Size, Descriptor.VariableCount);
+        refSet1 = new ArchiveSet(refSet1Size, Descriptor.ObjectiveCount);
         refSet2 = new RecordList(refSet2Size);
-        RecordList best = IterativeSolverRunner.Survivors(population, refSet1Size, Descriptor.VariableCount);
+        RecordList best = IterativeSolverRunner.Survivors(population, refSet1Size, Descriptor.ObjectiveCount);
         for (int i = 0; i < best.GetCount(); i++)
         {
             refSet1.TryAdd(best.GetAt(i));

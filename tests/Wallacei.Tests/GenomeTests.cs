@@ -10,13 +10,13 @@ public class TestProblem : GenomeDescriptor
     public TestProblem(int genes, int objectives, double lower, double upper, Func<GenomeDescriptor, Processor> factory)
     {
         GeneCount = genes;
-        VariableCount = objectives;
+        ObjectiveCount = objectives;
         LowerBounds = Enumerable.Repeat(lower, genes).ToArray();
         UpperBounds = Enumerable.Repeat(upper, genes).ToArray();
         Factory = factory(this);
     }
 
-    public override void Decode(Individual individual)
+    public override void Evaluate(Individual individual)
     {
     }
 }

@@ -25,8 +25,8 @@ public class OperatorTests
     private static Individual Evaluated(GenomeDescriptor problem)
     {
         var individual = new Individual(problem);
-        problem.Decode(individual);
-        problem.Configure(individual);
+        problem.Evaluate(individual);
+        problem.EvaluateConstraints(individual);
         return individual;
     }
 

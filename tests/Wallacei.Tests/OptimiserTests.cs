@@ -54,12 +54,12 @@ public class OptimiserTests
         for (int i = 0; i < 100; i++)
         {
             var individual = new Individual(problem);
-            problem.Decode(individual);
-            problem.Configure(individual);
+            problem.Evaluate(individual);
+            problem.EvaluateConstraints(individual);
             random.TryAdd(individual);
         }
         var all = result.Items.Concat(random.Items).ToList();
-        double[] reference = Enumerable.Range(0, problem.VariableCount).Select(m => all.Max(x => x.Values[m]) + 1).ToArray();
+        double[] reference = Enumerable.Range(0, problem.ObjectiveCount).Select(m => all.Max(x => x.Values[m]) + 1).ToArray();
         Assert.True(Volume(result, reference) > Volume(random, reference));
     }
 

@@ -13,8 +13,8 @@ public class ProblemTests
         {
             reader.SetValue(i, genes[i]);
         }
-        problem.Decode(individual);
-        problem.Configure(individual);
+        problem.Evaluate(individual);
+        problem.EvaluateConstraints(individual);
         return individual;
     }
 
@@ -40,7 +40,7 @@ public class ProblemTests
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, StringTable.Get(7167)));
         var tour = new Individual(tours);
         ((PermutationGene)tour.Genes[0]).Values = Enumerable.Range(0, 6).ToArray();
-        tours.Decode(tour);
+        tours.Evaluate(tour);
         Assert.Equal(new[] { 21.0, 39 }, tour.Values);
     }
 

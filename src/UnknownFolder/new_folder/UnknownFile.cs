@@ -47,7 +47,7 @@ public class GalapagosSolution : GenomeDescriptor
             totalDecimals += genePool[i].Count;
         }
         GeneCount = numSliders + totalDecimals;
-        VariableCount = originalSettings.objectiveCount;
+        ObjectiveCount = originalSettings.objectiveCount;
         Index = 0;
         Name = StringTable.Get(20011);
         UpperBounds = new double[GeneCount];
@@ -87,7 +87,7 @@ public class GalapagosSolution : GenomeDescriptor
         Console.WriteLine(StringTable.Get(19970) + setupType + StringTable.Get(19988));
     }
 
-    public override void Decode(Individual individual)
+    public override void Evaluate(Individual individual)
     {
         int timeMark2 = Environment.TickCount;
 

@@ -8,7 +8,7 @@ public abstract class GenomeDescriptor
     private int[] precisions;
     private bool isInitialized;
     private int geneCount;
-    private int variableCount;
+    private int objectiveCount;
     private int index;
     private string name;
     private Processor factory;
@@ -16,7 +16,7 @@ public abstract class GenomeDescriptor
     private double[] upperBounds;
     private int[] customPrecisions;
 
-    public abstract void Decode(Individual individual);
+    public abstract void Evaluate(Individual individual);
 
     public int[] Precisions
     {
@@ -36,10 +36,10 @@ public abstract class GenomeDescriptor
         protected set { geneCount = value; }
     }
 
-    public int VariableCount
+    public int ObjectiveCount
     {
-        get { return variableCount; }
-        protected set { variableCount = value; }
+        get { return objectiveCount; }
+        protected set { objectiveCount = value; }
     }
 
     public int Index
@@ -83,7 +83,7 @@ public abstract class GenomeDescriptor
         Factory = null;
     }
 
-    public virtual void Configure(Individual individual)
+    public virtual void EvaluateConstraints(Individual individual)
     {
     }
 

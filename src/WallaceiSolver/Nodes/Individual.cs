@@ -134,7 +134,7 @@ public class Individual
     {
         Descriptor = descriptor;
         Factory = descriptor.Factory;
-        valueCount = descriptor.VariableCount;
+        valueCount = descriptor.ObjectiveCount;
         Values = new double[valueCount];
         Fitness = 0d;
         Minimum = 0d;
@@ -147,7 +147,7 @@ public class Individual
     {
         Descriptor = descriptor;
         Factory = descriptor.Factory;
-        valueCount = descriptor.VariableCount;
+        valueCount = descriptor.ObjectiveCount;
         Values = new double[valueCount];
         Fitness = 0d;
         Minimum = 0d;

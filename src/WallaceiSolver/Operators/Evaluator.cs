@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 /// <summary>
-/// Evaluates queued individuals with a problem (Decode, then Configure), one after the other.
+/// Evaluates queued individuals with a problem (Evaluate, then EvaluateConstraints), one after the other.
 /// </summary>
 public class Evaluator
 {
@@ -43,8 +43,8 @@ public class Evaluator
 
     protected void Evaluate(Individual individual)
     {
-        problem.Decode(individual);
-        problem.Configure(individual);
+        problem.Evaluate(individual);
+        problem.EvaluateConstraints(individual);
     }
 }
 

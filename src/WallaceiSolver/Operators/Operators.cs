@@ -396,8 +396,8 @@ public class StopCondition : Objective
         {
             Individual trial = new Individual(best);
             mutation.Operate(trial);
-            problem.Decode(trial);
-            problem.Configure(trial);
+            problem.Evaluate(trial);
+            problem.EvaluateConstraints(trial);
             int flag = dominance.Compare(trial, best);
             if (flag == -1 || (flag == 0 && RandomUtil.NextDouble() < 0.5))
             {

@@ -11,7 +11,7 @@ public abstract class ProblemBase : GenomeDescriptor
     {
         Name = name;
         GeneCount = genes;
-        VariableCount = objectives;
+        ObjectiveCount = objectives;
         LowerBounds = new double[genes];
         UpperBounds = new double[genes];
         for (int i = 0; i < genes; i++)
@@ -64,7 +64,7 @@ public class BenchmarkFunction : ProblemBase
         Setup("Kursawe", type, variables, 2, -5.0, 5.0);
     }
 
-    public override void Decode(Individual individual)
+    public override void Evaluate(Individual individual)
     {
         double[] x = Read(individual);
         double f1 = 0.0;
@@ -96,7 +96,7 @@ public class ChainProblem : ProblemBase
         Setup("ZDT1", type, variables, 2, 0.0, 1.0);
     }
 
-    public override void Decode(Individual individual)
+    public override void Evaluate(Individual individual)
     {
         double[] x = Read(individual);
         double g = 0.0;
@@ -120,7 +120,7 @@ public class StringProblem : ProblemBase
         Setup("Fonseca", type, 3, 2, -4.0, 4.0);
     }
 
-    public override void Decode(Individual individual)
+    public override void Evaluate(Individual individual)
     {
         double[] x = Read(individual);
         double shift = 1.0 / Math.Sqrt(x.Length);
@@ -149,14 +149,14 @@ public class ExpressionProblem : ProblemBase
         UpperBounds[0] = 1.0;
     }
 
-    public override void Decode(Individual individual)
+    public override void Evaluate(Individual individual)
     {
         double[] x = Read(individual);
         individual.Values[0] = x[0];
         individual.Values[1] = (1.0 + x[1]) / x[0];
     }
 
-    public override void Configure(Individual individual)
+    public override void EvaluateConstraints(Individual individual)
     {
         double[] x = Read(individual);
         double first = x[1] + 9.0 * x[0] - 6.0;
@@ -199,7 +199,7 @@ public class ExternalProblem : ProblemBase
         return matrix;
     }
 
-    public override void Decode(Individual individual)
+    public override void Evaluate(Individual individual)
     {
         int[] tour = ((PermutationGene)individual.Genes[0]).Values;
         double a = 0.0;

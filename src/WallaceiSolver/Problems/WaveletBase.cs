@@ -29,7 +29,7 @@ public abstract class WaveletBase : ProblemBase
 
     public abstract void TransformBlock(Individual individual);
 
-    public override void Decode(Individual individual)
+    public override void Evaluate(Individual individual)
     {
         TransformBlock(individual);
     }

@@ -93,12 +93,12 @@ public class SolverWorker : OptimizerBase
                            break;
                         }
                         Individual rp1Result = new Individual(Descriptor);
-                        context.Decode(rp1Result);
+                        context.Evaluate(rp1Result);
                         rp1Result.Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                         setAllComponentsFalse = context.IsInitialized;
                         if (setAllComponentsFalse)
                         {
-                            context.Configure(rp1Result);
+                            context.EvaluateConstraints(rp1Result);
                             totCount++; //Increment Genome Idx Count
                             progCount++;
                             context.altValueSets.Add(context.trackedValues);
@@ -194,7 +194,7 @@ public class SolverWorker : OptimizerBase
                                 extractSelection.Operate(thisSelectedComponentsClone[1]);
                                 List<System.Collections.Generic.List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 var thisSelectionResultsSolutions1 = new List<NumberListGoo>();
-                                context.Decode(thisSelectedComponentsClone[0]);
+                                context.Evaluate(thisSelectedComponentsClone[0]);
                                 thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
@@ -203,9 +203,9 @@ public class SolverWorker : OptimizerBase
                                 {
                                     this.settings.cgr.Add(context.currentResult);
                                 }
-                                context.Configure(thisSelectedComponentsClone[0]);
+                                context.EvaluateConstraints(thisSelectedComponentsClone[0]);
 
-                                context.Decode(thisSelectedComponentsClone[1]);
+                                context.Evaluate(thisSelectedComponentsClone[1]);
                                 thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
@@ -231,7 +231,7 @@ public class SolverWorker : OptimizerBase
                                         prog = (int) ((float) progCount/totalSolutions*100);
                                         worker.ReportProgress(prog); 
                                     }
-                                    context.Configure(thisSelectedComponentsClone[1]);
+                                    context.EvaluateConstraints(thisSelectedComponentsClone[1]);
                                 }
                             }
                          }
@@ -271,7 +271,7 @@ public class SolverWorker : OptimizerBase
                                   new List<NumberListGoo>();
                                 List<GH_Structure<IGH_Goo>> thisSelectionSolutionObj = new List<GH_Structure<IGH_Goo>>();
 
-                                context.Decode(thisSelectedComponentsClone[0]);
+                                context.Evaluate(thisSelectedComponentsClone[0]);
                                 thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(context.outputData, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
@@ -285,9 +285,9 @@ public class SolverWorker : OptimizerBase
                                 {
                                     this.settings.cgr.Add(context.currentResult);
                                 }
-                                context.Configure(thisSelectedComponentsClone[0]);
+                                context.EvaluateConstraints(thisSelectedComponentsClone[0]);
 
-                                context.Decode(thisSelectedComponentsClone[1]);
+                                context.Evaluate(thisSelectedComponentsClone[1]);
                                 thisSelectedComponentsClone[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
@@ -314,7 +314,7 @@ public class SolverWorker : OptimizerBase
                                     this.settings.estimateTime = this.settings.cja(this.settings.cfy);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
-                                    context.Configure(thisSelectedComponentsClone[1]);
+                                    context.EvaluateConstraints(thisSelectedComponentsClone[1]);
                                 }
                             }
                         }
@@ -345,7 +345,7 @@ public class SolverWorker : OptimizerBase
                             
                             extractSelection.Operate(thisSelectedComponentsClone[0]); 
 
-                            context.Decode(thisSelectedComponentsClone[0]);
+                            context.Evaluate(thisSelectedComponentsClone[0]);
                             thisSelectedComponentsClone[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                             PrimarySelectionisTrue = context.IsInitialized;
                             if (!PrimarySelectionisTrue)
@@ -357,7 +357,7 @@ public class SolverWorker : OptimizerBase
                         {
                             progCount++;
                             subSelectionResults.TryAdd(thisSelectedComponentsClone[0]);
-                            context.Configure(thisSelectedComponentsClone[0]);
+                            context.EvaluateConstraints(thisSelectedComponentsClone[0]);
                         }
                     }
                    }
@@ -377,7 +377,7 @@ public class SolverWorker : OptimizerBase
                    eventArgs.Cancel = true;
                    this.settings.cft = false;
                 }
-                thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
+                thisSubSelection.Sort(thisSubSelection1, context.ObjectiveCount);
                 for (int x = 0; x < thisSubSelection1.GetCount(); x++)
                 {
                     Individual thisComponent1 = thisSubSelection1.GetAt(x);
@@ -401,7 +401,7 @@ public class SolverWorker : OptimizerBase
                    eventArgs.Cancel = true;
                    this.settings.cft = false;
                 }
-                thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
+                thisSubSelection.Sort(thisSubSelection1, context.ObjectiveCount);
                 thisSubSelection1.SortBy(new CrowdingDistanceComparer());
                 for (int x = 0; x < subResultsCount; x++)
                 {
