@@ -89,7 +89,7 @@ public class BinaryCrossoverOperator : Objective
     Individual[] output = FlipUniform(CVMATPB.Value, originalparent[0], originalparent[1]);
     for (int i = 0; (i < output.Length); i++)
     {
-      output[i].Maximum = 0.0;
+      output[i].CrowdingDistance = 0.0;
       output[i].Rank = 0;
     }
     return output; //offspring

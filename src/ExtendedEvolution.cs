@@ -65,7 +65,7 @@ public class ExtendedEvolution : OptimizerBase
       FrontSplitter splitter = new FrontSplitter(combined);
       for (int i = 0; i < population.GetCount(); i++)
       {
-        population.GetAt(i).Maximum = 0.0;
+        population.GetAt(i).CrowdingDistance = 0.0;
       }
       RecordList lastFront = splitter.GetFront(splitter.GetFrontCount() - 1);
       if (lastFront.GetCount() > 1)
@@ -92,7 +92,7 @@ public class ExtendedEvolution : OptimizerBase
         double[] contributions = ComputeContributions(complemented);
         for (int i = 0; i < contributions.Length; i++)
         {
-          lastFront.GetAt(i).Maximum = contributions[i];
+          lastFront.GetAt(i).CrowdingDistance = contributions[i];
         }
         lastFront.SortBy(new DominanceComparer());
       }

@@ -65,7 +65,7 @@ public class StandardEvolution : OptimizerBase
       FrontSplitter splitter = new FrontSplitter(population.Combine(offspring));
       for (int i = 0; i < population.GetCount(); i++)
       {
-        population.GetAt(i).Maximum = 0.0;
+        population.GetAt(i).CrowdingDistance = 0.0;
       }
       RecordList lastFront = splitter.GetFront(splitter.GetFrontCount() - 1);
       indicator.AssignContributions(lastFront);

@@ -142,7 +142,7 @@ public class HypervolumeIndicator
 
         for (int i = 0; i < set.GetCount(); i++)
         {
-            set.GetAt(i).Maximum = contributions[i];
+            set.GetAt(i).CrowdingDistance = contributions[i];
         }
     }
 

@@ -4,16 +4,16 @@ using System.Collections.Generic;
 /// <summary>
 /// Pareto dominance of two individuals (all objectives minimised): -1 when the first
 /// dominates, 1 when the second dominates, 0 when neither does. A feasible individual
-/// (Crowding, its overall constraint violation, is 0) dominates an infeasible one, and
+/// (its ConstraintViolation is 0) dominates an infeasible one, and
 /// of two infeasible ones the smaller violation dominates.
 /// </summary>
 public class CrowdingDistanceComparer2 : IComparer<Individual>
 {
     public int Compare(Individual a, Individual b)
     {
-        if (a.Crowding != b.Crowding)
+        if (a.ConstraintViolation != b.ConstraintViolation)
         {
-            return Math.Abs(a.Crowding) < Math.Abs(b.Crowding) ? -1 : 1;
+            return Math.Abs(a.ConstraintViolation) < Math.Abs(b.ConstraintViolation) ? -1 : 1;
         }
         bool aBetter = false;
         bool bBetter = false;
@@ -56,18 +56,18 @@ public class ReverseDominanceComparer : IComparer<Individual>
 }
 
 /// <summary>
-/// Orders by crowding distance or hypervolume contribution (Individual.Maximum), largest
+/// Orders by crowding distance or hypervolume contribution (Individual.CrowdingDistance), largest
 /// first: sorting puts the most valuable first, FindMax finds the least valuable.
 /// </summary>
 public class CrowdingDistanceComparer : IComparer<Individual>
 {
     public int Compare(Individual a, Individual b)
     {
-        if (a.Maximum > b.Maximum)
+        if (a.CrowdingDistance > b.CrowdingDistance)
         {
             return -1;
         }
-        if (a.Maximum < b.Maximum)
+        if (a.CrowdingDistance < b.CrowdingDistance)
         {
             return 1;
         }
@@ -177,7 +177,7 @@ public class FrontSplitter
 }
 
 /// <summary>
-/// Crowding distance of the members of a front, stored in Individual.Maximum: the
+/// Crowding distance of the members of a front, stored in Individual.CrowdingDistance: the
 /// boundary members of each objective get infinity.
 /// </summary>
 public class RankingSorter
@@ -188,7 +188,7 @@ public class RankingSorter
         List<Individual> sorted = new List<Individual>(front.Items);
         for (int i = 0; i < n; i++)
         {
-            sorted[i].Maximum = n < 3 ? double.PositiveInfinity : 0.0;
+            sorted[i].CrowdingDistance = n < 3 ? double.PositiveInfinity : 0.0;
         }
         if (n < 3)
         {
@@ -198,11 +198,11 @@ public class RankingSorter
         {
             sorted.Sort(new ExclusionFlag(m, false));
             double span = sorted[n - 1].Values[m] - sorted[0].Values[m];
-            sorted[0].Maximum = double.PositiveInfinity;
-            sorted[n - 1].Maximum = double.PositiveInfinity;
+            sorted[0].CrowdingDistance = double.PositiveInfinity;
+            sorted[n - 1].CrowdingDistance = double.PositiveInfinity;
             for (int i = 1; i < n - 1 && span > 0; i++)
             {
-                sorted[i].Maximum += (sorted[i + 1].Values[m] - sorted[i - 1].Values[m]) / span;
+                sorted[i].CrowdingDistance += (sorted[i + 1].Values[m] - sorted[i - 1].Values[m]) / span;
             }
         }
     }

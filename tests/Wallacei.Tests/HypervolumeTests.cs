@@ -27,7 +27,7 @@ public class HypervolumeTests
         var indicator = new HypervolumeIndicator(1.0);
         Assert.Equal(12, indicator.Evaluate(flat), 9);
         indicator.AssignContributions(flat);
-        Assert.Equal(new[] { 1.0, 4, 2 }, flat.Items.Select(i => i.Maximum).ToArray());
+        Assert.Equal(new[] { 1.0, 4, 2 }, flat.Items.Select(i => i.CrowdingDistance).ToArray());
         Assert.Equal(4, indicator.Evaluate(flat, Set(new[] { 4.0, 5 }).GetAt(0)), 9);
 
         // three unit-overlapping boxes up to (3, 3, 3): 2 + 2 + 2 - 1 - 1 - 1 + 1
@@ -35,7 +35,7 @@ public class HypervolumeTests
         Assert.Equal(4, indicator.Evaluate(solid), 9);
         Assert.Equal(0.875, indicator.Evaluate(solid, Set(new[] { 2.5, 2.5, 2.5 }).GetAt(0)), 9);
         indicator.AssignContributions(solid);
-        Assert.All(solid.Items, i => Assert.Equal(1, i.Maximum, 9));
+        Assert.All(solid.Items, i => Assert.Equal(1, i.CrowdingDistance, 9));
     }
 
     [Fact]

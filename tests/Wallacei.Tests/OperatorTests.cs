@@ -175,9 +175,9 @@ public class OperatorTests
         Assert.InRange(wins, 260, 340);
 
         worse.Rank = 0;
-        worse.Maximum = 1;
+        worse.CrowdingDistance = 1;
         better.Rank = 0;
-        better.Maximum = 2;
+        better.CrowdingDistance = 2;
         var crowded = ConstraintFactory.Create(StringTable.Get(6393), null);
         Assert.InRange(Enumerable.Range(0, 400).Count(i => crowded.Operate(pair) == better), 260, 340);
         better.Rank = 1;

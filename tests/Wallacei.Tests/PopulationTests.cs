@@ -69,7 +69,7 @@ public class PopulationTests
 
         RecordList front = splitter.GetFront(0);
         new RankingSorter().Sort(front, 2);
-        var distances = front.Items.ToDictionary(i => i.ToString(), i => i.Maximum);
+        var distances = front.Items.ToDictionary(i => i.ToString(), i => i.CrowdingDistance);
         Assert.Equal(double.PositiveInfinity, distances["1 6 "]);
         Assert.Equal(double.PositiveInfinity, distances["6 1 "]);
         Assert.Equal(1.4, distances["2 3 "], 9);
@@ -86,9 +86,9 @@ public class PopulationTests
         var dominance = new CrowdingDistanceComparer2();
         var feasible = Point(5, 5);
         var infeasible = Point(1, 1);
-        infeasible.Crowding = -2;
+        infeasible.ConstraintViolation = -2;
         var worse = Point(0, 0);
-        worse.Crowding = -3;
+        worse.ConstraintViolation = -3;
         Assert.Equal(-1, dominance.Compare(feasible, infeasible));
         Assert.Equal(1, dominance.Compare(infeasible, feasible));
         Assert.Equal(-1, dominance.Compare(infeasible, worse));

@@ -33,8 +33,8 @@ public class ProblemTests
         Assert.Equal(1 - Math.Exp(-4), fonseca.Values[1], 9);
         var infeasible = At(new ExpressionProblem(StringTable.Get(7035)), 0.5, 1);
         Assert.Equal(new[] { 0.5, 4 }, infeasible.Values);
-        Assert.Equal(0.5, infeasible.Crowding, 9);
-        Assert.Equal(0, At(new ExpressionProblem(StringTable.Get(7035)), 1, 1).Crowding);
+        Assert.Equal(0.5, infeasible.ConstraintViolation, 9);
+        Assert.Equal(0, At(new ExpressionProblem(StringTable.Get(7035)), 1, 1).ConstraintViolation);
 
         var tours = new ExternalProblem(StringTable.Get(7063), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, StringTable.Get(7139)),
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, StringTable.Get(7167)));

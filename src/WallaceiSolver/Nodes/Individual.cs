@@ -16,11 +16,11 @@ public class Individual
     private double fitness;
     private bool flagged;
     private int rank;
-    private double crowding;
+    private double constraintViolation;
     private int index;
     private int front;
     private double minimum;
-    private double maximum;
+    private double crowdingDistance;
     private double distance;
 
     public GH_Structure<IGH_Goo> Output
@@ -77,10 +77,10 @@ public class Individual
         set { rank = value; }
     }
 
-    public double Crowding
+    public double ConstraintViolation
     {
-        get { return crowding; }
-        set { crowding = value; }
+        get { return constraintViolation; }
+        set { constraintViolation = value; }
     }
 
     public int Index
@@ -101,10 +101,10 @@ public class Individual
         set { minimum = value; }
     }
 
-    public double Maximum
+    public double CrowdingDistance
     {
-        get { return maximum; }
-        set { maximum = value; }
+        get { return crowdingDistance; }
+        set { crowdingDistance = value; }
     }
 
     public double Distance
@@ -117,7 +117,7 @@ public class Individual
     {
         Descriptor = null;
         flagged = false;
-        Crowding = 0d;
+        ConstraintViolation = 0d;
         Index = 0;
         Factory = null;
         Genes = null;
@@ -138,7 +138,7 @@ public class Individual
         Values = new double[valueCount];
         Fitness = 0d;
         Minimum = 0d;
-        Maximum = 0d;
+        CrowdingDistance = 0d;
         Distance = double.PositiveInfinity;
         Genes = Factory.CreateValues();
     }
@@ -151,7 +151,7 @@ public class Individual
         Values = new double[valueCount];
         Fitness = 0d;
         Minimum = 0d;
-        Maximum = 0d;
+        CrowdingDistance = 0d;
         Distance = double.PositiveInfinity;
         Genes = genes;
     }
@@ -167,10 +167,10 @@ public class Individual
             Values[i] = other.Values[i];
         }
         Genes = Factory.CloneAll(other.Genes);
-        Crowding = other.Crowding;
+        ConstraintViolation = other.ConstraintViolation;
         Index = other.Index;
         Distance = other.Distance;
-        Maximum = other.Maximum;
+        CrowdingDistance = other.CrowdingDistance;
         Minimum = other.Minimum;
         Fitness = other.Fitness;
         flagged = other.flagged;

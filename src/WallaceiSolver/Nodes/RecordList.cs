@@ -262,7 +262,7 @@ public class RecordList
             {
                 foreach (Individual lyr in this.Items)
                 {
-                    if (lyr.Crowding == 0)
+                    if (lyr.ConstraintViolation == 0)
                     {
                         sw.WriteLine(lyr.ToString());
                     }
@@ -289,7 +289,7 @@ public class RecordList
                 {
                     foreach (Individual lyr in Items)
                     {
-                        double tmp = lyr.Crowding;
+                        double tmp = lyr.ConstraintViolation;
                         if (tmp == 0)
                         {
                             for (int i = 0; i < noOfTracks; i++)

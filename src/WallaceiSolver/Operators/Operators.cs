@@ -230,7 +230,7 @@ public class BinaryTournament : Objective
 }
 
 /// <summary>
-/// Binary tournament by rank, then by crowding distance (Individual.Maximum, larger wins),
+/// Binary tournament by rank, then by crowding distance (Individual.CrowdingDistance, larger wins),
 /// then at random.
 /// </summary>
 public class RankCrowdingTournament : Objective
@@ -248,9 +248,9 @@ public class RankCrowdingTournament : Objective
         {
             return a.Rank < b.Rank ? a : b;
         }
-        if (a.Maximum != b.Maximum)
+        if (a.CrowdingDistance != b.CrowdingDistance)
         {
-            return a.Maximum > b.Maximum ? a : b;
+            return a.CrowdingDistance > b.CrowdingDistance ? a : b;
         }
         return RandomUtil.NextDouble() < 0.5 ? a : b;
     }

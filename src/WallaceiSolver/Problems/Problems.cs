@@ -138,7 +138,7 @@ public class StringProblem : ProblemBase
 
 /// <summary>
 /// The constrained problem ConstrEx: f1 = x1, f2 = (1 + x2) / x1, with x2 + 9 x1 &gt;= 6 and
-/// 9 x1 - x2 &gt;= 1; x1 in [0.1, 1], x2 in [0, 5]. The violation goes to Individual.Crowding.
+/// 9 x1 - x2 &gt;= 1; x1 in [0.1, 1], x2 in [0, 5]. The violation goes to Individual.ConstraintViolation.
 /// </summary>
 public class ExpressionProblem : ProblemBase
 {
@@ -161,7 +161,7 @@ public class ExpressionProblem : ProblemBase
         double[] x = Read(individual);
         double first = x[1] + 9.0 * x[0] - 6.0;
         double second = -x[1] + 9.0 * x[0] - 1.0;
-        individual.Crowding = Math.Max(0.0, -first) + Math.Max(0.0, -second);
+        individual.ConstraintViolation = Math.Max(0.0, -first) + Math.Max(0.0, -second);
     }
 }
 
