@@ -11,8 +11,8 @@ public class SwarmOptimiser : OptimizerBase
   private RecordList swarm;
   private Individual[] bestPositions;
   private double[][] speed;
-  private IComparer<Individual> crowdingComparer;
   private IComparer<Individual> dominanceComparer;
+  private IComparer<Individual> crowdingComparer;
   private RankingSorter sorter;
   private Objective mutation;
   private Experiment experiment;
@@ -68,8 +68,8 @@ public class SwarmOptimiser : OptimizerBase
     this.swarm = new RecordList(this.swarmSize);
     this.bestPositions = new Individual[this.swarmSize];
     this.Archive = CreateArchive(this.archiveSize, base.Descriptor.ObjectiveCount);
-    this.crowdingComparer = new CrowdingDistanceComparer2();
-    this.dominanceComparer = new DominanceComparer();
+    this.dominanceComparer = new CrowdingDistanceComparer2();
+    this.crowdingComparer = new DominanceComparer();
     this.sorter = new RankingSorter();
     this.speed = new double[this.swarmSize][];
     for (int i = 0; i < this.swarmSize; i++)
@@ -138,7 +138,7 @@ public class SwarmOptimiser : OptimizerBase
       int pos2 = RandomUtil.NextInt(0, this.Archive.GetCount() - 1);
       Individual one = this.Archive.GetAt(pos1);
       Individual two = this.Archive.GetAt(pos2);
-      if (this.dominanceComparer.Compare(one, two) < 1)
+      if (this.crowdingComparer.Compare(one, two) < 1)
       {
         bestGlobal = new GeneValueReader(one);
       }
@@ -245,7 +245,7 @@ public class SwarmOptimiser : OptimizerBase
       }
       for (int i = 0; i < this.swarm.GetCount(); i++)
       {
-        if (this.crowdingComparer.Compare(this.swarm.GetAt(i), this.bestPositions[i]) != 1)
+        if (this.dominanceComparer.Compare(this.swarm.GetAt(i), this.bestPositions[i]) != 1)
         {
           Individual particle = new Individual(this.swarm.GetAt(i));
           this.bestPositions[i] = particle;
