@@ -60,10 +60,10 @@ public class BinaryCrossoverOperator : Objective
           } else {
             int slice, temp;
             for(int i = RandomUtil.NextInt(0, p1.GetGeneCount() - 1); i < p1.GetGeneCount(); i++){
-              slice = ((IntegerGene)p1.Genes[i]).Value2;
-              temp = ((IntegerGene)p2.Genes[i]).Value2;
-              ((IntegerGene)offSprings[0].Genes[i]).Value2 = temp;
-              ((IntegerGene)offSprings[1].Genes[i]).Value2 = slice;
+              slice = ((IntegerGene)p1.Genes[i]).Value;
+              temp = ((IntegerGene)p2.Genes[i]).Value;
+              ((IntegerGene)offSprings[0].Genes[i]).Value = temp;
+              ((IntegerGene)offSprings[1].Genes[i]).Value = slice;
             }
         }
       }

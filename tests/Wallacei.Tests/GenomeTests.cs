@@ -53,7 +53,7 @@ public class GenomeTests
 
         var integers = new Individual(new TestProblem(3, 2, -3, 5, d => new IntegerGeneFactory(d)));
         var integerCopy = (IntegerGene)new Individual(integers).Genes[1];
-        Assert.Equal(((IntegerGene)integers.Genes[1]).Value2, integerCopy.Value2);
+        Assert.Equal(((IntegerGene)integers.Genes[1]).Value, integerCopy.Value);
         Assert.Equal(-3, integerCopy.Minimum);
         Assert.Equal(5, integerCopy.Maximum);
 

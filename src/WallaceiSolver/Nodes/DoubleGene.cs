@@ -13,7 +13,7 @@ public class DoubleGene : Value
     /// <summary>
     /// Access the Decoded value of the gene.
     /// </summary>
-    public double Value3
+    public double Value
     {
         get { return DecodedValue; }
         set { DecodedValue = value; }
@@ -40,21 +40,21 @@ public class DoubleGene : Value
     {
         Minimum = LowerRange;
         Maximum = UpperRange;
-        Value3 = RandomUtil.NextDouble() * (UpperRange - LowerRange) + LowerRange;
+        Value = RandomUtil.NextDouble() * (UpperRange - LowerRange) + LowerRange;
     }
 
     public DoubleGene(double LowerRange, double UpperRange, double value)
     {
         Minimum = LowerRange;
         Maximum = UpperRange;
-        Value3 = value;
+        Value = value;
     }
 
     public DoubleGene(Value copyGene)
     {
         this.Minimum = ((DoubleGene)copyGene).Minimum;
         this.Maximum = ((DoubleGene)copyGene).Maximum;
-        this.Value3 = ((DoubleGene)copyGene).Value3;
+        this.Value = ((DoubleGene)copyGene).Value;
     }
     public override Value Copy()
     {
@@ -71,6 +71,6 @@ public class DoubleGene : Value
 
     public override string ToString()
     {
-        return Value3.ToString();
+        return Value.ToString();
     }
 }

@@ -15,7 +15,7 @@ public class IntegerGene : Value
     /// <summary>
     /// Access the Decoded value of the gene.
     /// </summary>
-    public int Value2
+    public int Value
     {
         get { return DecodedValue; }
         set { DecodedValue = value; }
@@ -25,19 +25,19 @@ public class IntegerGene : Value
     {
         Minimum = int.MinValue;
         Maximum = int.MaxValue;
-        Value2 = 0;
+        Value = 0;
     }
 
     public IntegerGene(int LowerRange, int UpperRange)
     {
         Minimum = LowerRange;
         Maximum = UpperRange;
-        Value2 = RandomUtil.NextInt(LowerRange, UpperRange);
+        Value = RandomUtil.NextInt(LowerRange, UpperRange);
     }
 
     public IntegerGene(int value, int LowerRange, int UpperRange)
     {
-        Value2 = value;
+        Value = value;
         Minimum = LowerRange;
         Maximum = UpperRange;
     }
@@ -46,7 +46,7 @@ public class IntegerGene : Value
     {
         this.Minimum = ((IntegerGene)copyGene).Minimum;
         this.Maximum = ((IntegerGene)copyGene).Maximum;
-        this.Value2 = ((IntegerGene)copyGene).Value2;
+        this.Value = ((IntegerGene)copyGene).Value;
     }
 
     public override Value Copy()
@@ -64,6 +64,6 @@ public class IntegerGene : Value
 
     public override string ToString()
     {
-        return Value2.ToString();
+        return Value.ToString();
     }
 }

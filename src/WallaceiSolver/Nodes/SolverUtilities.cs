@@ -80,11 +80,11 @@ public class GeneValueReader
         Value gene = individual.Genes[index];
         if (gene is DoubleGene)
         {
-            return ((DoubleGene)gene).Value3;
+            return ((DoubleGene)gene).Value;
         }
         if (gene is IntegerGene)
         {
-            return ((IntegerGene)gene).Value2;
+            return ((IntegerGene)gene).Value;
         }
         return ((BinaryRealGene)gene).Value;
     }
@@ -100,11 +100,11 @@ public class GeneValueReader
         Value gene = individual.Genes[index];
         if (gene is DoubleGene)
         {
-            ((DoubleGene)gene).Value3 = value;
+            ((DoubleGene)gene).Value = value;
         }
         else if (gene is IntegerGene)
         {
-            ((IntegerGene)gene).Value2 = (int)Math.Round(value);
+            ((IntegerGene)gene).Value = (int)Math.Round(value);
         }
         else
         {
