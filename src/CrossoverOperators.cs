@@ -3,13 +3,13 @@ using System.Collections.Generic;
 
 public class BinaryCrossoverOperator : Objective
 {
-  private double? CVMATPB;
+  private double? crossoverProbability;
   public BinaryCrossoverOperator(Dictionary<string, object> configParamDict) : base(configParamDict)
   {
-    ConfigReader.ReadNullableDouble(configParamDict, StringTable.Get(3289), ref CVMATPB);
+    ConfigReader.ReadNullableDouble(configParamDict, StringTable.Get(3289), ref crossoverProbability);
   }
 
-  private Individual[] FlipUniform (double CVMATP, Individual p1, Individual p2)
+  private Individual[] CrossAtOnePoint (double probability, Individual p1, Individual p2)
   {
     Individual[] offSprings = new Individual[2];
     offSprings[0] = new Individual(p1);
@@ -17,7 +17,7 @@ public class BinaryCrossoverOperator : Objective
     
     try
     {
-      if(RandomUtil.NextDouble() < CVMATP){
+      if(RandomUtil.NextDouble() < probability){
         if( p1.Factory.GetType() == typeof(BinaryGeneFactory) || 
             p1.Factory.GetType() == typeof(BinaryRealFactory)) {
             //find random number within range
@@ -86,7 +86,7 @@ public class BinaryCrossoverOperator : Objective
       Console.WriteLine(StringTable.Get(3342) + GetType().FullName + StringTable.Get(3332));
       throw new Exception(StringTable.Get(3345) + GetType().FullName + StringTable.Get(3332));
     }
-    Individual[] output = FlipUniform(CVMATPB.Value, originalparent[0], originalparent[1]);
+    Individual[] output = CrossAtOnePoint(crossoverProbability.Value, originalparent[0], originalparent[1]);
     for (int i = 0; (i < output.Length); i++)
     {
       output[i].CrowdingDistance = 0.0;
@@ -99,13 +99,13 @@ public class BinaryCrossoverOperator : Objective
 
 public class PermutationCrossoverOperator : Objective
 {
-  private double? CVMATPA;
+  private double? crossoverProbability;
   public PermutationCrossoverOperator(Dictionary<string, object> configParamDict) : base(configParamDict)
   {
-    ConfigReader.ReadNullableDouble(configParamDict, StringTable.Get(3427), ref CVMATPA);
+    ConfigReader.ReadNullableDouble(configParamDict, StringTable.Get(3427), ref crossoverProbability);
   }
 
-  private Individual[] CrossPermutations (double CVMATP, Individual p1, Individual p2)
+  private Individual[] CrossPermutations (double probability, Individual p1, Individual p2)
   {
     Individual[] offSprings = new Individual[2];
     offSprings[0] = new Individual(p1);
@@ -115,7 +115,7 @@ public class PermutationCrossoverOperator : Objective
       Console.WriteLine(StringTable.Get(3455) + GetType().FullName + StringTable.Get(3401));
       throw new Exception(StringTable.Get(3455) + GetType().FullName + StringTable.Get(3401));
     }
-    if(RandomUtil.NextDouble() < CVMATP){
+    if(RandomUtil.NextDouble() < probability){
       int length = ((PermutationGene)p1.Genes[0]).Length;
       int[] values1 = ((PermutationGene)p1.Genes[0]).Values;
       int[] values2 = ((PermutationGene)p2.Genes[0]).Values;
