@@ -5,23 +5,23 @@ public class BasicSolveBenchmark
 {
     public static void RunBasicSolve(string[] args)
     {
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(4362) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(4362) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(4362) });
-            new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(4362) });
+            new Experiment(problem, args[1]);
         }
         else
         {
-            ds = new WaveletFilterTail(StringTable.Get(4362));
+            problem = new WaveletFilterTail(StringTable.Get(4362));
         }
 
-        SolverRunner environment = new SolverRunner(ds);
+        SolverRunner environment = new SolverRunner(problem);
         environment.SetParameter(StringTable.Get(4365), 300);
         environment.SetParameter(StringTable.Get(4382), 150000);
         environment.SetParameter(StringTable.Get(4463), StringTable.Get(4473));
@@ -33,14 +33,14 @@ public class BasicSolveBenchmark
         Dictionary<string, object> args1 = new Dictionary<string, object>();
         args1.Add(StringTable.Get(4437), 1d);
         args1.Add(StringTable.Get(4522), 0.5);
-        Objective crr1 = BarrierTerm.Create(StringTable.Get(4520), args1);
+        Objective crossover = BarrierTerm.Create(StringTable.Get(4520), args1);
         Dictionary<string, object> args2 = new Dictionary<string, object>();
-        args2.Add(StringTable.Get(4489), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(4489), 1d / problem.GeneCount);
         args2.Add(StringTable.Get(4485), 20d);
-        Objective irr1 = MutationFactory.Create(StringTable.Get(4587), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(4587), args2);
 
-        environment.SetObjective(StringTable.Get(4600), crr1);
-        environment.SetObjective(StringTable.Get(4598), irr1);
+        environment.SetObjective(StringTable.Get(4600), crossover);
+        environment.SetObjective(StringTable.Get(4598), mutation);
 
         long start, final;
         start = Environment.TickCount;

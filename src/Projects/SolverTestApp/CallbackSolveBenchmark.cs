@@ -5,44 +5,44 @@ public class CallbackSolveBenchmark
 {
     public static void RunCallbackSolve(string[] args)
     {
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
         Experiment experiment = null;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(6234) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(6234) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(6234) });
-            experiment = new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(6234) });
+            experiment = new Experiment(problem, args[1]);
         }
         else
         {
-            ds = new BenchmarkFunction(StringTable.Get(6234), 3);
+            problem = new BenchmarkFunction(StringTable.Get(6234), 3);
         }
 
         Evaluator evaluator = new SilentProgressSink();
-        OptimizerBase environment = new CallbackSolverRunner(ds, evaluator);
+        OptimizerBase environment = new CallbackSolverRunner(problem, evaluator);
         environment.SetParameter(StringTable.Get(6237), 100);
         environment.SetParameter(StringTable.Get(6318), 25000);
 
         Dictionary<string, object> args1 = new Dictionary<string, object>();
         args1.Add(StringTable.Get(6335), 0.9);
         args1.Add(StringTable.Get(6283), 20d);
-        Objective crr1 = BarrierTerm.Create(StringTable.Get(6297), args1);
+        Objective crossover = BarrierTerm.Create(StringTable.Get(6297), args1);
 
         Dictionary<string, object> args2 = new Dictionary<string, object>();
-        args2.Add(StringTable.Get(6335), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(6335), 1d / problem.GeneCount);
         args2.Add(StringTable.Get(6283), 20d);
-        Objective crr2 = MutationFactory.Create(StringTable.Get(6292), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(6292), args2);
 
         Dictionary<string, object> args3 = null;
-        Objective crr3 = ConstraintFactory.Create(StringTable.Get(6393), args3);
+        Objective selection = ConstraintFactory.Create(StringTable.Get(6393), args3);
 
-        environment.SetObjective(StringTable.Get(6351), crr1);
-        environment.SetObjective(StringTable.Get(6341), crr2);
-        environment.SetObjective(StringTable.Get(6364), crr3);
+        environment.SetObjective(StringTable.Get(6351), crossover);
+        environment.SetObjective(StringTable.Get(6341), mutation);
+        environment.SetObjective(StringTable.Get(6364), selection);
         environment.SetParameter(StringTable.Get(6442), experiment);
 
         long start, final;

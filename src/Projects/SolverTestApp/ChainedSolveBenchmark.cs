@@ -11,18 +11,18 @@ public class ChainedSolveBenchmark
 
         Dictionary<string, object> args1 = new Dictionary<string, object>();
         args1.Add(StringTable.Get(7125), 0.95);
-        Objective crr1 = BarrierTerm.Create(StringTable.Get(6177), args1);
+        Objective crossover = BarrierTerm.Create(StringTable.Get(6177), args1);
 
         Dictionary<string, object> args2 = new Dictionary<string, object>();
         args2.Add(StringTable.Get(7125), 0.2);
-        Objective crr2 = MutationFactory.Create(StringTable.Get(6204), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(6204), args2);
 
         Dictionary<string, object> args3 = null;
-        Objective crr3 = ConstraintFactory.Create(StringTable.Get(6159), args3);
+        Objective selection = ConstraintFactory.Create(StringTable.Get(6159), args3);
 
-        environment.SetObjective(StringTable.Get(6174), crr1);
-        environment.SetObjective(StringTable.Get(6164), crr2);
-        environment.SetObjective(StringTable.Get(6243), crr3);
+        environment.SetObjective(StringTable.Get(6174), crossover);
+        environment.SetObjective(StringTable.Get(6164), mutation);
+        environment.SetObjective(StringTable.Get(6243), selection);
         environment.SetParameter(StringTable.Get(6265), null);
 
         RecordList simulation = environment.Solve();

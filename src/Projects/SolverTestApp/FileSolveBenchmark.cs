@@ -6,28 +6,28 @@ public class FileSolveBenchmark
     public static void RunFileSolve(string[] args)
     {
         int popSize = 4;
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
-            new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
+            new Experiment(problem, args[1]);
         }
         else if (args.Length == 3)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
             popSize = Int32.Parse(args[2]);
         }
         else
         {
-            ds = new BenchmarkFunction(StringTable.Get(5667), 3);
+            problem = new BenchmarkFunction(StringTable.Get(5667), 3);
         }
 
-        ProjectSolverRunner environment = new ProjectSolverRunner(ds);
+        ProjectSolverRunner environment = new ProjectSolverRunner(problem);
         environment.SetParameter(StringTable.Get(5670), 300);
         environment.SetParameter(StringTable.Get(5687), 150000);
         environment.SetParameter(StringTable.Get(5632), popSize);
@@ -40,14 +40,14 @@ public class FileSolveBenchmark
         Dictionary<string, object> args1 = new Dictionary<string, object>();
         args1.Add(StringTable.Get(5696), 1d);
         args1.Add(StringTable.Get(5701), 0.5);
-        Objective crr1 = BarrierTerm.Create(StringTable.Get(5723), args1);
+        Objective crossover = BarrierTerm.Create(StringTable.Get(5723), args1);
         Dictionary<string, object> args2 = new Dictionary<string, object>();
-        args2.Add(StringTable.Get(5796), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(5796), 1d / problem.GeneCount);
         args2.Add(StringTable.Get(5808), 20d);
-        Objective irr1 = MutationFactory.Create(StringTable.Get(5766), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(5766), args2);
 
-        environment.SetObjective(StringTable.Get(5867), crr1);
-        environment.SetObjective(StringTable.Get(5857), irr1);
+        environment.SetObjective(StringTable.Get(5867), crossover);
+        environment.SetObjective(StringTable.Get(5857), mutation);
 
         RecordList simulation = environment.Solve();
 

@@ -5,33 +5,33 @@ public class LimitedSolveBenchmark
 {
     public static void RunLimitedSolve(string[] args)
     {
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5872) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5872) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5872) });
-            new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5872) });
+            new Experiment(problem, args[1]);
         }
         else
         {
-            ds = new BenchmarkFunction(StringTable.Get(5835), 3);
+            problem = new BenchmarkFunction(StringTable.Get(5835), 3);
         }
 
-        DirectSolverRunner environment = new DirectSolverRunner(ds);
+        DirectSolverRunner environment = new DirectSolverRunner(problem);
         environment.SetParameter(StringTable.Get(5825), 100);
         environment.SetParameter(StringTable.Get(5853), 5);
         environment.SetParameter(StringTable.Get(5930), 25000);
 
         Dictionary<string, object> args2 = new Dictionary<string, object>();
-        args2.Add(StringTable.Get(5947), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(5947), 1d / problem.GeneCount);
         args2.Add(StringTable.Get(5943), 20d);
-        Objective irr1 = MutationFactory.Create(StringTable.Get(5893), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(5893), args2);
 
-        environment.SetObjective(StringTable.Get(5994), irr1);
+        environment.SetObjective(StringTable.Get(5994), mutation);
 
         long start, final;
         start = Environment.TickCount;

@@ -5,30 +5,30 @@ public class MultiObjectiveBenchmark
 {
     public static void RunMultiObjective(string[] args)
     {
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
         Experiment experiment = null;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(7035) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(7035) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(7035) });
-            experiment = new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(7035) });
+            experiment = new Experiment(problem, args[1]);
         }
         else
         {
-            ds = new ExpressionProblem(StringTable.Get(7035));
+            problem = new ExpressionProblem(StringTable.Get(7035));
         }
 
-        MultiObjectiveRunner environment = new MultiObjectiveRunner(ds);
+        MultiObjectiveRunner environment = new MultiObjectiveRunner(problem);
         environment.SetParameter(StringTable.Get(7038), 100);
         environment.SetParameter(StringTable.Get(6991), 150000);
 
         Dictionary<string, object> args1 = null;
-        Objective crr1 = ConstraintFactory.Create(StringTable.Get(7000), args1);
-        environment.SetObjective(StringTable.Get(7086), crr1);
+        Objective selection = ConstraintFactory.Create(StringTable.Get(7000), args1);
+        environment.SetObjective(StringTable.Get(7086), selection);
         environment.SetParameter(StringTable.Get(7076), experiment);
 
         IBoundSpec[] bounds = new IBoundSpec[3];
@@ -36,7 +36,7 @@ public class MultiObjectiveBenchmark
         double deviation = 0.5;
         bounds[0] = new ScaledBound(constant, deviation);
         bounds[1] = new FixedBound(1d, 20d);
-        bounds[2] = new ReciprocalBound(1d / ds.GeneCount, 20d);
+        bounds[2] = new ReciprocalBound(1d / problem.GeneCount, 20d);
         environment.SetParameter(StringTable.Get(7089), bounds);
 
         long start, final;

@@ -5,34 +5,34 @@ public class PopulationSolveBenchmark
 {
     public static void RunPopulationSolve(string[] args)
     {
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5959) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5959) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5959) });
-            new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5959) });
+            new Experiment(problem, args[1]);
         }
         else
         {
-            ds = new BenchmarkFunction(StringTable.Get(5959), 3);
+            problem = new BenchmarkFunction(StringTable.Get(5959), 3);
         }
 
         Evaluator evaluator = new SilentProgressSink();
-        SwarmOptimiser environment = new SwarmOptimiser(ds, evaluator);
+        SwarmOptimiser environment = new SwarmOptimiser(problem, evaluator);
         environment.SetParameter(StringTable.Get(5978), 100);
         environment.SetParameter(StringTable.Get(5968), 100);
         environment.SetParameter(StringTable.Get(6060), 250);
 
         Dictionary<string, object> args2 = new Dictionary<string, object>();
-        args2.Add(StringTable.Get(6078), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(6078), 1d / problem.GeneCount);
         args2.Add(StringTable.Get(6026), 20d);
-        Objective irr1 = MutationFactory.Create(StringTable.Get(6040), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(6040), args2);
 
-        environment.SetObjective(StringTable.Get(6125), irr1);
+        environment.SetObjective(StringTable.Get(6125), mutation);
 
         long start, final;
         start = Environment.TickCount;

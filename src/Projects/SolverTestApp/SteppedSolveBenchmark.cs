@@ -5,33 +5,33 @@ public class SteppedSolveBenchmark
 {
     public static void RunSteppedSolve(string[] args)
     {
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5213) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5213) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5213) });
-            new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5213) });
+            new Experiment(problem, args[1]);
         }
         else
         {
-            ds = new StringProblem(StringTable.Get(5213));
+            problem = new StringProblem(StringTable.Get(5213));
         }
 
-        SteppedSolverRunner environment = new SteppedSolverRunner(ds);
+        SteppedSolverRunner environment = new SteppedSolverRunner(problem);
         environment.SetParameter(StringTable.Get(5200), 100);
         environment.SetParameter(StringTable.Get(5294), 100);
         environment.SetParameter(StringTable.Get(5306), 250);
 
         Dictionary<string, object> args2 = new Dictionary<string, object>();
-        args2.Add(StringTable.Get(5300), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(5300), 1d / problem.GeneCount);
         args2.Add(StringTable.Get(5248), 20d);
-        Objective irr1 = MutationFactory.Create(StringTable.Get(5270), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(5270), args2);
 
-        environment.SetObjective(StringTable.Get(5371), irr1);
+        environment.SetObjective(StringTable.Get(5371), mutation);
 
         long start, final;
         start = Environment.TickCount;

@@ -5,33 +5,33 @@ public class ThresholdSolveBenchmark
 {
     public static void RunThresholdSolve(string[] args)
     {
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(6106) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(6106) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(6106) });
-            new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(6106) });
+            new Experiment(problem, args[1]);
         }
         else
         {
-            ds = new StringProblem(StringTable.Get(6106));
+            problem = new StringProblem(StringTable.Get(6106));
         }
 
-        ThresholdSolverRunner environment = new ThresholdSolverRunner(ds);
+        ThresholdSolverRunner environment = new ThresholdSolverRunner(problem);
         environment.SetParameter(StringTable.Get(6109), 100);
         environment.SetParameter(StringTable.Get(5163), 100);
         environment.SetParameter(StringTable.Get(5159), 250);
 
         Dictionary<string, object> args2 = new Dictionary<string, object>();
-        args2.Add(StringTable.Get(5169), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(5169), 1d / problem.GeneCount);
         args2.Add(StringTable.Get(5133), 20d);
-        Objective irr1 = MutationFactory.Create(StringTable.Get(5139), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(5139), args2);
 
-        environment.SetObjective(StringTable.Get(5216), irr1);
+        environment.SetObjective(StringTable.Get(5216), mutation);
 
         long start, final;
         start = Environment.TickCount;

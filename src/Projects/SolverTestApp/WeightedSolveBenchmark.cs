@@ -5,24 +5,24 @@ public class WeightedSolveBenchmark
 {
     public static void RunWeightedSolve(string[] args)
     {
-        GenomeDescriptor ds;
+        GenomeDescriptor problem;
         Experiment experiment = null;
 
         if (args.Length == 1)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5328) });
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5328) });
         }
         else if (args.Length == 2)
         {
-            ds = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5328) });
-            experiment = new Experiment(ds, args[1]);
+            problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5328) });
+            experiment = new Experiment(problem, args[1]);
         }
         else
         {
-            ds = new BenchmarkFunction(StringTable.Get(5328), 3);
+            problem = new BenchmarkFunction(StringTable.Get(5328), 3);
         }
 
-        OptimizerBase environment = new StandardEvolution(ds);
+        OptimizerBase environment = new StandardEvolution(problem);
         environment.SetParameter(StringTable.Get(5419), 100);
         environment.SetParameter(StringTable.Get(5412), 25000);
         environment.SetParameter(StringTable.Get(5429), 10d);
@@ -30,19 +30,19 @@ public class WeightedSolveBenchmark
         Dictionary<string, object> args1 = new Dictionary<string, object>();
         args1.Add(StringTable.Get(5390), 0.9);
         args1.Add(StringTable.Get(5402), 20d);
-        Objective crr1 = BarrierTerm.Create(StringTable.Get(5480), args1);
+        Objective crossover = BarrierTerm.Create(StringTable.Get(5480), args1);
 
         Dictionary<string, object> args2 = new Dictionary<string, object>();
-        args2.Add(StringTable.Get(5390), 1d / ds.GeneCount);
+        args2.Add(StringTable.Get(5390), 1d / problem.GeneCount);
         args2.Add(StringTable.Get(5402), 20d);
-        Objective crr2 = MutationFactory.Create(StringTable.Get(5499), args2);
+        Objective mutation = MutationFactory.Create(StringTable.Get(5499), args2);
 
         Dictionary<string, object> args3 = null;
-        Objective crr3 = ConstraintFactory.Create(StringTable.Get(5448), args3);
+        Objective selection = ConstraintFactory.Create(StringTable.Get(5448), args3);
 
-        environment.SetObjective(StringTable.Get(5464), crr1);
-        environment.SetObjective(StringTable.Get(5462), crr2);
-        environment.SetObjective(StringTable.Get(5549), crr3);
+        environment.SetObjective(StringTable.Get(5464), crossover);
+        environment.SetObjective(StringTable.Get(5462), mutation);
+        environment.SetObjective(StringTable.Get(5549), selection);
 
         environment.SetParameter(StringTable.Get(5563), experiment);
 
