@@ -18,10 +18,10 @@ public class RecordList
         MaxCount = 0;
     }
 
-    public RecordList(int noOfTracks)
+    public RecordList(int maxCount)
     {
         this.Items = new List<Individual>();
-        this.MaxCount = noOfTracks;
+        this.MaxCount = maxCount;
     }
     public virtual bool TryAdd(Individual layer)
     {
@@ -70,41 +70,41 @@ public class RecordList
 
     public int FindMinIndex(IComparer<Individual> cmp)
     {
-        int he = -1;
+        int index = -1;
 
         if (Items != null)
         {
             if (Items.Count != 0)
             {
-                int he2 = 0;
+                int minIndex = 0;
 
-                Individual tmp = Items.ElementAt(0);
+                Individual min = Items.ElementAt(0);
 
                 for (int i = 1; i < Items.Count; i++)
                 {
-                    Individual final = Items.ElementAt(i);
+                    Individual candidate = Items.ElementAt(i);
 
-                    if (cmp.Compare(tmp, final) == 1)
+                    if (cmp.Compare(min, candidate) == 1)
                     {
-                        he2 = i;
+                        minIndex = i;
 
-                        tmp = final;
+                        min = candidate;
                     }
                 }
 
-                return he2;
+                return minIndex;
             }
         }
 
-        return he;
+        return index;
     }
 
     public Individual FindMin(IComparer<Individual> cmp)
     {
-        int he = FindMinIndex(cmp);
-        if (he >= 0)
+        int index = FindMinIndex(cmp);
+        if (index >= 0)
         {
-            return Items.ElementAt(he);
+            return Items.ElementAt(index);
         }
 
         else
@@ -115,41 +115,41 @@ public class RecordList
 
     public int FindMaxIndex(IComparer<Individual> cmp)
     {
-        int he = -1;
+        int index = -1;
 
         if (Items != null)
         {
             if (Items.Count != 0)
             {
-                int he2 = 0;
+                int maxIndex = 0;
 
-                Individual temp = Items.ElementAt(0);
+                Individual max = Items.ElementAt(0);
 
                 for (int i = 1; i < Items.Count; i++)
                 {
-                    Individual val = Items.ElementAt(i);
+                    Individual candidate = Items.ElementAt(i);
 
-                    if (cmp.Compare(temp, val) == -1)
+                    if (cmp.Compare(max, candidate) == -1)
                     {
-                        he2 = i;
+                        maxIndex = i;
 
-                        temp = val;
+                        max = candidate;
                     }
                 }
 
-                return he2;
+                return maxIndex;
             }
         }
 
-        return he;
+        return index;
     }
 
     public Individual FindMax(IComparer<Individual> cmp)
     {
-        int he = FindMaxIndex(cmp);
-        if (he >= 0)
+        int index = FindMaxIndex(cmp);
+        if (index >= 0)
         {
-            return Items.ElementAt(he);
+            return Items.ElementAt(index);
         }
 
         else
@@ -254,7 +254,7 @@ public class RecordList
         }
     }
 
-    public void SaveNonZeroRows(string fn)
+    public void SaveFeasibleToFile(string fn)
     {
         try
         {
@@ -277,7 +277,7 @@ public class RecordList
         }
     }
 
-    public void SaveNonZeroValues(string fn)
+    public void SaveFeasibleGenes(string fn)
     {
         try
         {
