@@ -5,7 +5,7 @@ public class FileSolveBenchmark
 {
     public static void RunFileSolve(string[] args)
     {
-        int popSize = 4;
+        int threadCount = 4;
         GenomeDescriptor problem;
 
         if (args.Length == 1)
@@ -20,7 +20,7 @@ public class FileSolveBenchmark
         else if (args.Length == 3)
         {
             problem = ProblemLoader.Load(args[0], new object[] { StringTable.Get(5667) });
-            popSize = Int32.Parse(args[2]);
+            threadCount = Int32.Parse(args[2]);
         }
         else
         {
@@ -30,7 +30,7 @@ public class FileSolveBenchmark
         ProjectSolverRunner environment = new ProjectSolverRunner(problem);
         environment.SetParameter(StringTable.Get(5670), 300);
         environment.SetParameter(StringTable.Get(5687), 150000);
-        environment.SetParameter(StringTable.Get(5632), popSize);
+        environment.SetParameter(StringTable.Get(5632), threadCount);
         environment.SetParameter(StringTable.Get(5648), StringTable.Get(5730));
         environment.SetParameter(StringTable.Get(5707), 20);
         environment.SetParameter(StringTable.Get(5705), 0.9);
