@@ -67,16 +67,16 @@ public class BoundedArchive : ArchiveBase
             // 1 -- our new point is bad
             // -1 -- it's the better one, so history point can be removed
             // 0 -- the points don't dominate one another
-            int rez = comp1.Compare(piece, val);
-            if (rez == (int)1) return false;
-            if (rez == (int)-1)
+            int flag = comp1.Compare(piece, val);
+            if (flag == 1) return false;
+            if (flag == -1)
             {
                 this.Items.RemoveAt(i);
                 i--;
                 continue;
             }
-            int rez1 = comp2.Compare(val, piece);
-            if (rez1 == 0) return false;
+            int order = comp2.Compare(val, piece);
+            if (order == 0) return false;
         }
         this.Items.Add(piece);
         if (this.GetCount() > sizeL)
