@@ -3,14 +3,14 @@ using System;
 /// <summary>
 /// Base of the WFG test problems (the WaveletFilter* classes): RoomLocationP1 position-related
 /// and l distance-related variables, variable i in [0, 2 (i + 1)], RoomClusterLength objectives.
-/// Taro_FittingConstant is the distance scale D, factor the objective scales S, Subcurve_factor
+/// distanceScale is the distance scale D, factor the objective scales S, Subcurve_factor
 /// the degeneracy constants A.
 /// </summary>
 public abstract class WaveletBase : ProblemBase
 {
     protected int RoomLocationP1;
     protected int RoomClusterLength;
-    protected float Taro_FittingConstant = 1f;
+    protected float distanceScale = 1f;
     protected int[] factor;
     protected int[] Subcurve_factor;
 
@@ -65,7 +65,7 @@ public abstract class WaveletBase : ProblemBase
     /// <summary>
     /// The real values of the genes as floats.
     /// </summary>
-    public float[] Straighten_Curve(Value[] genes)
+    public float[] GeneValues(Value[] genes)
     {
         Individual holder = new Individual();
         holder.Genes = genes;

@@ -90,14 +90,14 @@ public class WaveletFilterPrefix : WaveletBase {
 
         for (int i = 1; i < RoomClusterLength + 1; i++)
         {
-            _x2_[i - 1] = Taro_FittingConstant * xs[RoomClusterLength - 1] + factor[i - 1] * SignalStats.SmoothFit(xs, i);
+            _x2_[i - 1] = distanceScale * xs[RoomClusterLength - 1] + factor[i - 1] * SignalStats.SmoothFit(xs, i);
         }
         return _x2_;
     }
     
     public override void TransformBlock(Individual individual)
     {
-        var genes = Straighten_Curve(individual.Genes);
+        var genes = GeneValues(individual.Genes);
         float[] values = Transform(genes);
         for (int k = 0; k < values.Length; k++)
         {

@@ -86,14 +86,14 @@ public class WaveletFilterSparse : WaveletBase {
         float[] xs = XN(_x1_);
         for (int i = 1; i < RoomClusterLength + 1; i++)
         {
-            _x2_[i - 1] = Taro_FittingConstant * xs[RoomClusterLength - 1] + factor[i - 1] * SignalStats.LinearFit(xs, i);
+            _x2_[i - 1] = distanceScale * xs[RoomClusterLength - 1] + factor[i - 1] * SignalStats.LinearFit(xs, i);
         }
         return _x2_;
     }
     
     public override void TransformBlock(Individual individual)
     {
-        float[] genes = Straighten_Curve(individual.Genes);
+        float[] genes = GeneValues(individual.Genes);
         float[] values = Transform(genes);
         for (int k = 0; k < values.Length; k++)
         {
