@@ -77,20 +77,20 @@ public class ShapleyCalculator
     /// <returns>Coordinate of the worst point of combined fitnesses</returns>
     public double[] ColumnMaxima(double[][] workPart, int yDim)
     {
-        double[] vRez = new double[yDim];
+        double[] maxima = new double[yDim];
         for (int i = 0; i < yDim; i++)
-            vRez[i] = Double.NegativeInfinity;
+            maxima[i] = Double.NegativeInfinity;
 
         for (int iRow = 0; iRow < workPart.Length; iRow++)
         {
             for (int j = 0; j < workPart[iRow].Length; j++)
             {
-                if (workPart[iRow][j] > vRez[j])
-                    vRez[j] = workPart[iRow][j];
+                if (workPart[iRow][j] > maxima[j])
+                    maxima[j] = workPart[iRow][j];
             }
         }
 
-        return vRez;
+        return maxima;
     }
 
 
@@ -102,20 +102,20 @@ public class ShapleyCalculator
     /// <returns>Coordinate of the best point of combined fitnesses</returns>
     public double[] ColumnMinima(double[][] workPart, int yDim)
     {
-        double[] vRez = new double[yDim];
+        double[] minima = new double[yDim];
         for (int i = 0; i < yDim; i++)
-            vRez[i] = Double.MaxValue;
+            minima[i] = Double.MaxValue;
 
         for (int iRow = 0; iRow < workPart.Length; iRow++)
         {            
             for (int j = 0; j < workPart[iRow].Length; j++)
             {
-                if (workPart[iRow][j] < vRez[j])
-                    vRez[j] = workPart[iRow][j];
+                if (workPart[iRow][j] < minima[j])
+                    minima[j] = workPart[iRow][j];
             }
         }
 
-        return vRez;
+        return minima;
     }
 
 
