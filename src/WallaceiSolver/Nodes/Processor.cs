@@ -13,12 +13,11 @@ public abstract class Processor
 
     public virtual Value[] CloneAll(Value[] parents)
     {
-        Value[] childMutSpc = new Value[parents.Length];
+        Value[] copies = new Value[parents.Length];
         for (int i = 0; i < parents.Length; i++)
         {
-            Value childSpc = parents[i].Copy();
-            childMutSpc[i] = childSpc;
+            copies[i] = parents[i].Copy();
         }
-        return childMutSpc;
+        return copies;
     }
 }//end of Processor
