@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class AnalysisResult
 {
     public IDictionary<string, IDictionary<string, IDictionary<string, List<double>>>> RawData { get; set; }
-    public IDictionary<string, IDictionary<string, IDictionary<string, SummaryStatistics>>> RankTests { get; set; }
+    public IDictionary<string, IDictionary<string, IDictionary<string, SummaryStatistics>>> Summaries { get; set; }
     public IDictionary<string, IDictionary<string, IDictionary<string, BoxplotStatistics>>> Boxplots { get; set; }
     public string OutputPath { get; set; }
     public long ElapsedMilliseconds { get; set; }

@@ -67,7 +67,7 @@ public class AnalysisRunner
         if (this.WriteFiles)
         {
             analysisResult.OutputPath = System.IO.Path.Combine(this.OutputDirectory, this.Name + "_BootstrapData.csv");
-            analysisResult.RankTests = new NimbusProcessDataGenerator(this, analysisResult.OutputPath, analysisResult.RawData).GenerateData();
+            analysisResult.Summaries = new NimbusProcessDataGenerator(this, analysisResult.OutputPath, analysisResult.RawData).GenerateData();
         }
 
 

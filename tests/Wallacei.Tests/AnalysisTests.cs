@@ -45,7 +45,7 @@ public class AnalysisTests
         Assert.Contains(series.Values.SelectMany(v => v), v => v > 0);
         var boxplot = result.Boxplots["G2"]["Kursawe"]["random"];
         Assert.InRange(boxplot.Median, boxplot.LowerQuartile, boxplot.UpperQuartile);
-        var summary = result.RankTests["G2"]["Kursawe"]["random"];
+        var summary = result.Summaries["G2"]["Kursawe"]["random"];
         Assert.Equal(3, summary.Weight);
         Assert.Equal(series["random"].Average(), summary.Average, 12);
         Assert.Equal(series["random"].Max(), summary.Maximum);
