@@ -25,10 +25,7 @@ public class RecordList
     }
     public virtual bool TryAdd(Individual layer)
     {
-        int x = this.Items.Count;
-        int y = this.MaxCount;
-
-        if (x >= y)
+        if (this.Items.Count >= this.MaxCount)
         {
             return false;
         }
@@ -386,8 +383,7 @@ public class RecordList
                     dbls[i][j] = Items[i].Values[j];
                 }
             }
-            double[][] T = dbls;
-            return T;
+            return dbls;
         }
     }
 
