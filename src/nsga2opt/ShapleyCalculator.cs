@@ -38,8 +38,7 @@ public class ShapleyCalculator
                     double[] iVals = new double[parts.Length];
                     foreach (string part in parts)
                     {
-                        double jTemp = ConfigReader.ParseDouble(part);
-                        iVals[i] = jTemp;
+                        iVals[i] = ConfigReader.ParseDouble(part);
                         i++;
                     }
                     vals.Add(iVals);
@@ -241,8 +240,7 @@ public class ShapleyCalculator
                     Individual iVals = new Individual(parts.Length);
                     foreach (string part in parts)
                     {
-                        double jTemp = ConfigReader.ParseDouble(part);
-                        iVals.Values[i] = jTemp;
+                        iVals.Values[i] = ConfigReader.ParseDouble(part);
                         i++;
                     }
                     rez.MaxCount = rez.MaxCount + 1;
@@ -286,8 +284,7 @@ public class ShapleyCalculator
                     Individual iVals = new Individual(parts.Length);
                     foreach (string part in parts)
                     {
-                        double jTemp = ConfigReader.ParseDouble(part);
-                        iVals.Values[i] = jTemp;
+                        iVals.Values[i] = ConfigReader.ParseDouble(part);
                         i++;
                     }
                     rez.TryAdd(iVals);
@@ -327,8 +324,7 @@ public class ShapleyCalculator
                     Individual iVals = new Individual(parts.Length);
                     foreach (string part in parts)
                     {
-                        double jTemp = ConfigReader.ParseDouble(part);
-                        iVals.Values[i] = jTemp;
+                        iVals.Values[i] = ConfigReader.ParseDouble(part);
                         i++;
                     }
                     container.TryAdd(iVals);
