@@ -18,7 +18,7 @@ public class Statistics
     public static double Median(List<double> referenceCollection, bool doSort = true)
     {
         // Retrieves the sorted list.
-        var resultingCollection = HelperMethod(referenceCollection, doSort);
+        var resultingCollection = Sorted(referenceCollection, doSort);
 
         // Compute the median over the list.
         var medianPosition = resultingCollection.Count;
@@ -61,7 +61,7 @@ public class Statistics
     public static double LowerQuartile(List<double> referenceCollection, bool doSort = true)
     {
         // Retrieves the sorted list.
-        var resultingCollection = HelperMethod(referenceCollection, doSort);
+        var resultingCollection = Sorted(referenceCollection, doSort);
         var halfSize = resultingCollection.Count;
 
         // gets the bottom half
@@ -79,7 +79,7 @@ public class Statistics
     public static double UpperQuartile(List<double> referenceCollection, bool doSort = true)
     {
         // Retrieves the sorted list.
-        var resultingCollection = HelperMethod(referenceCollection, doSort);
+        var resultingCollection = Sorted(referenceCollection, doSort);
         var halfSize = resultingCollection.Count;
 
 
@@ -107,7 +107,7 @@ public class Statistics
     /// <returns>Returns the lower whisker of a collection.</returns>
     public static double LowerWhisker(double medianLowerQuartile, double medianUpperQuartile, List<double> referenceCollection, bool doSort = true)
     {
-        var resultingCollection = HelperMethod(referenceCollection, doSort);
+        var resultingCollection = Sorted(referenceCollection, doSort);
 
         var interquatileRange = medianUpperQuartile - medianLowerQuartile;
 
@@ -130,7 +130,7 @@ public class Statistics
     /// <returns>Returns the upper whisker of a collection.</returns>
     public static double UpperWhisker(double medianLowerQuartile, double medianUpperQuartile, List<double> referenceCollection, bool doSort = true)
     {
-        var resultingCollection = HelperMethod(referenceCollection, doSort);
+        var resultingCollection = Sorted(referenceCollection, doSort);
 
         var interquatileRange = medianUpperQuartile - medianLowerQuartile;
 
@@ -151,13 +151,13 @@ public class Statistics
     /// <param name="doSort">Whether or not to sort the collection.</param>
     public static IEnumerable<double> Outliers(double medianLowerQuartile, double medianUpperQuartile, List<double> referenceCollection, bool doSort = true)
     {
-        var resultingCollection = HelperMethod(referenceCollection, doSort);
+        var resultingCollection = Sorted(referenceCollection, doSort);
         var lowerBoundary = LowerWhisker(medianLowerQuartile, medianUpperQuartile, resultingCollection, false);
         var upperBoundary = UpperWhisker(medianLowerQuartile, medianUpperQuartile, resultingCollection, false);
         return (from i in resultingCollection where (i < lowerBoundary || i > upperBoundary) select i);
     }
 
-    private static List<double> HelperMethod(List<double> referenceCollection, bool doSort)
+    private static List<double> Sorted(List<double> referenceCollection, bool doSort)
     {
         if (doSort)
         {
