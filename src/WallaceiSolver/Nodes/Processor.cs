@@ -1,4 +1,3 @@
-//MANIPULATORS
 public abstract class Processor
 {
     #region props

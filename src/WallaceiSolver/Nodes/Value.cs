@@ -1,7 +1,5 @@
 using System;
 
-//SOLVING COMPONENTS
-//1.DNA ABSTRACT
 public abstract class Value
 {
     #region props
