@@ -74,12 +74,12 @@ public class ContributionCalculator
         this.reference = reference;
     }
 
-    public double aic(ContributionContext context)
+    public double Compute(ContributionContext context)
     {
-        return aib(context, reference);
+        return Compute(context, reference);
     }
 
-    public double aib(ContributionContext context, Individual point)
+    public double Compute(ContributionContext context, Individual point)
     {
         double[][] distances = new double[context.Points.Length][];
         for (int i = 0; i < distances.Length; i++)
@@ -121,7 +121,7 @@ public class Experiment
     private double Measure(double[][] points)
     {
         ShapleyCalculator shapley = new ShapleyCalculator();
-        int dim = problem.VariableCount;
+        int dim = problem.ObjectiveCount;
         double[] maxima = shapley.ColumnMaxima(front, dim);
         double[] minima = shapley.ColumnMinima(front, dim);
         double[][] complemented = shapley.ComplementPoints(shapley.NormalizePoints(points, maxima, minima));

@@ -88,12 +88,12 @@ public class SolverWorker : OptimizerBase
                            break;
                         }
                         Individual individual = new Individual(Descriptor);
-                        context.Decode(individual);
+                        context.Evaluate(individual);
                         individual.Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                         evaluated = context.IsInitialized;
                         if (evaluated)
                         {
-                            context.Configure(individual);
+                            context.EvaluateConstraints(individual);
                             totCount++; //Increment Genome Idx Count
                             progCount++;
                             context.altValueSets.Add(context.trackedValues);
@@ -189,7 +189,7 @@ public class SolverWorker : OptimizerBase
                                 mutation.Operate(offspring[1]);
                                 List<List<double>> thisSelectionGenomes1 = new List<List<double>>();
                                 var thisSelectionResultsSolutions1 = new List<NumberListGoo>();
-                                context.Decode(offspring[0]);
+                                context.Evaluate(offspring[0]);
                                 offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
@@ -198,9 +198,9 @@ public class SolverWorker : OptimizerBase
                                 {
                                     this.settings.NullGenomes.Add(context.currentResult);
                                 }
-                                context.Configure(offspring[0]);
+                                context.EvaluateConstraints(offspring[0]);
 
-                                context.Decode(offspring[1]);
+                                context.Evaluate(offspring[1]);
                                 offspring[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
@@ -226,7 +226,7 @@ public class SolverWorker : OptimizerBase
                                         prog = (int) ((float) progCount/totalSolutions*100);
                                         worker.ReportProgress(prog); 
                                     }
-                                    context.Configure(offspring[1]);
+                                    context.EvaluateConstraints(offspring[1]);
                                 }
                             }
                          }
@@ -266,7 +266,7 @@ public class SolverWorker : OptimizerBase
                                   new List<NumberListGoo>();
                                 List<GH_Structure<IGH_Goo>> thisSelectionSolutionObj = new List<GH_Structure<IGH_Goo>>();
 
-                                context.Decode(offspring[0]);
+                                context.Evaluate(offspring[0]);
                                 offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 offspring[0].Output = new GH_Structure<IGH_Goo>(context.outputData, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
@@ -280,9 +280,9 @@ public class SolverWorker : OptimizerBase
                                 {
                                     this.settings.NullGenomes.Add(context.currentResult);
                                 }
-                                context.Configure(offspring[0]);
+                                context.EvaluateConstraints(offspring[0]);
 
-                                context.Decode(offspring[1]);
+                                context.Evaluate(offspring[1]);
                                 offspring[1].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                                 thisSelectionGenomes1.Add(context.trackedValues);
                                 thisSelectionResultsSolutions1.Add(context.currentResult);
@@ -309,7 +309,7 @@ public class SolverWorker : OptimizerBase
                                     this.settings.estimateTime = this.settings.FormatTime(this.settings.timeLeft);
                                     prog = (int) ((float) progCount/totalSolutions*100); 
                                     worker.ReportProgress(prog); 
-                                    context.Configure(offspring[1]);
+                                    context.EvaluateConstraints(offspring[1]);
                                 }
                             }
                         }
@@ -340,7 +340,7 @@ public class SolverWorker : OptimizerBase
                             
                             mutation.Operate(offspring[0]); 
 
-                            context.Decode(offspring[0]);
+                            context.Evaluate(offspring[0]);
                             offspring[0].Output = new GH_Structure<IGH_Goo>(settings.geometry, false);
                             PrimarySelectionisTrue = context.IsInitialized;
                             if (!PrimarySelectionisTrue)
@@ -352,7 +352,7 @@ public class SolverWorker : OptimizerBase
                         {
                             progCount++;
                             subSelectionResults.TryAdd(offspring[0]);
-                            context.Configure(offspring[0]);
+                            context.EvaluateConstraints(offspring[0]);
                         }
                     }
                    }
@@ -372,7 +372,7 @@ public class SolverWorker : OptimizerBase
                    eventArgs.Cancel = true;
                    this.settings.isRunning = false;
                 }
-                thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
+                thisSubSelection.Sort(thisSubSelection1, context.ObjectiveCount);
                 for (int x = 0; x < thisSubSelection1.GetCount(); x++)
                 {
                     Individual individual = thisSubSelection1.GetAt(x);
@@ -396,7 +396,7 @@ public class SolverWorker : OptimizerBase
                    eventArgs.Cancel = true;
                    this.settings.isRunning = false;
                 }
-                thisSubSelection.Sort(thisSubSelection1, context.VariableCount);
+                thisSubSelection.Sort(thisSubSelection1, context.ObjectiveCount);
                 thisSubSelection1.SortBy(new CrowdingDistanceComparer());
                 for (int x = 0; x < subResultsCount; x++)
                 {
