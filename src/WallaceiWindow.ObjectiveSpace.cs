@@ -386,49 +386,49 @@ namespace WALLACEI
         //End of Box creation
 
         //Remove 3d value
-        /// <param name="helixViewport3D1"></param>
-        /// <param name="xym"></param>
-        private void TrimVisuals(HelixViewport3D helixViewport3D1, int xym)
+        /// <param name="viewport"></param>
+        /// <param name="labelCount"></param>
+        private void TrimVisuals(HelixViewport3D viewport, int labelCount)
         {
 
-            for (int i = helixViewport3D1.Children.Count() - 1; i > 3 + xym; i--)
+            for (int i = viewport.Children.Count() - 1; i > 3 + labelCount; i--)
             {
 
-                helixViewport3D1.Children.RemoveAt(i);
+                viewport.Children.RemoveAt(i);
             }
 
         }
 
         //Remove box
-        /// <param name="helixViewport3D1"></param>
-        private void RemoveBoxVisuals(HelixViewport3D helixViewport3D1)
+        /// <param name="viewport"></param>
+        private void RemoveBoxVisuals(HelixViewport3D viewport)
         {
-            for (int cut = helixViewport3D1.Children.Count() - 1; cut >= 0; cut--)
+            for (int i = viewport.Children.Count() - 1; i >= 0; i--)
             {
-                if (helixViewport3D1.Children[cut] as BoxVisual3D != null)
+                if (viewport.Children[i] as BoxVisual3D != null)
                 {//Cast the target visual to BoxVisual3D.
-                    helixViewport3D1.Children.RemoveAt(cut);
+                    viewport.Children.RemoveAt(i);
                 }
             }
         }
 
         //Value of all data
-        /// <param name="fold"></param>
-        /// <param name="justtolx"></param>
-        private void AddClusterBoxes(List<List<int>> fold, List<List<double>> justtolx)
+        /// <param name="pareto"></param>
+        /// <param name="points"></param>
+        private void AddParetoBoxes(List<List<int>> pareto, List<List<double>> points)
         {
-            List<List<double>> justvalue = new List<List<double>>();
+            List<List<double>> paretoPoints = new List<List<double>>();
 
-            for (int i = 0; i < fold.Count; i++)
+            for (int i = 0; i < pareto.Count; i++)
             {
 
-                justvalue.Add(justtolx[fold[i][1]]);
+                paretoPoints.Add(points[pareto[i][1]]);
             }
             List<BoxVisual3D> BOX = new List<BoxVisual3D>();
             Brush cagecolor = new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 255, 153, 0));
-            if (justtolx[0].Count() == 1)
+            if (points[0].Count() == 1)
             {
-                foreach (List<double> C in justvalue)
+                foreach (List<double> C in paretoPoints)
                 {
                     BoxVisual3D cagebox = new BoxVisual3D();
                     cagebox.Center = new Point3D(C[0], 0, 0);
@@ -439,9 +439,9 @@ namespace WALLACEI
                     BOX.Add(cagebox);
                 }
             }
-            else if (justtolx[0].Count() == 2)
+            else if (points[0].Count() == 2)
             {
-                foreach (List<double> C in justvalue)
+                foreach (List<double> C in paretoPoints)
                 {
                     BoxVisual3D cagebox = new BoxVisual3D();
                     cagebox.Center = new Point3D(C[0], C[1], 0);
@@ -452,9 +452,9 @@ namespace WALLACEI
                     BOX.Add(cagebox);
                 }
             }
-            else if (justtolx[0].Count() == 3)
+            else if (points[0].Count() == 3)
             {
-                foreach (List<double> C in justvalue)
+                foreach (List<double> C in paretoPoints)
                 {
                     BoxVisual3D cagebox = new BoxVisual3D();
                     cagebox.Center = new Point3D(C[0], C[1], C[2]);
@@ -467,7 +467,7 @@ namespace WALLACEI
             }
             else
             {
-                foreach (List<double> C in justvalue)
+                foreach (List<double> C in paretoPoints)
                 {
                     BoxVisual3D cagebox = new BoxVisual3D();
                     cagebox.Center = new Point3D(C[0], C[1], C[2]);

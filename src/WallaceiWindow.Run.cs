@@ -93,7 +93,7 @@ namespace WALLACEI
 
                     if ((this.tab1_ParetoDynamic.IsChecked == true))
                     {
-                        AddClusterBoxes(calibration.ResultPareto, responsesFTT);
+                        AddParetoBoxes(calibration.ResultPareto, responsesFTT);
                     }
 
                     if ((this.tab1_SdDynamic.IsChecked == true))
