@@ -183,7 +183,7 @@ namespace WALLACEI {
         private void ZoomToExtents(object sender, RoutedEventArgs e) {
             helixToolKitMain.ZoomExtents(0);
         }
-        #region tab4 checkboxEvents
+        #region tab2 checkboxEvents
         private void OnSelSolChecked(object sender, RoutedEventArgs e) {
             tab2_selSol.IsEnabled = true;
             tab2_selGen.IsEnabled = true;

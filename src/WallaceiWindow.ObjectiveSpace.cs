@@ -20,9 +20,6 @@ namespace WALLACEI
 {
     public partial class WallaceiWindow : Window
     {
-        #region Window Initialization
-
-        #endregion
         #region 3D & 2D View Function
         /// <summary>
         ///Adds the axis labels and the extra value labels to the 3D view.
