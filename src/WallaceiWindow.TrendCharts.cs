@@ -21,18 +21,18 @@ namespace WALLACEI
     /// </summary>
     public partial class WallaceiWindow : Window
     {
-        private void AddSdPointHighlights(int seriesIndex, int pointIndex, List<LiveCharts.Wpf.CartesianChart> lista, int keptSeries)
+        private void AddSdPointHighlights(int seriesIndex, int pointIndex, List<LiveCharts.Wpf.CartesianChart> charts, int keptSeries)
         {
             var brush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 255, 0, 0));
 
-            for (int j = 0; j < lista.Count(); j++)//trends
+            for (int j = 0; j < charts.Count(); j++)//trends
             {
-                if (lista[j].Series.Count() > keptSeries)
+                if (charts[j].Series.Count() > keptSeries)
                 {
-                    lista[j].Series.RemoveAt(lista[j].Series.Count() - 1);
-                    lista[j].Series.RemoveAt(lista[j].Series.Count() - 1);
+                    charts[j].Series.RemoveAt(charts[j].Series.Count() - 1);
+                    charts[j].Series.RemoveAt(charts[j].Series.Count() - 1);
                 }
-                var valuesList = lista[j].Series[seriesIndex].Values.Cast<double>().ToList();
+                var valuesList = charts[j].Series[seriesIndex].Values.Cast<double>().ToList();
                 SeriesCollection highlightSeries;
                 highlightSeries = new SeriesCollection {
                     new ScatterSeries {
@@ -46,11 +46,11 @@ namespace WALLACEI
                         MaxPointShapeDiameter = 20,
                         MinPointShapeDiameter = 20,
                     }};
-                lista[j].Series.AddRange(highlightSeries);
+                charts[j].Series.AddRange(highlightSeries);
 
-                lista[j].Series.Add(new LineSeries
+                charts[j].Series.Add(new LineSeries
                 {
-                    Values = lista[j].Series[seriesIndex].Values,
+                    Values = charts[j].Series[seriesIndex].Values,
                     LineSmoothness = 0,//0: straight lines, 1: really smooth lines
                     Opacity = 0.9,
                     Stroke = System.Windows.Media.Brushes.Red,
@@ -62,29 +62,27 @@ namespace WALLACEI
             }
         }
 
-        private void OpenSdTrendWindow(object sender, MouseButtonEventArgs e, string row, LiveCharts.Wpf.CartesianChart chart, int column)
+        private void OpenSdTrendWindow(object sender, MouseButtonEventArgs e, string title, LiveCharts.Wpf.CartesianChart chart, int column)
         {
             Window window = new Window();
             window.Show();
             window.Focus();
             e.Handled = true;
 
-            window.Title = StringTable.Get(24118) + row + StringTable.Get(24095);
+            window.Title = StringTable.Get(24118) + title + StringTable.Get(24095);
             window.Height = 800;
             window.Width = 1294;
 
-            int index = column;
-
-            Grid dockingManager = new Grid();
-            window.Content = dockingManager;
-            dockingManager.Children.Add(chart);
+            Grid grid = new Grid();
+            window.Content = grid;
+            grid.Children.Add(chart);
 
             try
             {
                 List<double> valuesX = new List<double>();
-                foreach (List<double> row1 in calibration.AllResults)
+                foreach (List<double> result in calibration.AllResults)
                 {
-                    valuesX.Add(row1[index]);
+                    valuesX.Add(result[column]);
                 }
 
                 List<List<double>> chunks = ChunkList<double>(valuesX, calibration.GenerationSize).ToList();
@@ -104,12 +102,12 @@ namespace WALLACEI
 
         public List<CartesianChart> DiamondCharts { get { return sdTrendCharts; } set { sdTrendCharts = value; } }
         
-        private List<CartesianChart> CreateSdTrendCharts(int gea, List<string> gc)
+        private List<CartesianChart> CreateSdTrendCharts(int count, List<string> names)
         {
             
             List<CartesianChart> list = new List<CartesianChart>();
 
-            for (int i = 0; i < gea; i++)
+            for (int i = 0; i < count; i++)
             {
                 list.Add(new CartesianChart
                 {
@@ -121,16 +119,16 @@ namespace WALLACEI
                     DataTooltip = null,                
                 });
 
-                int aux = i;
-                string bb = "F" + (i + 1).ToString() + " " + gc[i];
+                int objective = i;
+                string title = "F" + (i + 1).ToString() + " " + names[i];
 
                 list[i].AxisX.Add(new LiveCharts.Wpf.Axis
                 {
-                    Title = bb
+                    Title = title
                 });
 
                 list[i].MouseDoubleClick +=
-                    (sender, e) => OpenSdTrendWindow(sender, e, bb, new CartesianChart(), aux);
+                    (sender, e) => OpenSdTrendWindow(sender, e, title, new CartesianChart(), objective);
 
             }
             foreach (CartesianChart chart in list)
@@ -140,11 +138,11 @@ namespace WALLACEI
 
             return list;
         }
-        private void AddSdLineSeries(LiveCharts.Wpf.CartesianChart ar, List<double> aod)
+        private void AddSdLineSeries(LiveCharts.Wpf.CartesianChart chart, List<double> values)
         {
-            ChartValues<double> fv = new ChartValues<double>(aod);
+            ChartValues<double> fv = new ChartValues<double>(values);
           
-            ar.Series.Add(new LineSeries
+            chart.Series.Add(new LineSeries
             {
                 Title = "Performance",
                 Values = fv,
@@ -159,11 +157,11 @@ namespace WALLACEI
             });
             this.DataContext = this;
         }
-        private void AddSdCircleSeries(LiveCharts.Wpf.CartesianChart ar, List<double> aod)
+        private void AddSdCircleSeries(LiveCharts.Wpf.CartesianChart chart, List<double> values)
         {
-            ChartValues<double> fv = new ChartValues<double>(aod);
+            ChartValues<double> fv = new ChartValues<double>(values);
 
-            ar.Series.Add(new LineSeries
+            chart.Series.Add(new LineSeries
             {
                 Title = "Tessellation distance",
                 Values = fv,
@@ -178,20 +176,20 @@ namespace WALLACEI
             });
             this.DataContext = this;
         }
-        private void AddSdPointMarkers(int i, List<LiveCharts.Wpf.CartesianChart> lista)
+        private void AddSdPointMarkers(int i, List<LiveCharts.Wpf.CartesianChart> charts)
         {
             var brush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 255, 0, 0));
 
-            for (int j = 0; j < lista.Count(); j++)//trends
+            for (int j = 0; j < charts.Count(); j++)//trends
             {
-                int aux = lista[j].Series.Count();
-                if (aux > 1)
+                int seriesCount = charts[j].Series.Count();
+                if (seriesCount > 1)
                 {
-                    lista[j].Series.RemoveAt(1);
+                    charts[j].Series.RemoveAt(1);
                 }
-                    var valuesList = lista[j].Series[0].Values.Cast<double>().ToList();
-                    SeriesCollection queensSeries;
-                    queensSeries = new SeriesCollection {
+                    var valuesList = charts[j].Series[0].Values.Cast<double>().ToList();
+                    SeriesCollection markerSeries;
+                    markerSeries = new SeriesCollection {
                     new ScatterSeries {
                         Values = new ChartValues<ScatterPoint>
                         {
@@ -203,47 +201,44 @@ namespace WALLACEI
                         MaxPointShapeDiameter = 20,
                         MinPointShapeDiameter = 20,
                     }};
-                lista[j].Series.AddRange(queensSeries);
+                charts[j].Series.AddRange(markerSeries);
             }            
         }
        
-        private void OpenMnTrendWindow(object sender, MouseButtonEventArgs e, string row, LiveCharts.Wpf.CartesianChart chart, int triangle)
+        private void OpenMnTrendWindow(object sender, MouseButtonEventArgs e, string title, LiveCharts.Wpf.CartesianChart chart, int column)
         {
             Window window = new Window();
             window.Show();
             window.Focus();
             e.Handled = true;
 
-            window.Title = "Mesh Index 4 Near Distance (Detai 4ls of case: " + row + ')';
+            window.Title = "Mesh Index 4 Near Distance (Detai 4ls of case: " + title + ')';
             window.Height = 800;
             window.Width = 1294;
                
-            // sequence data
-            int ac = triangle;
-
             // Show window
-            Grid dockingManager = new Grid();
-            dockingManager.Children.Add(chart);
-            window.Content = dockingManager;
+            Grid grid = new Grid();
+            grid.Children.Add(chart);
+            window.Content = grid;
 
             try
             {
-                List<double> trianglesX = new List<double>();
-                foreach (List<double> row1 in calibration.AllResults)
+                List<double> values = new List<double>();
+                foreach (List<double> result in calibration.AllResults)
                 {
-                    trianglesX.Add(row1[ac]);
+                    values.Add(result[column]);
                 }
 
-                List<List<double>> qt1 = ChunkList<double>(trianglesX, calibration.GenerationSize).ToList();
+                List<List<double>> generations = ChunkList<double>(values, calibration.GenerationSize).ToList();
 
-                var axx = new List<double>();
+                var deviations = new List<double>();
 
-                for (int i = 0; i < qt1.Count(); i++)//amount trends - rows
+                for (int i = 0; i < generations.Count(); i++)//amount trends - rows
                 {
-                    axx.Add(CalculateStandardDeviation(qt1[i]));
+                    deviations.Add(CalculateStandardDeviation(generations[i]));
                 }
 
-                AddSdCircleSeries(chart, axx);
+                AddSdCircleSeries(chart, deviations);
             }
             catch
             {
@@ -251,11 +246,11 @@ namespace WALLACEI
             }
         }
 
-        private List<CartesianChart> CreateMnTrendCharts(int gea, List<string> gc)
+        private List<CartesianChart> CreateMnTrendCharts(int count, List<string> names)
         {
             List<CartesianChart> list = new List<CartesianChart>();
 
-            for (int i = 0; i < gea; i++)
+            for (int i = 0; i < count; i++)
             {
                 list.Add(new CartesianChart
                 {
@@ -266,16 +261,16 @@ namespace WALLACEI
                     DataTooltip = null,
                 });
 
-                int aux = i;
-                string bg = "F" + (i + 1).ToString() + " " + gc[i];
+                int objective = i;
+                string title = "F" + (i + 1).ToString() + " " + names[i];
 
                 list[i].AxisX.Add(new LiveCharts.Wpf.Axis
                 {
-                    Title = bg
+                    Title = title
                 });
 
                 list[i].MouseDoubleClick +=
-                    (sender, e) => OpenMnTrendWindow(sender, e, bg, new CartesianChart(), aux);
+                    (sender, e) => OpenMnTrendWindow(sender, e, title, new CartesianChart(), objective);
             }
 
             foreach (CartesianChart chart in list)
@@ -285,10 +280,10 @@ namespace WALLACEI
 
             return list;
         }
-        private void AddMnLineSeries(LiveCharts.Wpf.CartesianChart ar, List<double> aod)
+        private void AddMnLineSeries(LiveCharts.Wpf.CartesianChart chart, List<double> values)
         {
-            ChartValues<double> fv = new ChartValues<double>(aod);
-            ar.Series.Add(new LineSeries
+            ChartValues<double> fv = new ChartValues<double>(values);
+            chart.Series.Add(new LineSeries
             {
                 Title = "Performance",
                 Values = fv,
@@ -303,11 +298,11 @@ namespace WALLACEI
             });
             this.DataContext = this;
         }
-        private void AddMnCircleSeries(LiveCharts.Wpf.CartesianChart ar, List<double> aod)
+        private void AddMnCircleSeries(LiveCharts.Wpf.CartesianChart chart, List<double> values)
         {
-            ChartValues<double> fv = new ChartValues<double>(aod);
+            ChartValues<double> fv = new ChartValues<double>(values);
 
-            ar.Series.Add(new LineSeries
+            chart.Series.Add(new LineSeries
             {
                 Title = "Tessellation distance",
                 Values = fv,
@@ -322,20 +317,20 @@ namespace WALLACEI
             });
             this.DataContext = this;
         }
-        private void AddMnPointMarkers(int i, List<LiveCharts.Wpf.CartesianChart> lista)
+        private void AddMnPointMarkers(int i, List<LiveCharts.Wpf.CartesianChart> charts)
         {
             var brush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 255, 0, 0));
 
-            for (int j = 0; j < lista.Count(); j++)//trends
+            for (int j = 0; j < charts.Count(); j++)//trends
             {
-                int aux = lista[j].Series.Count();
-                if (aux > 1)
+                int seriesCount = charts[j].Series.Count();
+                if (seriesCount > 1)
                 {
-                    lista[j].Series.RemoveAt(1);
+                    charts[j].Series.RemoveAt(1);
                 }
-                var valuesList = lista[j].Series[0].Values.Cast<double>().ToList();
-                SeriesCollection queensSeries;
-                queensSeries = new SeriesCollection {
+                var valuesList = charts[j].Series[0].Values.Cast<double>().ToList();
+                SeriesCollection markerSeries;
+                markerSeries = new SeriesCollection {
                     new ScatterSeries {
                         Values = new ChartValues<ScatterPoint>
                         {
@@ -347,7 +342,7 @@ namespace WALLACEI
                         MaxPointShapeDiameter = 20,
                         MinPointShapeDiameter = 20,
                     } };
-                lista[j].Series.AddRange(queensSeries);
+                charts[j].Series.AddRange(markerSeries);
             }
         }
         public List<CartesianChart> AverageCharts { get { return mnTrendCharts; } set { mnTrendCharts = value; } }
