@@ -11,22 +11,22 @@ namespace WALLACEI
             #region Tab1 Functions
 
             tab1_CtrPanel_GenSize.TextChanged += OnInputTextChanged;
-            tab1_CtrPanel_GenCount.TextChanged += OnGenSizeChanged;
+            tab1_CtrPanel_GenCount.TextChanged += OnGenCountChanged;
             tab1_1ncheckBox.Checked += ClearMutationRate;
             tab1_1ncheckBox.Unchecked += ResetMutationRate;
-            tab1_CtrPanel_CrossRate.TextChanged += OnGenCountChanged;
-            tab1_CtrPanel_MutRate.TextChanged += OnCrossRateChanged;
-            tab1_CtrPanel_DisIndx.TextChanged += OnMutRateChanged;
-            tab1_CtrPanel_DisIndxMu.TextChanged += OnDisIndexChanged;
-            tab1_CtrPanel_RandomSeed.TextChanged += OnDisIndexMuChanged;
-            tab1_Pcp_win.Checked += LayoutPcpFocus;
-            tab1_Pcp_win.Unchecked += ResetPcpLayout;
+            tab1_CtrPanel_CrossRate.TextChanged += OnCrossRateChanged;
+            tab1_CtrPanel_MutRate.TextChanged += OnMutRateChanged;
+            tab1_CtrPanel_DisIndx.TextChanged += OnDisIndexChanged;
+            tab1_CtrPanel_DisIndxMu.TextChanged += OnDisIndexMuChanged;
+            tab1_CtrPanel_RandomSeed.TextChanged += OnRandomSeedChanged;
+            tab1_Pcp_win.Checked += ShowPcpRow;
+            tab1_Pcp_win.Unchecked += HidePcpRow;
             tab1_Sd_win.Checked += SetSdColumnStar;
             tab1_Sd_win.Unchecked += CollapseSdColumn;
-            tab1_OS_win.Checked += LayoutOsFocus;
-            tab1_OS_win.Unchecked += ResetOsLayout;
-            tab1_Autosave.Checked += EnableViewState;
-            tab1_Autosave.Unchecked += DisableViewState;
+            tab1_OS_win.Checked += ShowOsRow;
+            tab1_OS_win.Unchecked += HideOsRow;
+            tab1_Autosave.Checked += OnAutosaveChecked;
+            tab1_Autosave.Unchecked += OnAutosaveUnchecked;
             tab1_Start.Click += OnStartClicked;
             tab1_Reset.Click += OnResetClicked;
             tab1_EnitrePopulationButton.Click += OnExportClicked;

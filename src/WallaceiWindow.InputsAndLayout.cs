@@ -8,7 +8,7 @@ using System.Windows.Media.Effects;
 
 namespace WALLACEI {
     public partial class WallaceiWindow : Window {
-        private void OnGenSizeChanged(object sender, TextChangedEventArgs e) {
+        private void OnGenCountChanged(object sender, TextChangedEventArgs e) {
             if (tab1_CtrPanel_GenSize != null && tab1_CtrPanel_PopSzie != null &&
                 tab1_CtrPanel_GenCount != null && tab1_CtrPanel_CrossRate != null && tab1_CtrPanel_MutRate != null &&
                 tab1_CtrPanel_DisIndx != null && tab1_CtrPanel_DisIndxMu != null && tab1_CtrPanel_RandomSeed != null && tab1_Start != null) {
@@ -33,7 +33,7 @@ namespace WALLACEI {
                 }
             }
         }
-        private void OnGenCountChanged(object sender, TextChangedEventArgs e) {
+        private void OnCrossRateChanged(object sender, TextChangedEventArgs e) {
             if (tab1_CtrPanel_GenSize != null && tab1_CtrPanel_GenCount != null && tab1_CtrPanel_CrossRate != null &&
                 tab1_CtrPanel_MutRate != null && tab1_CtrPanel_DisIndx != null && tab1_CtrPanel_DisIndxMu != null
                 && tab1_CtrPanel_RandomSeed != null && tab1_Start != null) {
@@ -53,24 +53,6 @@ namespace WALLACEI {
             }
         }
 
-        private void OnCrossRateChanged(object sender, TextChangedEventArgs e) {
-            if (tab1_CtrPanel_GenSize != null && tab1_CtrPanel_GenCount != null && tab1_CtrPanel_CrossRate != null &&
-                tab1_CtrPanel_MutRate != null && tab1_CtrPanel_DisIndx != null && tab1_CtrPanel_DisIndxMu != null &&
-                tab1_CtrPanel_RandomSeed != null && tab1_Start != null) {
-                if (tab1_CtrPanel_GenSize.Text != "" &&
-                tab1_CtrPanel_GenCount.Text != "" &&
-                tab1_CtrPanel_CrossRate.Text != "" && tab1_CtrPanel_DisIndx.Text != "" &&
-                tab1_CtrPanel_DisIndxMu.Text != "" &&
-                tab1_CtrPanel_RandomSeed.Text != "" &&
-                (tab1_1ncheckBox.IsChecked != false || tab1_CtrPanel_MutRate.Text != "")) {
-                    if ((tab1_CtrPanel_MutRate.Text != "" && tab1_1ncheckBox.IsChecked == false) || tab1_1ncheckBox.IsChecked == true) {
-                        tab1_Start.IsEnabled = true;
-                    }
-                } else {
-                    tab1_Start.IsEnabled = false;
-                }
-            }
-        }
         private void OnMutRateChanged(object sender, TextChangedEventArgs e) {
             if (tab1_CtrPanel_GenSize != null && tab1_CtrPanel_GenCount != null && tab1_CtrPanel_CrossRate != null &&
                 tab1_CtrPanel_MutRate != null && tab1_CtrPanel_DisIndx != null && tab1_CtrPanel_DisIndxMu != null &&
@@ -90,6 +72,24 @@ namespace WALLACEI {
             }
         }
         private void OnDisIndexChanged(object sender, TextChangedEventArgs e) {
+            if (tab1_CtrPanel_GenSize != null && tab1_CtrPanel_GenCount != null && tab1_CtrPanel_CrossRate != null &&
+                tab1_CtrPanel_MutRate != null && tab1_CtrPanel_DisIndx != null && tab1_CtrPanel_DisIndxMu != null &&
+                tab1_CtrPanel_RandomSeed != null && tab1_Start != null) {
+                if (tab1_CtrPanel_GenSize.Text != "" &&
+                tab1_CtrPanel_GenCount.Text != "" &&
+                tab1_CtrPanel_CrossRate.Text != "" && tab1_CtrPanel_DisIndx.Text != "" &&
+                tab1_CtrPanel_DisIndxMu.Text != "" &&
+                tab1_CtrPanel_RandomSeed.Text != "" &&
+                (tab1_1ncheckBox.IsChecked != false || tab1_CtrPanel_MutRate.Text != "")) {
+                    if ((tab1_CtrPanel_MutRate.Text != "" && tab1_1ncheckBox.IsChecked == false) || tab1_1ncheckBox.IsChecked == true) {
+                        tab1_Start.IsEnabled = true;
+                    }
+                } else {
+                    tab1_Start.IsEnabled = false;
+                }
+            }
+        }
+        private void OnDisIndexMuChanged(object sender, TextChangedEventArgs e) {
             if (tab1_CtrPanel_GenSize != null && tab1_CtrPanel_GenCount != null && tab1_CtrPanel_CrossRate != null
                 && tab1_CtrPanel_MutRate != null && tab1_CtrPanel_DisIndx != null && tab1_CtrPanel_DisIndxMu != null
                 && tab1_CtrPanel_RandomSeed != null && tab1_Start != null) {
@@ -108,7 +108,7 @@ namespace WALLACEI {
                 }
             }
         }
-        private void OnDisIndexMuChanged(object sender, TextChangedEventArgs e) {
+        private void OnRandomSeedChanged(object sender, TextChangedEventArgs e) {
             if (tab1_CtrPanel_GenSize != null && tab1_CtrPanel_GenCount != null && tab1_CtrPanel_CrossRate != null &&
                 tab1_CtrPanel_MutRate != null && tab1_CtrPanel_DisIndx != null && tab1_CtrPanel_DisIndxMu != null &&
                 tab1_CtrPanel_RandomSeed != null && tab1_Start != null) {
@@ -137,7 +137,7 @@ namespace WALLACEI {
             GridLength gridLengthFrom05To1 = new GridLength(0);
             if (tab1_SD_col != null) tab1_SD_col.Width = gridLengthFrom05To1;
         }
-        private void LayoutPcpFocus(object sender, RoutedEventArgs e) {
+        private void ShowPcpRow(object sender, RoutedEventArgs e) {
             GridLength gridLength2 = new GridLength(2, GridUnitType.Star);
             GridLength gridLength1 = new GridLength(1, GridUnitType.Star);
 
@@ -147,20 +147,20 @@ namespace WALLACEI {
             }
         }
 
-        private void ResetPcpLayout(object sender, RoutedEventArgs e) {
+        private void HidePcpRow(object sender, RoutedEventArgs e) {
             GridLength gridLength0 = new GridLength(0);
 
             if (tab1_PCP_row != null) tab1_PCP_row.Height = gridLength0;
             if (tab1_Pcp_win.IsChecked == false && tab1_OS_win.IsChecked == false) tab1_PCP_OS_col.Width = gridLength0;
         }
-        private void LayoutOsFocus(object sender, RoutedEventArgs e) {
+        private void ShowOsRow(object sender, RoutedEventArgs e) {
             GridLength gridLength2 = new GridLength(2, GridUnitType.Star);
             GridLength gridLength1_5 = new GridLength(1.5, GridUnitType.Star);
 
             if (tab1_OS_row != null) tab1_OS_row.Height = gridLength1_5;
             if ((tab1_Pcp_win.IsChecked == true || tab1_OS_win.IsChecked == true)) tab1_PCP_OS_col.Width = gridLength2;
         }
-        private void ResetOsLayout(object sender, RoutedEventArgs e) {
+        private void HideOsRow(object sender, RoutedEventArgs e) {
             GridLength gridLength0 = new GridLength(0);
 
             if (tab1_OS_row != null) tab1_OS_row.Height = gridLength0;
@@ -168,13 +168,13 @@ namespace WALLACEI {
         }
     
   
-        private void EnableViewState(object sender, RoutedEventArgs e) {
+        private void OnAutosaveChecked(object sender, RoutedEventArgs e) {
             if (calibration != null) {
                 calibration.tab_3_AP_win_visible = true;
             }
         }
 
-        private void DisableViewState(object sender, RoutedEventArgs e) {
+        private void OnAutosaveUnchecked(object sender, RoutedEventArgs e) {
             if (calibration != null) {
                 calibration.tab_3_AP_win_visible = false;
             }
