@@ -533,7 +533,7 @@ namespace WALLACEI
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void OnParetoAllClusterChecked(object sender, RoutedEventArgs e)
+        private void OnParetoGenClusterChecked(object sender, RoutedEventArgs e)
         {
             tab3_ParetoAllCluster.IsChecked = false;
         }
@@ -543,7 +543,7 @@ namespace WALLACEI
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void OnParetoGenClusterChecked(object sender, RoutedEventArgs e)
+        private void OnParetoAllClusterChecked(object sender, RoutedEventArgs e)
         {
             tab3_ParetoGenCluster.IsChecked = false;
         }

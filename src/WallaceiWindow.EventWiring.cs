@@ -29,7 +29,7 @@ namespace WALLACEI
             tab1_Autosave.Unchecked += OnAutosaveUnchecked;
             tab1_Start.Click += OnStartClicked;
             tab1_Reset.Click += OnResetClicked;
-            tab1_EnitrePopulationButton.Click += OnExportClicked;
+            tab1_EnitrePopulationButton.Click += OnEntirePopulationClicked;
             tab1_ParetoFront.Click += OnParetoFrontClicked;
             tab1_zoomextents.Click += ZoomToExtents;
 
@@ -65,8 +65,8 @@ namespace WALLACEI
             tab3_ClustringCheckBox.Checked += OnClusteringChecked;
             tab3_ClustringCheckBox.Unchecked += OnClusteringUnchecked;
             tab3_clustering.SelectionChanged += OnClusteringSelectionChanged;
-            tab3_ParetoGenCluster.Checked += OnParetoAllClusterChecked;
-            tab3_ParetoAllCluster.Checked += OnParetoGenClusterChecked;
+            tab3_ParetoGenCluster.Checked += OnParetoGenClusterChecked;
+            tab3_ParetoAllCluster.Checked += OnParetoAllClusterChecked;
             tab3_runClustering.Click += OnRunClusteringClick;
             tab3_clusteringOnPcp.Click += OnClusteringOnPcpClick;
             tab3_ParetoFrontCheckBox.Checked += OnParetoFrontChecked;
@@ -77,11 +77,11 @@ namespace WALLACEI
             tab3_GenerationsCheckBox.Checked += OnGenerationsChecked;
             tab3_GenerationsCheckBox.Unchecked += OnGenerationsUnchecked;
             tab3_showGenPCP.Click += OnShowGenPcpClick;
-            tab3_NullPoolCheckBox.Checked += ResetPoolView;
+            tab3_NullPoolCheckBox.Checked += ShowNullPool;
             tab3_NullPoolCheckBox.Unchecked += ClearSolutionList;
             tab3_selectAll.Checked += CheckAllSolutions;
             tab3_selectAll.Unchecked += UncheckAllSolutions;
-            tab3_stopExportButtom.Click += MarkViewReady;
+            tab3_stopExportButtom.Click += StopExport;
             tab3_PCP.MouseDoubleClick += OnOpenPcpWindowClick;
             tab3_3dSpaceCluster.Click += ShowThreeDPanel;
             tab3_dendroCluster.Click += ShowDendrogramPanel;

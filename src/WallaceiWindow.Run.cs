@@ -411,7 +411,7 @@ namespace WALLACEI
         }
 
         //view chart diagrams
-        private void OnExportClicked(object sender, System.Windows.RoutedEventArgs e)
+        private void OnEntirePopulationClicked(object sender, System.Windows.RoutedEventArgs e)
         {
             try
             {

@@ -174,7 +174,7 @@ namespace WALLACEI
         }
 
         // Lists the solutions whose objectives came back empty: the null pool, which the export reinstates.
-        private void ResetPoolView(object sender, RoutedEventArgs e)
+        private void ShowNullPool(object sender, RoutedEventArgs e)
         {
             nullPoolSolutions.Clear();
             foreach (NumberListGoo genome in calibration.cgr)
@@ -235,7 +235,7 @@ namespace WALLACEI
         }
 
         // Stop Export: the component's reinstating loops stop before the next solution.
-        private void MarkViewReady(object sender, RoutedEventArgs e)
+        private void StopExport(object sender, RoutedEventArgs e)
         {
             calibration.StopRequested = true;
             tab3_stopExportButtom.IsEnabled = false;
