@@ -107,11 +107,11 @@ namespace WALLACEI
                             upper = CreateOffsetValues(CalculateStandardDeviation(Results_Transpose1[p]), Results_Transpose1[p]);
                             lower = CalculateGaussianDensity(upper, CalculateStandardDeviation(Results_Transpose1[p]), Results_Transpose1[p]);
 
-                            AddPointSeries(ParallelCharts[p], upper, lower, selectedDimension, selectedRanks[p]);
+                            AddPointSeries(SdCharts[p], upper, lower, selectedDimension, selectedRanks[p]);
 
-                            if (ParallelCharts[p].Series.Count() > 50)
+                            if (SdCharts[p].Series.Count() > 50)
                             {
-                                ParallelCharts[p].Series.RemoveAt(1);
+                                SdCharts[p].Series.RemoveAt(1);
                             }
                         }
                     }
@@ -249,7 +249,7 @@ namespace WALLACEI
             selectedRanks.Clear();
             selectedDimension = calibration.GenerationCount;
             generationObjectives.Clear();
-            foreach (LiveCharts.Wpf.CartesianChart chart in ParallelCharts)
+            foreach (LiveCharts.Wpf.CartesianChart chart in SdCharts)
             {
                 chart.Series.Clear();
             }
@@ -334,7 +334,7 @@ namespace WALLACEI
             selectedRanks.Clear();
             selectedDimension = calibration.GenerationCount;
             generationObjectives.Clear();
-            foreach (LiveCharts.Wpf.CartesianChart chart in ParallelCharts)
+            foreach (LiveCharts.Wpf.CartesianChart chart in SdCharts)
             {
                 chart.Series.Clear();
             }

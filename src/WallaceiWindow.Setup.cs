@@ -172,7 +172,7 @@ namespace WALLACEI
             tab1_pcpLabes = CreateLabels(calibration.Objectives.Count());
 
             //Preload the x axis PCP
-            ParallelCharts = CreateSdCharts(calibration.Objectives.Count(), calibration.outputNames);
+            SdCharts = CreateSdCharts(calibration.Objectives.Count(), calibration.outputNames);
 
             //Preload the axis lines
             BuildAxisModel();
@@ -280,7 +280,7 @@ namespace WALLACEI
         #region PCP
 
         //List of line graphs - PCP
-        public List<CartesianChart> ParallelCharts
+        public List<CartesianChart> SdCharts
         {
             get { return sdCharts; }
             set { sdCharts = value; }
