@@ -114,9 +114,9 @@ namespace WALLACEI
             #region draw chart for selected solutions
             try
             {
-                AddRedLineSeries(gen, Charts, calibration.GenerationCount);
+                AddRedLineSeries(gen, AnalyticsSdCharts, calibration.GenerationCount);
                 AddSdPointHighlights(gen, sol, FvCharts, calibration.GenerationCount);
-                AddSdPointMarkers(gen, DiamondCharts);
+                AddSdPointMarkers(gen, SdTrendCharts);
                 AddMnPointMarkers(gen, AverageCharts);
                 AddDiamondLines(rank);
                 tab2_AddSelectedSolToExportList.IsEnabled = true;
@@ -153,8 +153,8 @@ namespace WALLACEI
                 for (int o = 0; o < AverageCharts.Count(); o++)
                 {
                     AverageCharts[o].Series.Clear();
-                    DiamondCharts[o].Series.Clear();
-                    Charts[o].Series.Clear();
+                    SdTrendCharts[o].Series.Clear();
+                    AnalyticsSdCharts[o].Series.Clear();
                     FvCharts[o].Series.Clear();
                 }
 
@@ -171,12 +171,12 @@ namespace WALLACEI
                         deviations.Add(CalculateStandardDeviation(generations[k]));
                         List<double> offsets = CreateOffsetValues(CalculateStandardDeviation(generations[k]), generations[k]);
                         List<double> densities = CalculateGaussianDensity(offsets, CalculateStandardDeviation(generations[k]), generations[k]);
-                        AddSdLineSeries(Charts[o], offsets, densities, calibration.GenerationCount, generation);
+                        AddSdLineSeries(AnalyticsSdCharts[o], offsets, densities, calibration.GenerationCount, generation);
                         AddFvLineSeries(FvCharts[o], generations[k], calibration.GenerationCount, generation);
                         generation++;
                     }
                     AddMnLineSeries(AverageCharts[o], averages);
-                    AddSdLineSeries(DiamondCharts[o], deviations);
+                    AddSdLineSeries(SdTrendCharts[o], deviations);
                     tab2_SelectButton.IsEnabled = true;
                     tab2_SelSolGenCheckBox.IsEnabled = true;
                     tab2_SelSolGenCheckBox.IsChecked = true;

@@ -178,13 +178,13 @@ namespace WALLACEI
 
 
 
-        public List<LiveCharts.Wpf.CartesianChart> Charts
+        public List<LiveCharts.Wpf.CartesianChart> AnalyticsSdCharts
         {
-            get { return this.fvCharts; }
-            set { this.fvCharts = value; }
+            get { return this.analyticsSdCharts; }
+            set { this.analyticsSdCharts = value; }
         }
 
-        private List<LiveCharts.Wpf.CartesianChart> CreateSdCharts2(int total, List<string> axesActive)
+        private List<LiveCharts.Wpf.CartesianChart> CreateAnalyticsSdCharts(int total, List<string> axesActive)
         {
             List<LiveCharts.Wpf.CartesianChart> charts = new List<LiveCharts.Wpf.CartesianChart>();
 
@@ -371,8 +371,8 @@ namespace WALLACEI
 
         public List<LiveCharts.Wpf.CartesianChart> FvCharts
         {
-            get { return this.fvCharts2; }
-            set { this.fvCharts2 = value; }
+            get { return this.fvCharts; }
+            set { this.fvCharts = value; }
         }
 
         private List<LiveCharts.Wpf.CartesianChart> CreateFvCharts(int total, List<string> axesActive)

@@ -257,8 +257,8 @@ namespace WALLACEI
             for (int i = 0; i < AverageCharts.Count(); i++)
             {
                 AverageCharts[i].Series.Clear();
-                DiamondCharts[i].Series.Clear();
-                Charts[i].Series.Clear();
+                SdTrendCharts[i].Series.Clear();
+                AnalyticsSdCharts[i].Series.Clear();
                 FvCharts[i].Series.Clear();
             }
             for (int i = 0; i < cellLabels.Count(); i++)
@@ -342,8 +342,8 @@ namespace WALLACEI
             for (int i = 0; i < AverageCharts.Count(); i++)
             {
                 AverageCharts[i].Series.Clear();
-                DiamondCharts[i].Series.Clear();
-                Charts[i].Series.Clear();
+                SdTrendCharts[i].Series.Clear();
+                AnalyticsSdCharts[i].Series.Clear();
                 FvCharts[i].Series.Clear();
 
             }

@@ -55,8 +55,8 @@ namespace WALLACEI
             private Model3D axisModel;
 
             private List<List<double>> objectiveHistory = new List<List<double>>();
+            private List<CartesianChart> analyticsSdCharts;
             private List<CartesianChart> fvCharts;
-            private List<CartesianChart> fvCharts2;
             private List<CartesianChart> sdTrendCharts;
             private List<CartesianChart> mnTrendCharts;
             private List<List<TextBlock>> cellLabels = new List<List<TextBlock>>();
@@ -182,11 +182,11 @@ namespace WALLACEI
             #endregion
 
             #region Tab 2 - Analytics
-            Charts = CreateSdCharts2(calibration.Objectives.Count(), calibration.outputNames);
+            AnalyticsSdCharts = CreateAnalyticsSdCharts(calibration.Objectives.Count(), calibration.outputNames);
 
             //FV And SD Trends
             FvCharts = CreateFvCharts(calibration.Objectives.Count(), calibration.outputNames);
-            DiamondCharts = CreateSdTrendCharts(calibration.Objectives.Count(), calibration.outputNames);
+            SdTrendCharts = CreateSdTrendCharts(calibration.Objectives.Count(), calibration.outputNames);
             AverageCharts = CreateMnTrendCharts(calibration.Objectives.Count(), calibration.outputNames);
 
             for (int i = 0; i < calibration.outputNames.Count(); i++)

@@ -100,7 +100,7 @@ namespace WALLACEI
             }
         }
 
-        public List<CartesianChart> DiamondCharts { get { return sdTrendCharts; } set { sdTrendCharts = value; } }
+        public List<CartesianChart> SdTrendCharts { get { return sdTrendCharts; } set { sdTrendCharts = value; } }
         
         private List<CartesianChart> CreateSdTrendCharts(int count, List<string> names)
         {
