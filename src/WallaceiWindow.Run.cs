@@ -24,7 +24,7 @@ namespace WALLACEI
             List<List<double>> responsesFT = new List<List<double>>();
             List<List<double>> responsesFTT = new List<List<double>>();
             List<List<double>> Results_Transpose1 = new List<List<double>>();
-            tab1_CtrPanel_CurrentGen.Text = currentGenIndicator.ToString() + '/' + evaluationBatch.ToString();
+            tab1_CtrPanel_CurrentGen.Text = currentSolution.ToString() + '/' + currentGeneration.ToString();
             tab1_CtrPanel_EstimTime.Text = calibration.estimateTime;
             tab1_CtrPanel_EvalTime.Text = FormatElapsedTime(calibration._evaluationTime);
             tab1_CtrPanel_ParetoFront.Text = calibration.ResultPareto.Count().ToString();
@@ -38,11 +38,11 @@ namespace WALLACEI
 
             if (responses != null)
             {
-                currentGenIndicator++;
-                if (currentGenIndicator == calibration.GenerationSize)
+                currentSolution++;
+                if (currentSolution == calibration.GenerationSize)
                 {
-                    currentGenIndicator = 0;
-                    evaluationBatch++;
+                    currentSolution = 0;
+                    currentGeneration++;
                 }
 
                 if (responses.Count() != 0)
@@ -206,7 +206,7 @@ namespace WALLACEI
             calibration.CrossoverRate = double.Parse(tab1_CtrPanel_CrossRate.Text);
             if (tab1_1ncheckBox.IsChecked == true)
             {
-                calibration.MutationRate = 1d / generationCount;            //1/n mutation rate
+                calibration.MutationRate = 1d / geneCount;            //1/n mutation rate
             }
             if (tab1_1ncheckBox.IsChecked == false)
             {
@@ -220,8 +220,8 @@ namespace WALLACEI
             tab1_CtrPanel_ParetoFront.Text = "";
             tab2_selSol.Text = "";
             tab2_selGen.Text = "";
-            currentGenIndicator = 0;
-            evaluationBatch = 0;
+            currentSolution = 0;
+            currentGeneration = 0;
 
             tab1_CtrPanel_GenSize.IsEnabled = false;
             tab1_CtrPanel_GenCount.IsEnabled = false;

@@ -30,9 +30,9 @@ namespace WALLACEI
 
         private int initialGenSize;
         private int initialGenCount;
-        private int evaluationBatch;
-        private int currentGenIndicator;
-        private int generationCount = 1;
+        private int currentGeneration;
+        private int currentSolution;
+        private int geneCount = 1;
         private List<string> objectiveNames = new List<string>();
 
         //Tab Control and process
@@ -138,14 +138,14 @@ namespace WALLACEI
             double searchPower = Math.Floor(Math.Log10(searchSpace));
             string searchSize = Math.Round(searchSpace / Math.Pow(10, searchPower), 1).ToString() + "e" + searchPower.ToString();
 
-            generationCount = genePoolGeneCount + sliders.Count();
+            geneCount = genePoolGeneCount + sliders.Count();
 
             #region Tab1
             //File Data
             tab1_CtrPanel_NoOb.Text = calibration.Objectives.Count().ToString();
 
             //Set Panel Values
-            tab1_CtrPanel_NoGen.Text = generationCount.ToString();
+            tab1_CtrPanel_NoGen.Text = geneCount.ToString();
             tab1_CtrPanel_NoVar.Text = variableCount.ToString();
             tab1_CtrPanel_SearchSzie.Text = searchSize;
 
