@@ -20,7 +20,7 @@ namespace WALLACEI
             }
 
             progressBar.Value = (Convert.ToDouble(e.ProgressPercentage));
-            long millisA = Environment.TickCount;                         //noted down the worker update time
+            long now = Environment.TickCount;                         //noted down the worker update time
             List<List<double>> responsesFT = new List<List<double>>();
             List<List<double>> responsesFTT = new List<List<double>>();
             List<List<double>> Results_Transpose1 = new List<List<double>>();
@@ -28,7 +28,7 @@ namespace WALLACEI
             tab1_CtrPanel_EstimTime.Text = calibration.estimateTime;
             tab1_CtrPanel_EvalTime.Text = FormatElapsedTime(calibration._evaluationTime);
             tab1_CtrPanel_ParetoFront.Text = calibration.ResultPareto.Count().ToString();
-            tab1_CtrPanel_SimTime.Text = FormatElapsedTime(millisA - simulationTime);
+            tab1_CtrPanel_SimTime.Text = FormatElapsedTime(now - simulationTime);
 
             tab1_NoNull.Text = calibration.nullObjCount.ToString();
             if(calibration.nullObjCount > 0)
@@ -48,15 +48,15 @@ namespace WALLACEI
                 if (responses.Count() != 0)
                 {
                     /// <summary>
-                    /// Clone previous solutions to vairable parallelCod
+                    /// Clone previous solutions to vairable responsesCopy
                     /// </summary>
-                    List<List<double>> parallelCod = new List<List<double>>();
+                    List<List<double>> responsesCopy = new List<List<double>>();
                     for (int n = 0; n < responses.Count(); n++)
                     {
-                        parallelCod.Add(new List<double>());
+                        responsesCopy.Add(new List<double>());
                         for (int y = 0; y < responses[n].Count(); y++)
                         {
-                            parallelCod[n].Add(responses[n][y]);
+                            responsesCopy[n].Add(responses[n][y]);
                         }
                     }
 
@@ -86,8 +86,8 @@ namespace WALLACEI
 
                     if ((this.tab1_OSDynamic.IsChecked == true))                  //update objective space
                     {
-                        foreach (List<double> hashSetTest in responsesFTT)
-                            AddPointBox(hashSetTest);
+                        foreach (List<double> point in responsesFTT)
+                            AddPointBox(point);
 
                     }
 
@@ -125,12 +125,12 @@ namespace WALLACEI
                             for (int i = 0; i < responsesFTT.Count(); i++)
                             {
                                 responsesFTT[i].Add(responsesFTT[i][0]);
-                                parallelCod[i].Add(parallelCod[i][0]);
+                                responsesCopy[i].Add(responsesCopy[i][0]);
                             }
                         }
                         if (selectedRanks[0] == 0)  // if the layer added is 0 or first iteration
                         {
-                            objectiveMatrix = new List<List<double>>(parallelCod);
+                            objectiveMatrix = new List<List<double>>(responsesCopy);
                             foreach (List<double> responseList in responsesFTT)         //add multi lists to pcp
                             {
                                 AddLineSeries(parallelCoordinatePlot, responseList, selectedDimension, selectedRanks[0]);
@@ -140,11 +140,11 @@ namespace WALLACEI
                         {
 
                             List<List<double>> temporaryResult = new List<List<double>>(objectiveMatrix);
-                            List<List<double>> responseListcon = temporaryResult.Concat(parallelCod).ToList();
+                            List<List<double>> responseListcon = temporaryResult.Concat(responsesCopy).ToList();
 
-                            List<List<double>> nullCheck = TransposeMatrix(responseListcon);
-                            List<List<double>> nullCheckfunction2 = MapRowsWithRange(nullCheck, 10.0, 1.0);
-                            List<List<double>> solutionRankedList = TransposeMatrix(nullCheckfunction2);
+                            List<List<double>> columns = TransposeMatrix(responseListcon);
+                            List<List<double>> mappedColumns = MapRowsWithRange(columns, 10.0, 1.0);
+                            List<List<double>> solutionRankedList = TransposeMatrix(mappedColumns);
                             List<List<double>> newResult = new List<List<double>>();
                             List<List<double>> allPop = new List<List<double>>();
 
@@ -439,19 +439,19 @@ namespace WALLACEI
             TrimVisuals(helixToolKitMain, calibration.Objectives.Count());
             try
             {
-                List<List<double>> eachPareto = new List<List<double>>();
+                List<List<double>> lastGeneration = new List<List<double>>();
                 for (int position = calibration.AllResults.Count() - calibration.GenerationSize; position < calibration.AllResults.Count(); position++)
                 {
-                    eachPareto.Add(calibration.AllResults[position]);
+                    lastGeneration.Add(calibration.AllResults[position]);
                 }
-                List<List<double>> FTT = TransposeMatrix(eachPareto);               //transpose
-                List<List<double>> mapped = MapRowsWithRange(FTT, 10d, 1d);
-                List<List<double>> testLi = TransposeMatrix(mapped);
-                foreach (List<double> responseList in testLi)
+                List<List<double>> columns = TransposeMatrix(lastGeneration);               //transpose
+                List<List<double>> mapped = MapRowsWithRange(columns, 10d, 1d);
+                List<List<double>> points = TransposeMatrix(mapped);
+                foreach (List<double> responseList in points)
                 {
                     AddPointBox(responseList);
                 }
-                AddBoxMarkers(calibration.ResultPareto, testLi);
+                AddBoxMarkers(calibration.ResultPareto, points);
             }
             catch { }
         }
