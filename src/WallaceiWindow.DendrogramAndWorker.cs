@@ -14,9 +14,9 @@ namespace WALLACEI
 {
     public partial class WallaceiWindow : Window
     {
-        private void DrawDendrogram(List<List<List<int>>> nk, HelixViewport3D mainViewPort, List<Point3D> points)
+        private void DrawDendrogram(List<List<List<int>>> groups, HelixViewport3D mainViewPort, List<Point3D> points)
         {
-            List<Brush> colors3 = new List<Brush> {
+            List<Brush> colors = new List<Brush> {
                 new SolidColorBrush (Color.FromRgb (234, 38, 0)), //red
                 new SolidColorBrush (Color.FromRgb (27, 80, 226)), //blue
                 new SolidColorBrush (Color.FromRgb (63, 224, 46)), // green
@@ -61,21 +61,21 @@ namespace WALLACEI
             double fontSize = Math.Min(points[0].DistanceTo(points[1]) * 0.8, 15);
             double boxsize = Math.Min(points[0].DistanceTo(points[1]) * 0.8, 15);
 
-            for (int k = 0; k < nk.Count; k++)
+            for (int k = 0; k < groups.Count; k++)
             {
 
-                for (int l = 0; l < nk[k].Count; l++)
+                for (int l = 0; l < groups[k].Count; l++)
                 {
 
                     var textV3DItem = new TextVisual3D();
                     textV3DItem.TextDirection = new Vector3D(1, 0, 0);
                     textV3DItem.UpDirection = new Vector3D(0, 1, 0);
-                    textV3DItem.Text = "PU" + (k + 1) + " -> UA" + nk[k][l][0] + " -> UA" + nk[k][l][1];
+                    textV3DItem.Text = "PU" + (k + 1) + " -> UA" + groups[k][l][0] + " -> UA" + groups[k][l][1];
                     textV3DItem.Height = fontSize;
                     textV3DItem.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
 
                     list.Add(textV3DItem);
-                    boxVisualColors.Add(colors3[k]);
+                    boxVisualColors.Add(colors[k]);
                 }
 
             }
@@ -112,27 +112,27 @@ namespace WALLACEI
         {
             ClearViewportVisuals(helixToolKitTab3_Dendro);
             tab3_dendroColumn.Width = new GridLength(1, GridUnitType.Star);
-            TreeDiagramRenderer SC = new TreeDiagramRenderer();
-            SC.tree = exportController;
-            SC.DrawTree(helixToolKitTab3_Dendro);
-            List<Point3D> Points = new List<Point3D>(SC.nodePoints);
-            DrawDendrogram(clusterGroups2, helixToolKitTab3_Dendro, Points);
+            TreeDiagramRenderer renderer = new TreeDiagramRenderer();
+            renderer.tree = clusterSet;
+            renderer.DrawTree(helixToolKitTab3_Dendro);
+            List<Point3D> nodePoints = new List<Point3D>(renderer.nodePoints);
+            DrawDendrogram(clusterGroups2, helixToolKitTab3_Dendro, nodePoints);
             helixToolKitTab3_Dendro.ZoomExtents();
         }
 
-        private void ShowPcpSolutions(List<List<int>> nk)
+        private void ShowPcpSolutions(List<List<int>> pairs)
         {
             Tab3_PCPSolutions.Children.Clear();
             solutionCheckBoxes.Clear();
             List<TextBlock> list2 = new List<TextBlock>();
 
-            foreach (List<int> nd in nk)
+            foreach (List<int> pair in pairs)
             {
-                var check = new TextBlock { Text = "PU" + nd[0] + " -> PU" + nd[1] };
-                check.Margin = new Thickness(30, 5, 0, 0);
-                check.TextAlignment = TextAlignment.Left; ; check.FontSize = 11;
+                var label = new TextBlock { Text = "PU" + pair[0] + " -> PU" + pair[1] };
+                label.Margin = new Thickness(30, 5, 0, 0);
+                label.TextAlignment = TextAlignment.Left; ; label.FontSize = 11;
                 var checkBox = new CheckBox { Margin = new Thickness(5, -15, 0, 0), BorderBrush = Brushes.LightGray };
-                list2.Add(check); solutionCheckBoxes.Add(checkBox);
+                list2.Add(label); solutionCheckBoxes.Add(checkBox);
             }
 
             for (int i = 0; i < list2.Count; i++)
@@ -142,18 +142,18 @@ namespace WALLACEI
             }
         }
 
-        private void ShowSolutionLabels(List<Solution> nk)
+        private void ShowSolutionLabels(List<Solution> solutions)
         {
             Tab3_PCPSolutions.Children.Clear();
             solutionCheckBoxes.Clear();
             List<TextBlock> list2 = new List<TextBlock>();
 
-            for (int k = 0; k < nk.Count; k++)
+            for (int k = 0; k < solutions.Count; k++)
             {
-                TextBlock check = new TextBlock { Text = "Solution " + k };
-                check.Margin = new Thickness(30, 5, 0, 0); check.TextAlignment = TextAlignment.Left; check.FontSize = 11;
+                TextBlock label = new TextBlock { Text = "Solution " + k };
+                label.Margin = new Thickness(30, 5, 0, 0); label.TextAlignment = TextAlignment.Left; label.FontSize = 11;
                 CheckBox checkBox = new CheckBox { Margin = new Thickness(5, -15, 0, 0), BorderBrush = Brushes.LightGray };
-                list2.Add(check); solutionCheckBoxes.Add(checkBox);
+                list2.Add(label); solutionCheckBoxes.Add(checkBox);
             }
             for (int i = 0; i < list2.Count; i++)
             {
@@ -162,34 +162,34 @@ namespace WALLACEI
             }
         }
 
-        private void AddParetoLines(List<List<int>> nk, CartesianChart dj, int allnodes)
+        private void AddParetoLines(List<List<int>> pareto, CartesianChart chart, int generationSize)
         {
             int k = 0;
-            foreach (var a in dj.Series.ToList())
+            foreach (var series in chart.Series.ToList())
             {
-                if (a is LiveCharts.Wpf.LineSeries)
+                if (series is LiveCharts.Wpf.LineSeries)
                 {
                     if (k >= calibration.PopulationSize)
                     {
-                        dj.Series.Remove(a);
+                        chart.Series.Remove(series);
                     }
                 }
                 k++;
-                if (a is LiveCharts.Wpf.ScatterSeries) { dj.Series.Remove(a); }
+                if (series is LiveCharts.Wpf.ScatterSeries) { chart.Series.Remove(series); }
             }
-            List<int> obtain = new List<int>();
+            List<int> seriesIndices = new List<int>();
 
-            foreach (List<int> adf in nk)
+            foreach (List<int> pair in pareto)
             {
-                obtain.Add((adf[0] * allnodes) + adf[1]);
+                seriesIndices.Add((pair[0] * generationSize) + pair[1]);
             }
 
             List<LiveCharts.Wpf.LineSeries> addLines = new List<LiveCharts.Wpf.LineSeries>();
-            for (int i = 0; i < obtain.Count(); i++)
+            for (int i = 0; i < seriesIndices.Count(); i++)
             {
                 var newseries = new LiveCharts.Wpf.LineSeries
                 {
-                    Values = dj.Series[obtain[i]].Values,
+                    Values = chart.Series[seriesIndices[i]].Values,
                     LineSmoothness = 0, //straight lines, 1 really smooth lines
                     Stroke = Brushes.Black,
                     Fill = Brushes.Transparent,
@@ -200,39 +200,39 @@ namespace WALLACEI
 
                 addLines.Add(newseries);
             }
-            dj.Series.AddRange(addLines);
+            chart.Series.AddRange(addLines);
         }
 
-        private void ShowExportSolutions(List<int> merge)
+        private void ShowExportSolutions(List<int> indices)
         {
             List<TextBlock> list2 = new List<TextBlock>();
 
-            for (int i = 0; i < merge.Count; i++)
+            for (int i = 0; i < indices.Count; i++)
             {
-                var exporttext1 = new TextBlock { Text = "Individual ->" + merge[i] };
+                var label = new TextBlock { Text = "Individual ->" + indices[i] };
 
-                exporttext1.Margin = new Thickness(30, 5, 0, 0);
-                exporttext1.TextAlignment = TextAlignment.Left;
-                exporttext1.FontSize = 11;
-                list2.Add(exporttext1);
+                label.Margin = new Thickness(30, 5, 0, 0);
+                label.TextAlignment = TextAlignment.Left;
+                label.FontSize = 11;
+                list2.Add(label);
             }
 
-            foreach (TextBlock var in list2)
+            foreach (TextBlock label in list2)
             {
-                Tab3_ExportSolutions.Children.Add(var);
+                Tab3_ExportSolutions.Children.Add(label);
             }
         }
-        private void RemoveExtraSeries(CartesianChart dj)
+        private void RemoveExtraSeries(CartesianChart chart)
         {
             int k = 0;
-            foreach (var a in dj.Series.ToList())
+            foreach (var series in chart.Series.ToList())
             {
-                if (a is LiveCharts.Wpf.LineSeries && k >= calibration.PopulationSize)
+                if (series is LiveCharts.Wpf.LineSeries && k >= calibration.PopulationSize)
                 {
-                    dj.Series.Remove(a);
+                    chart.Series.Remove(series);
                 }
                 k++;
-                if (a is LiveCharts.Wpf.ScatterSeries) { dj.Series.Remove(a); }
+                if (series is LiveCharts.Wpf.ScatterSeries) { chart.Series.Remove(series); }
             }
         }
 

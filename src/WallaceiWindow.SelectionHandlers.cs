@@ -65,7 +65,7 @@ namespace WALLACEI
                     analyzer = new ClusterAnalyzer(calibration, generation);
                     clusterPoints = analyzer.ComputeClusters(clusterCount, generation, linkage, out clusterIndices, out clusterGroups2);
                 }
-                exportController = analyzer.clusters;
+                clusterSet = analyzer.clusters;
                 ClearExtraVisuals(helixToolKitTab3);
                 DrawClusters(clusterPoints);
                 generationIndexLists = BuildSolutionLabels(clusterIndices);

@@ -75,7 +75,7 @@ namespace WALLACEI
             private List<List<int>> clusterGroups = new List<List<int>>();
             private List<Brush> ClusterBrushes = new List<Brush>();
             private List<List<List<int>>> clusterIndices = new List<List<List<int>>>();
-            private ClusterSet exportController;
+            private ClusterSet clusterSet;
             private List<List<List<int>>> clusterGroups2;
         #endregion
 
