@@ -466,7 +466,7 @@ namespace WALLACEI
             if (index == 0)
                 try
                 {
-                    tab3_noMostRepeatedFV.Text = "The most repeated fitness value is " + AddCorrelationScatter(int.Parse(tabe3_FoTextBox.Text) - 1, calibration.AllResults, tab3_PCP);
+                    tab3_noMostRepeatedFV.Text = "The most repeated fitness value is " + AddRepeatedValueMarkers(int.Parse(tabe3_FoTextBox.Text) - 1, calibration.AllResults, tab3_PCP);
                     tab3_FitnessCriteriaName.Text = "Selected fitness value ranked for Fo: " + tabe3_FoTextBox.Text;
                     tab3_FitnessValue.Text = "";
                     tab3_NumberOfRepition.Text = "";

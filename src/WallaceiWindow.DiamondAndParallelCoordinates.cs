@@ -67,12 +67,12 @@ namespace WALLACEI
             }
         }
 
-        System.Collections.Generic.List<System.Windows.Controls.TextBlock> BuildSolutionInfoGroup0(string solutionInfo, int solutionNumber)
+        System.Collections.Generic.List<System.Windows.Controls.TextBlock> BuildSolutionInfoCaptions(string objectiveName, int objectiveNumber)
         {
             System.Collections.Generic.List<System.Windows.Controls.TextBlock> textBlocks = new System.Collections.Generic.List<System.Windows.Controls.TextBlock>();
 
             TextBlock numberBlock = new TextBlock(); // Number of the selected solution
-            numberBlock.Text = StringTable.Get(24448) + solutionNumber + StringTable.Get(24453) + solutionInfo;
+            numberBlock.Text = StringTable.Get(24448) + objectiveNumber + StringTable.Get(24453) + objectiveName;
             numberBlock.Margin = new System.Windows.Thickness(10, 15, 0, 0);
             numberBlock.TextAlignment = TextAlignment.Left;
             numberBlock.FontSize = 12;
@@ -116,7 +116,7 @@ namespace WALLACEI
             return selection;
         }
 
-        System.Collections.Generic.List<System.Windows.Controls.TextBlock> BuildSolutionInfoGroup1()
+        System.Collections.Generic.List<System.Windows.Controls.TextBlock> BuildSolutionInfoCells()
         {
             System.Collections.Generic.List<System.Windows.Controls.TextBlock> textBlocks = new System.Collections.Generic.List<System.Windows.Controls.TextBlock>();
             TextBlock headerBlock = new TextBlock();
@@ -235,7 +235,7 @@ namespace WALLACEI
             seriesCollection.AddRange(lineSeriesList);
             this.DataContext = this;
         }
-        int AddCorrelationScatter(int column, System.Collections.Generic.List<System.Collections.Generic.List<double>> rows, LiveCharts.Wpf.CartesianChart chart)
+        int AddRepeatedValueMarkers(int column, System.Collections.Generic.List<System.Collections.Generic.List<double>> rows, LiveCharts.Wpf.CartesianChart chart)
         {
             WallaceiWindow.CountTally tally = new WallaceiWindow.CountTally();
             tally.Owner = this;

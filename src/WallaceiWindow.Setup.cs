@@ -192,8 +192,8 @@ namespace WALLACEI
             for (int i = 0; i < calibration.outputNames.Count(); i++)
             {
                 string title = calibration.outputNames[i];
-                BuildSolutionInfoGroup0(title, i + 1);
-                cellLabels.Add(BuildSolutionInfoGroup1());
+                BuildSolutionInfoCaptions(title, i + 1);
+                cellLabels.Add(BuildSolutionInfoCells());
                 diamondAxisLabels.Add("Axis" + (i + 1).ToString());
             }
             calibration.objectiveCount = calibration.outputNames.Count();
