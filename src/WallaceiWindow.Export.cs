@@ -9,21 +9,21 @@ namespace WALLACEI
     {
         private async void tab3_remapRun_Click(object sender, RoutedEventArgs e)
         {
-            var randomList = Enumerable.Concat(resultGroups, generationGroups).ToList();            
+            var chosenSolutions = Enumerable.Concat(resultGroups, generationGroups).ToList();            
             tab3_stopExportButtom.IsEnabled = true;
 
-            if (calibration.Params.Input[3].Sources.Count > 0 && (randomList.Count > 0 || nullPoolSolutions.Count > 0))
+            if (calibration.Params.Input[3].Sources.Count > 0 && (chosenSolutions.Count > 0 || nullPoolSolutions.Count > 0))
             {
-                if (randomList.Count > 0 && nullPoolSolutions.Count == 0)
+                if (chosenSolutions.Count > 0 && nullPoolSolutions.Count == 0)
                 {
-                    MessageBox.Show("Your list includes " + randomList.Count + " model(s)");
+                    MessageBox.Show("Your list includes " + chosenSolutions.Count + " model(s)");
                     calibration.StopRequested = false;
                     RhinoApp.RunScript("_ResetAnalysisEnvironment", false);
                     //Run one time the component
-                    await calibration.tab3_ParaAsync(randomList, this);
+                    await calibration.tab3_ParaAsync(chosenSolutions, this);
 
                 }
-                else if (nullPoolSolutions.Count > 0 && randomList.Count == 0)
+                else if (nullPoolSolutions.Count > 0 && chosenSolutions.Count == 0)
                 {
                     MessageBox.Show("Your list includes " + nullPoolSolutions.Count + " model(s)");
                     calibration.StopRequested = false;
