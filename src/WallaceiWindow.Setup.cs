@@ -265,16 +265,16 @@ namespace WALLACEI
         //Label are collector - pcp
         private string[] CreateLabels(int xAxis)
         {
-            List<string> _asd = new List<string>();
+            List<string> labels = new List<string>();
 
-            for (int a = 0; a < xAxis; a++)
+            for (int i = 0; i < xAxis; i++)
             {
-                string asd = "Obj_" + (a + 1).ToString();
+                string label = "Obj_" + (i + 1).ToString();
 
-                _asd.Add(asd);
+                labels.Add(label);
             }
 
-            return _asd.ToArray();
+            return labels.ToArray();
 
         }
         #region PCP
@@ -336,7 +336,7 @@ namespace WALLACEI
         }
 
         //Control - Draw the line
-        private void AddPointSeries(CartesianChart chartSelectio, List<double> yData, List<double> zData, int solCount, int solInex)
+        private void AddPointSeries(CartesianChart chart, List<double> offsets, List<double> densities, int solCount, int solInex)
         {
             int colour_level = (int)Math.Floor((double)((solInex * 255) / solCount));
 
@@ -347,9 +347,9 @@ namespace WALLACEI
             ChartValues<ObservablePoint> sd_sol = new ChartValues<ObservablePoint>();
 
             //Index and Y value
-            for (int a = 0; a < yData.Count(); a++)
+            for (int a = 0; a < offsets.Count(); a++)
             {
-                sd_sol.Add(new ObservablePoint(yData[a], zData[a]));
+                sd_sol.Add(new ObservablePoint(offsets[a], densities[a]));
             }
 
 
@@ -367,7 +367,7 @@ namespace WALLACEI
 
             };
 
-            chartSelectio.Series.Add(line);
+            chart.Series.Add(line);
 
 
 
@@ -423,16 +423,16 @@ namespace WALLACEI
             };
         }
         //Deal 1 - Y axis mapping 
-        private List<double> CalculateGaussianDensity(List<double> SD, double score, List<double> _scoreList)
+        private List<double> CalculateGaussianDensity(List<double> offsets, double deviation, List<double> sample)
         {
-            List<double> _SqSdList = new List<double>();
+            List<double> densities = new List<double>();
 
-            foreach (double val in SD)
+            foreach (double val in offsets)
             {
-                _SqSdList.Add(((double)1 / (score * Math.Sqrt(2 * Math.PI))) * Math.Pow(Math.E, -1 * (Math.Pow((val - _scoreList.Average()), 2) / (Math.Pow(score, 2) * 2))));
+                densities.Add(((double)1 / (deviation * Math.Sqrt(2 * Math.PI))) * Math.Pow(Math.E, -1 * (Math.Pow((val - sample.Average()), 2) / (Math.Pow(deviation, 2) * 2))));
             }
 
-            return _SqSdList;
+            return densities;
         }
 
         //Co-ordinate System - axis arrows
