@@ -314,7 +314,7 @@ namespace WALLACEI
             }
         }
 
-        private void OpenDetailWindow(object sender, System.Windows.Input.MouseButtonEventArgs e, string yAxis, LiveCharts.Wpf.CartesianChart cartesian_chart_fitness_r7, int clickedArea)
+        private void OpenDetailWindow(object sender, System.Windows.Input.MouseButtonEventArgs e, string yAxis, LiveCharts.Wpf.CartesianChart chart, int objective)
         {
             var window = new Window();
             window.Show();
@@ -323,44 +323,43 @@ namespace WALLACEI
             window.Title = "Qualitative Analysis of Objective " + yAxis + " (Double-Click to Exit)";
             window.Height = 800;
             window.Width = 1294;
-            int clickedArea2 = clickedArea;
-            var gd = new Grid();
+            var grid = new Grid();
 
-            cartesian_chart_fitness_r7.AxisY.Add(new LiveCharts.Wpf.Axis
+            chart.AxisY.Add(new LiveCharts.Wpf.Axis
             {
                 ShowLabels = false
             });
-            gd.Children.Add(cartesian_chart_fitness_r7);
-            window.Content = gd;
+            grid.Children.Add(chart);
+            window.Content = grid;
 
             try
             {
-                List<List<double>> chromsTranspose = calibration.AllResults;
-                List<double> oneDim = new List<double>();
-                foreach (List<double> chrom in chromsTranspose)
+                List<List<double>> results = calibration.AllResults;
+                List<double> objectiveValues = new List<double>();
+                foreach (List<double> result in results)
                 {
-                    oneDim.Add(chrom[clickedArea2]);
+                    objectiveValues.Add(result[objective]);
                 }
 
                 //Group the selected values into one list per generation
-                List<List<double>> allAreasSorted = new List<List<double>>();
-                allAreasSorted = ChunkList(oneDim, calibration.GenerationSize).ToList();
+                List<List<double>> generations = new List<List<double>>();
+                generations = ChunkList(objectiveValues, calibration.GenerationSize).ToList();
 
                 //Mean and standard deviation of each generation
-                List<double> areasMin = new List<double>();
-                List<double> areasMax = new List<double>();
-                int count2 = 0;
+                List<double> averages = new List<double>();
+                List<double> deviations = new List<double>();
+                int generation = 0;
 
-                for (int j = 0; j < allAreasSorted.Count(); j++)
+                for (int j = 0; j < generations.Count(); j++)
                 {
-                    areasMin.Add(allAreasSorted[j].Average());
-                    areasMax.Add(CalculateStandardDeviation(allAreasSorted[j]));
+                    averages.Add(generations[j].Average());
+                    deviations.Add(CalculateStandardDeviation(generations[j]));
 
-                    var a2 = CreateOffsetValues(CalculateStandardDeviation(allAreasSorted[j]), allAreasSorted[j]);
-                    var b2 = CalculateGaussianDensity(a2, CalculateStandardDeviation(allAreasSorted[j]), allAreasSorted[j]);
+                    var offsets = CreateOffsetValues(CalculateStandardDeviation(generations[j]), generations[j]);
+                    var densities = CalculateGaussianDensity(offsets, CalculateStandardDeviation(generations[j]), generations[j]);
 
-                    AddSdHighlightSeries(cartesian_chart_fitness_r7, a2, b2, calibration.GenerationCount, count2);
-                    count2++;
+                    AddSdHighlightSeries(chart, offsets, densities, calibration.GenerationCount, generation);
+                    generation++;
                 }
             }
             catch
