@@ -482,10 +482,10 @@ namespace WALLACEI
                 {
                     generationIndexLists.Clear();
                     List<int> indices;
-                    double fitenssValue;
-                    indices = HighlightMatchingSeries(int.Parse(tabe3_FoTextBox.Text) - 1, int.Parse(tabe3_SelRankTextBox.Text), calibration.AllResults, tab3_PCP, out fitenssValue);
+                    double fitnessValue;
+                    indices = HighlightMatchingSeries(int.Parse(tabe3_FoTextBox.Text) - 1, int.Parse(tabe3_SelRankTextBox.Text), calibration.AllResults, tab3_PCP, out fitnessValue);
                     tab3_NumberOfRepition.Text = indices.Count().ToString();
-                    tab3_FitnessValue.Text = fitenssValue.ToString();
+                    tab3_FitnessValue.Text = fitnessValue.ToString();
                     tab3_FitnessCriteriaName.Text = "Selected fitness value ranked for Fo: " + tabe3_FoTextBox.Text;
                     generationIndexLists = BuildPcpSolutions(indices, calibration.GenerationSize);
                     tab3_selectAll.IsEnabled = true;
