@@ -246,25 +246,25 @@ namespace WALLACEI
             }
 
             // We refersh highlights
-            List<List<int>> seriesFromRules = new List<List<int>>();
+            List<List<int>> seriesIndices = new List<List<int>>();
             for (int p = 0; p < _clusters.Count(); p++)
             {
-                seriesFromRules.Add(new List<int>());
+                seriesIndices.Add(new List<int>());
                 for (int s = 0; s < _clusters[p].Count(); s++)
                 {
                     //indexes are made from subject and objective
-                    seriesFromRules[p].Add((_clusters[p][s][0] * _noSolutions + _clusters[p][s][1]));
+                    seriesIndices[p].Add((_clusters[p][s][0] * _noSolutions + _clusters[p][s][1]));
                 }
             }
             //generate series for plots
             List<LineSeries> _hiSeries = new List<LineSeries>();
             List<LineSeries> _bHiSeries = new List<LineSeries>();
-            for (int i = 0; i < seriesFromRules.Count(); i++)
+            for (int i = 0; i < seriesIndices.Count(); i++)
             {
                 //Start generating ...
                 LineSeries borderlineSerser = new LineSeries
                 {
-                    Values = (_plot.Series[seriesFromRules[i][0]]).Values,
+                    Values = (_plot.Series[seriesIndices[i][0]]).Values,
                     LineSmoothness = 0, //strLine
                     Stroke = _paletteBrushes[i],// Series color
                     Fill = System.Windows.Media.Brushes.Transparent,
@@ -275,7 +275,7 @@ namespace WALLACEI
                 _bHiSeries.Add(borderlineSerser);
                 LineSeries borderlineSerser02 = new LineSeries
                 {
-                    Values = (_plot.Series[seriesFromRules[i][0]]).Values,
+                    Values = (_plot.Series[seriesIndices[i][0]]).Values,
                     LineSmoothness = 0, //strLine
                     Stroke = System.Windows.Media.Brushes.Black, // Series color
                     Fill = System.Windows.Media.Brushes.Transparent,
@@ -285,11 +285,11 @@ namespace WALLACEI
                     StrokeDashArray = new DoubleCollection(new List<double> { 2, 1 }),
                 };
                 _bHiSeries.Add(borderlineSerser02);
-                for (int j = 0; j < seriesFromRules[i].Count(); j++)
+                for (int j = 0; j < seriesIndices[i].Count(); j++)
                 {
                     LineSeries Series = new LineSeries
                     {
-                        Values = (_plot.Series[seriesFromRules[i][j]]).Values,
+                        Values = (_plot.Series[seriesIndices[i][j]]).Values,
                         LineSmoothness = 0, //strLine
                         Stroke = _paletteBrushes[i],// Series color
                         Fill = System.Windows.Media.Brushes.Transparent,
