@@ -11,25 +11,25 @@ namespace WALLACEI
             #region Tab1 Functions
 
             tab1_CtrPanel_GenSize.TextChanged += OnInputTextChanged;
-            tab1_CtrPanel_GenCount.TextChanged += OnGenSizeChanged;
+            tab1_CtrPanel_GenCount.TextChanged += OnGenCountChanged;
             tab1_1ncheckBox.Checked += ClearMutationRate;
             tab1_1ncheckBox.Unchecked += ResetMutationRate;
-            tab1_CtrPanel_CrossRate.TextChanged += OnGenCountChanged;
-            tab1_CtrPanel_MutRate.TextChanged += OnCrossRateChanged;
-            tab1_CtrPanel_DisIndx.TextChanged += OnMutRateChanged;
-            tab1_CtrPanel_DisIndxMu.TextChanged += OnDisIndexChanged;
-            tab1_CtrPanel_RandomSeed.TextChanged += OnDisIndexMuChanged;
-            tab1_Pcp_win.Checked += LayoutPcpFocus;
-            tab1_Pcp_win.Unchecked += ResetPcpLayout;
+            tab1_CtrPanel_CrossRate.TextChanged += OnCrossRateChanged;
+            tab1_CtrPanel_MutRate.TextChanged += OnMutRateChanged;
+            tab1_CtrPanel_DisIndx.TextChanged += OnDisIndexChanged;
+            tab1_CtrPanel_DisIndxMu.TextChanged += OnDisIndexMuChanged;
+            tab1_CtrPanel_RandomSeed.TextChanged += OnRandomSeedChanged;
+            tab1_Pcp_win.Checked += ShowPcpRow;
+            tab1_Pcp_win.Unchecked += HidePcpRow;
             tab1_Sd_win.Checked += SetSdColumnStar;
             tab1_Sd_win.Unchecked += CollapseSdColumn;
-            tab1_OS_win.Checked += LayoutOsFocus;
-            tab1_OS_win.Unchecked += ResetOsLayout;
-            tab1_Autosave.Checked += EnableViewState;
-            tab1_Autosave.Unchecked += DisableViewState;
+            tab1_OS_win.Checked += ShowOsRow;
+            tab1_OS_win.Unchecked += HideOsRow;
+            tab1_Autosave.Checked += OnAutosaveChecked;
+            tab1_Autosave.Unchecked += OnAutosaveUnchecked;
             tab1_Start.Click += OnStartClicked;
             tab1_Reset.Click += OnResetClicked;
-            tab1_EnitrePopulationButton.Click += OnExportClicked;
+            tab1_EnitrePopulationButton.Click += OnEntirePopulationClicked;
             tab1_ParetoFront.Click += OnParetoFrontClicked;
             tab1_zoomextents.Click += ZoomToExtents;
 
@@ -65,8 +65,8 @@ namespace WALLACEI
             tab3_ClustringCheckBox.Checked += OnClusteringChecked;
             tab3_ClustringCheckBox.Unchecked += OnClusteringUnchecked;
             tab3_clustering.SelectionChanged += OnClusteringSelectionChanged;
-            tab3_ParetoGenCluster.Checked += OnParetoAllClusterChecked;
-            tab3_ParetoAllCluster.Checked += OnParetoGenClusterChecked;
+            tab3_ParetoGenCluster.Checked += OnParetoGenClusterChecked;
+            tab3_ParetoAllCluster.Checked += OnParetoAllClusterChecked;
             tab3_runClustering.Click += OnRunClusteringClick;
             tab3_clusteringOnPcp.Click += OnClusteringOnPcpClick;
             tab3_ParetoFrontCheckBox.Checked += OnParetoFrontChecked;
@@ -77,11 +77,11 @@ namespace WALLACEI
             tab3_GenerationsCheckBox.Checked += OnGenerationsChecked;
             tab3_GenerationsCheckBox.Unchecked += OnGenerationsUnchecked;
             tab3_showGenPCP.Click += OnShowGenPcpClick;
-            tab3_NullPoolCheckBox.Checked += ResetPoolView;
+            tab3_NullPoolCheckBox.Checked += ShowNullPool;
             tab3_NullPoolCheckBox.Unchecked += ClearSolutionList;
             tab3_selectAll.Checked += CheckAllSolutions;
             tab3_selectAll.Unchecked += UncheckAllSolutions;
-            tab3_stopExportButtom.Click += MarkViewReady;
+            tab3_stopExportButtom.Click += StopExport;
             tab3_PCP.MouseDoubleClick += OnOpenPcpWindowClick;
             tab3_3dSpaceCluster.Click += ShowThreeDPanel;
             tab3_dendroCluster.Click += ShowDendrogramPanel;

@@ -114,9 +114,9 @@ namespace WALLACEI
             #region draw chart for selected solutions
             try
             {
-                AddRedLineSeries(gen, Charts, calibration.GenerationCount);
+                AddRedLineSeries(gen, AnalyticsSdCharts, calibration.GenerationCount);
                 AddSdPointHighlights(gen, sol, FvCharts, calibration.GenerationCount);
-                AddSdPointMarkers(gen, DiamondCharts);
+                AddSdPointMarkers(gen, SdTrendCharts);
                 AddMnPointMarkers(gen, AverageCharts);
                 AddDiamondLines(rank);
                 tab2_AddSelectedSolToExportList.IsEnabled = true;
@@ -153,8 +153,8 @@ namespace WALLACEI
                 for (int o = 0; o < AverageCharts.Count(); o++)
                 {
                     AverageCharts[o].Series.Clear();
-                    DiamondCharts[o].Series.Clear();
-                    Charts[o].Series.Clear();
+                    SdTrendCharts[o].Series.Clear();
+                    AnalyticsSdCharts[o].Series.Clear();
                     FvCharts[o].Series.Clear();
                 }
 
@@ -171,12 +171,12 @@ namespace WALLACEI
                         deviations.Add(CalculateStandardDeviation(generations[k]));
                         List<double> offsets = CreateOffsetValues(CalculateStandardDeviation(generations[k]), generations[k]);
                         List<double> densities = CalculateGaussianDensity(offsets, CalculateStandardDeviation(generations[k]), generations[k]);
-                        AddSdLineSeries(Charts[o], offsets, densities, calibration.GenerationCount, generation);
+                        AddSdLineSeries(AnalyticsSdCharts[o], offsets, densities, calibration.GenerationCount, generation);
                         AddFvLineSeries(FvCharts[o], generations[k], calibration.GenerationCount, generation);
                         generation++;
                     }
                     AddMnLineSeries(AverageCharts[o], averages);
-                    AddSdLineSeries(DiamondCharts[o], deviations);
+                    AddSdLineSeries(SdTrendCharts[o], deviations);
                     tab2_SelectButton.IsEnabled = true;
                     tab2_SelSolGenCheckBox.IsEnabled = true;
                     tab2_SelSolGenCheckBox.IsChecked = true;
@@ -466,7 +466,7 @@ namespace WALLACEI
             if (index == 0)
                 try
                 {
-                    tab3_noMostRepeatedFV.Text = "The most repeated fitness value is " + AddCorrelationScatter(int.Parse(tabe3_FoTextBox.Text) - 1, calibration.AllResults, tab3_PCP);
+                    tab3_noMostRepeatedFV.Text = "The most repeated fitness value is " + AddRepeatedValueMarkers(int.Parse(tabe3_FoTextBox.Text) - 1, calibration.AllResults, tab3_PCP);
                     tab3_FitnessCriteriaName.Text = "Selected fitness value ranked for Fo: " + tabe3_FoTextBox.Text;
                     tab3_FitnessValue.Text = "";
                     tab3_NumberOfRepition.Text = "";
@@ -482,10 +482,10 @@ namespace WALLACEI
                 {
                     generationIndexLists.Clear();
                     List<int> indices;
-                    double fitenssValue;
-                    indices = HighlightMatchingSeries(int.Parse(tabe3_FoTextBox.Text) - 1, int.Parse(tabe3_SelRankTextBox.Text), calibration.AllResults, tab3_PCP, out fitenssValue);
+                    double fitnessValue;
+                    indices = HighlightMatchingSeries(int.Parse(tabe3_FoTextBox.Text) - 1, int.Parse(tabe3_SelRankTextBox.Text), calibration.AllResults, tab3_PCP, out fitnessValue);
                     tab3_NumberOfRepition.Text = indices.Count().ToString();
-                    tab3_FitnessValue.Text = fitenssValue.ToString();
+                    tab3_FitnessValue.Text = fitnessValue.ToString();
                     tab3_FitnessCriteriaName.Text = "Selected fitness value ranked for Fo: " + tabe3_FoTextBox.Text;
                     generationIndexLists = BuildPcpSolutions(indices, calibration.GenerationSize);
                     tab3_selectAll.IsEnabled = true;
@@ -533,7 +533,7 @@ namespace WALLACEI
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void OnParetoAllClusterChecked(object sender, RoutedEventArgs e)
+        private void OnParetoGenClusterChecked(object sender, RoutedEventArgs e)
         {
             tab3_ParetoAllCluster.IsChecked = false;
         }
@@ -543,7 +543,7 @@ namespace WALLACEI
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void OnParetoGenClusterChecked(object sender, RoutedEventArgs e)
+        private void OnParetoAllClusterChecked(object sender, RoutedEventArgs e)
         {
             tab3_ParetoGenCluster.IsChecked = false;
         }

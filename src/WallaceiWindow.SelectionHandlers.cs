@@ -65,7 +65,7 @@ namespace WALLACEI
                     analyzer = new ClusterAnalyzer(calibration, generation);
                     clusterPoints = analyzer.ComputeClusters(clusterCount, generation, linkage, out clusterIndices, out clusterGroups2);
                 }
-                exportController = analyzer.clusters;
+                clusterSet = analyzer.clusters;
                 ClearExtraVisuals(helixToolKitTab3);
                 DrawClusters(clusterPoints);
                 generationIndexLists = BuildSolutionLabels(clusterIndices);
@@ -174,7 +174,7 @@ namespace WALLACEI
         }
 
         // Lists the solutions whose objectives came back empty: the null pool, which the export reinstates.
-        private void ResetPoolView(object sender, RoutedEventArgs e)
+        private void ShowNullPool(object sender, RoutedEventArgs e)
         {
             nullPoolSolutions.Clear();
             foreach (NumberListGoo genome in calibration.NullGenomes)
@@ -235,7 +235,7 @@ namespace WALLACEI
         }
 
         // Stop Export: the component's reinstating loops stop before the next solution.
-        private void MarkViewReady(object sender, RoutedEventArgs e)
+        private void StopExport(object sender, RoutedEventArgs e)
         {
             calibration.StopRequested = true;
             tab3_stopExportButtom.IsEnabled = false;

@@ -30,9 +30,9 @@ namespace WALLACEI
 
         private int initialGenSize;
         private int initialGenCount;
-        private int evaluationBatch;
-        private int currentGenIndicator;
-        private int generationCount = 1;
+        private int currentGeneration;
+        private int currentSolution;
+        private int geneCount = 1;
         private List<string> objectiveNames = new List<string>();
 
         //Tab Control and process
@@ -55,8 +55,8 @@ namespace WALLACEI
             private Model3D axisModel;
 
             private List<List<double>> objectiveHistory = new List<List<double>>();
+            private List<CartesianChart> analyticsSdCharts;
             private List<CartesianChart> fvCharts;
-            private List<CartesianChart> fvCharts2;
             private List<CartesianChart> sdTrendCharts;
             private List<CartesianChart> mnTrendCharts;
             private List<List<TextBlock>> cellLabels = new List<List<TextBlock>>();
@@ -75,7 +75,7 @@ namespace WALLACEI
             private List<List<int>> clusterGroups = new List<List<int>>();
             private List<Brush> ClusterBrushes = new List<Brush>();
             private List<List<List<int>>> clusterIndices = new List<List<List<int>>>();
-            private ClusterSet exportController;
+            private ClusterSet clusterSet;
             private List<List<List<int>>> clusterGroups2;
         #endregion
 
@@ -138,14 +138,14 @@ namespace WALLACEI
             double searchPower = Math.Floor(Math.Log10(searchSpace));
             string searchSize = Math.Round(searchSpace / Math.Pow(10, searchPower), 1).ToString() + "e" + searchPower.ToString();
 
-            generationCount = genePoolGeneCount + sliders.Count();
+            geneCount = genePoolGeneCount + sliders.Count();
 
             #region Tab1
             //File Data
             tab1_CtrPanel_NoOb.Text = calibration.Objectives.Count().ToString();
 
             //Set Panel Values
-            tab1_CtrPanel_NoGen.Text = generationCount.ToString();
+            tab1_CtrPanel_NoGen.Text = geneCount.ToString();
             tab1_CtrPanel_NoVar.Text = variableCount.ToString();
             tab1_CtrPanel_SearchSzie.Text = searchSize;
 
@@ -172,7 +172,7 @@ namespace WALLACEI
             tab1_pcpLabes = CreateLabels(calibration.Objectives.Count());
 
             //Preload the x axis PCP
-            ParallelCharts = CreateSdCharts(calibration.Objectives.Count(), calibration.outputNames);
+            SdCharts = CreateSdCharts(calibration.Objectives.Count(), calibration.outputNames);
 
             //Preload the axis lines
             BuildAxisModel();
@@ -182,18 +182,18 @@ namespace WALLACEI
             #endregion
 
             #region Tab 2 - Analytics
-            Charts = CreateSdCharts2(calibration.Objectives.Count(), calibration.outputNames);
+            AnalyticsSdCharts = CreateAnalyticsSdCharts(calibration.Objectives.Count(), calibration.outputNames);
 
             //FV And SD Trends
             FvCharts = CreateFvCharts(calibration.Objectives.Count(), calibration.outputNames);
-            DiamondCharts = CreateSdTrendCharts(calibration.Objectives.Count(), calibration.outputNames);
+            SdTrendCharts = CreateSdTrendCharts(calibration.Objectives.Count(), calibration.outputNames);
             AverageCharts = CreateMnTrendCharts(calibration.Objectives.Count(), calibration.outputNames);
 
             for (int i = 0; i < calibration.outputNames.Count(); i++)
             {
                 string title = calibration.outputNames[i];
-                BuildSolutionInfoGroup0(title, i + 1);
-                cellLabels.Add(BuildSolutionInfoGroup1());
+                BuildSolutionInfoCaptions(title, i + 1);
+                cellLabels.Add(BuildSolutionInfoCells());
                 diamondAxisLabels.Add("Axis" + (i + 1).ToString());
             }
             calibration.objectiveCount = calibration.outputNames.Count();
@@ -265,22 +265,22 @@ namespace WALLACEI
         //Label are collector - pcp
         private string[] CreateLabels(int xAxis)
         {
-            List<string> _asd = new List<string>();
+            List<string> labels = new List<string>();
 
-            for (int a = 0; a < xAxis; a++)
+            for (int i = 0; i < xAxis; i++)
             {
-                string asd = "Obj_" + (a + 1).ToString();
+                string label = "Obj_" + (i + 1).ToString();
 
-                _asd.Add(asd);
+                labels.Add(label);
             }
 
-            return _asd.ToArray();
+            return labels.ToArray();
 
         }
         #region PCP
 
         //List of line graphs - PCP
-        public List<CartesianChart> ParallelCharts
+        public List<CartesianChart> SdCharts
         {
             get { return sdCharts; }
             set { sdCharts = value; }
@@ -336,7 +336,7 @@ namespace WALLACEI
         }
 
         //Control - Draw the line
-        private void AddPointSeries(CartesianChart chartSelectio, List<double> yData, List<double> zData, int solCount, int solInex)
+        private void AddPointSeries(CartesianChart chart, List<double> offsets, List<double> densities, int solCount, int solInex)
         {
             int colour_level = (int)Math.Floor((double)((solInex * 255) / solCount));
 
@@ -347,9 +347,9 @@ namespace WALLACEI
             ChartValues<ObservablePoint> sd_sol = new ChartValues<ObservablePoint>();
 
             //Index and Y value
-            for (int a = 0; a < yData.Count(); a++)
+            for (int a = 0; a < offsets.Count(); a++)
             {
-                sd_sol.Add(new ObservablePoint(yData[a], zData[a]));
+                sd_sol.Add(new ObservablePoint(offsets[a], densities[a]));
             }
 
 
@@ -367,7 +367,7 @@ namespace WALLACEI
 
             };
 
-            chartSelectio.Series.Add(line);
+            chart.Series.Add(line);
 
 
 
@@ -423,16 +423,16 @@ namespace WALLACEI
             };
         }
         //Deal 1 - Y axis mapping 
-        private List<double> CalculateGaussianDensity(List<double> SD, double score, List<double> _scoreList)
+        private List<double> CalculateGaussianDensity(List<double> offsets, double deviation, List<double> sample)
         {
-            List<double> _SqSdList = new List<double>();
+            List<double> densities = new List<double>();
 
-            foreach (double val in SD)
+            foreach (double val in offsets)
             {
-                _SqSdList.Add(((double)1 / (score * Math.Sqrt(2 * Math.PI))) * Math.Pow(Math.E, -1 * (Math.Pow((val - _scoreList.Average()), 2) / (Math.Pow(score, 2) * 2))));
+                densities.Add(((double)1 / (deviation * Math.Sqrt(2 * Math.PI))) * Math.Pow(Math.E, -1 * (Math.Pow((val - sample.Average()), 2) / (Math.Pow(deviation, 2) * 2))));
             }
 
-            return _SqSdList;
+            return densities;
         }
 
         //Co-ordinate System - axis arrows
