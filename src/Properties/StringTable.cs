@@ -91,7 +91,7 @@ public static class StringTable
         { 22443, "S" },
         // window view: key of the BackgroundWorker resource in WallaceiWindow.xaml
         { 23495, "backgroundWorker" },
-        // operators, RandomAlgorithm and OperatorFactory (zallator-operators.cs)
+        // operators, RandomAlgorithm and OperatorFactory (CrossoverOperators.cs)
         { 3285, "Exception in " },
         { 3289, "probability" },
         { 3332, ".Operate(): the parents must be two binary or integer individuals" },
@@ -114,7 +114,7 @@ public static class StringTable
         { 12836, "mutation" },
         { 12846, "crossover" },
         { 12851, "selection" },
-        // the WFG problems (TARO1-7.cs)
+        // the WFG problems (WaveletFilter*.cs)
         { 16, "WFG5" },
         { 26, "WFG3" },
         { 29, "WFG4" },
@@ -325,7 +325,7 @@ public static class StringTable
         { 20168, "selection" },
         { 20209, "mutation" },
         { 20219, "crossover" },
-        // ReportWriter's rank test report (NimbusProcessDataProfiler.cs)
+        // ReportWriter's rank test report (ReportWriter.cs)
         { 14678, "Reports" },
         { 14753, "_RankTest.txt" },
         { 14756, "Friedman rank test: every block ranks the average of each series, smallest first; tied averages share the mean of their ranks.\n" },
