@@ -124,9 +124,9 @@ public class GeneGridComponent : GH_Component
         List<string> AllReferences = CollectNickNames(Genes, galapagos);
         List<int> NumberList = GetGeneCounts(Genes, galapagos);
 
-        GH_Structure<GH_Colour> C_T = DistributeColours(C, CloneNumberStructure(Sol).Branches[0].Count, CloneNumberStructure(Sol).Branches.Count);
+        GH_Structure<GH_Colour> C_T = DistributeColours(C, TransposeNumbers(Sol).Branches[0].Count, TransposeNumbers(Sol).Branches.Count);
 
-        GH_Structure<GH_Colour> colorpermutated = CloneColourStructure(C_T);
+        GH_Structure<GH_Colour> colorpermutated = TransposeColours(C_T);
 
         Mesh mesh = BuildColourGridMesh(Sol, X, Y, colorpermutated, BasePlane);
 
@@ -136,7 +136,7 @@ public class GeneGridComponent : GH_Component
 
         List<Curve> Curves = BuildGeneCurves(NumberList, AllReferences, mesh, Sol.Branches[0].Count, stepF, slotF, scaleF);
 
-        DataTree<GH_Number> Trans = ToNumberDataTree(Sol);
+        DataTree<GH_Number> Trans = TransposeToDataTree(Sol);
         DataTree<GH_Number> removeEmpty = RegroupTreeByCounts(Trans, NumberList);
 
 
@@ -269,7 +269,7 @@ public class GeneGridComponent : GH_Component
 
     } // Create a matrix of colours from a list of colours
 
-    public GH_Structure<GH_Number> CloneNumberStructure(GH_Structure<GH_Number> Gstr) //Transpose function for structure of numbers
+    public GH_Structure<GH_Number> TransposeNumbers(GH_Structure<GH_Number> Gstr) //Transpose function for structure of numbers
     {
         GH_Structure<GH_Number> CGstr = new GH_Structure<GH_Number>();
 
@@ -289,7 +289,7 @@ public class GeneGridComponent : GH_Component
 
     }
 
-    public GH_Structure<GH_Colour> CloneColourStructure(GH_Structure<GH_Colour> Gstr) //Transpose function for structure of colours
+    public GH_Structure<GH_Colour> TransposeColours(GH_Structure<GH_Colour> Gstr) //Transpose function for structure of colours
     {
         GH_Structure<GH_Colour> CGstr = new GH_Structure<GH_Colour>();
 
@@ -309,7 +309,7 @@ public class GeneGridComponent : GH_Component
 
     }
 
-    public DataTree<GH_Number> ToNumberDataTree(GH_Structure<GH_Number> Gstr) //Transpose function for DataTree
+    public DataTree<GH_Number> TransposeToDataTree(GH_Structure<GH_Number> Gstr) //Transpose function for DataTree
     {
         DataTree<GH_Number> C_Gene = new DataTree<GH_Number>();
 
